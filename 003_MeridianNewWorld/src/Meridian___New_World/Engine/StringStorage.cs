@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Windows.Forms;
 
 namespace Meridian___New_World.Engine
 {
@@ -23,8 +22,8 @@ namespace Meridian___New_World.Engine
                 Translations.Clear();
             // The same file is read twice, once for keys and once for values, and the two lists
             // are matched by position.
-            Indexes = TextLoader.LoadTranslationFile(Application.StartupPath + "\\" + Language +".mnwtxt", true);
-            Translations = TextLoader.LoadTranslationFile(Application.StartupPath + "\\" + Language + ".mnwtxt", false);
+            Indexes = TextLoader.LoadTranslationFile(AppContext.BaseDirectory + Language.Replace('\\', '/') + ".mnwtxt", true);
+            Translations = TextLoader.LoadTranslationFile(AppContext.BaseDirectory + Language.Replace('\\', '/') + ".mnwtxt", false);
         }
 
         public void LoadLanguageNoStartupPath(string Language)
@@ -34,8 +33,8 @@ namespace Meridian___New_World.Engine
                 Indexes.Clear();
             if (Translations != null)
                 Translations.Clear();
-            Indexes = TextLoader.LoadTranslationFile(Language + ".mnwtxt", true);
-            Translations = TextLoader.LoadTranslationFile(Language + ".mnwtxt", false);
+            Indexes = TextLoader.LoadTranslationFile(Language.Replace('\\', '/') + ".mnwtxt", true);
+            Translations = TextLoader.LoadTranslationFile(Language.Replace('\\', '/') + ".mnwtxt", false);
         }
 
         public void Clear()
