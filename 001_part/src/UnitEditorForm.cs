@@ -3,6 +3,7 @@ using System.ComponentModel;
 using System.Drawing;
 using System.Windows.Forms;
 using Microsoft.VisualBasic;
+using Meridian___New_World.Engine.Elements;
 
 public sealed class UnitEditorForm : System.Windows.Forms.Form
 {
@@ -57,15 +58,15 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
         this.lastPanel2Scroll = new System.Drawing.Point();
         this.editor = sc;
         this.InitializeComponent();
-        for (int index = 0; index < GameCatalog.UnitDefinitions.Length; ++index)
-            this.unitCombo.Items.Add((object)GameCatalog.UnitDefinitions[index].Name);
-        for (int index = 0; index < Enum.GetNames(typeof(GameCatalog.Ability_ID)).Length; ++index)
-            this.requirementCombo.Items.Add((object)Enum.GetNames(typeof(GameCatalog.Ability_ID))[index]);
+        for (int index = 0; index < TypeCollections.UnitTypes.Length; ++index)
+            this.unitCombo.Items.Add((object)TypeCollections.UnitTypes[index].Unit_Name);
+        for (int index = 0; index < Enum.GetNames(typeof(TypeCollections.Ability_ID)).Length; ++index)
+            this.requirementCombo.Items.Add((object)Enum.GetNames(typeof(TypeCollections.Ability_ID))[index]);
         this.requirementCombo.Items.Add((object)StringDecoder.LookupString(1473106668));
-        for (int index = 0; index < Enum.GetNames(typeof(GameCatalog.Research_ID)).Length; ++index)
-            this.requirementCombo.Items.Add((object)Enum.GetNames(typeof(GameCatalog.Research_ID))[index]);
-        for (int index = 0; index < Enum.GetNames(typeof(GameCatalog.Unit_ID)).Length; ++index)
-            this.requirementCombo.Items.Add((object)Enum.GetNames(typeof(GameCatalog.Unit_ID))[index]);
+        for (int index = 0; index < Enum.GetNames(typeof(TypeCollections.Research_ID)).Length; ++index)
+            this.requirementCombo.Items.Add((object)Enum.GetNames(typeof(TypeCollections.Research_ID))[index]);
+        for (int index = 0; index < Enum.GetNames(typeof(TypeCollections.Unit_ID)).Length; ++index)
+            this.requirementCombo.Items.Add((object)Enum.GetNames(typeof(TypeCollections.Unit_ID))[index]);
         this.splitContainer.Panel1.Paint += new System.Windows.Forms.PaintEventHandler(this.Panel_Paint);
         this.splitContainer.Panel2.Paint += new System.Windows.Forms.PaintEventHandler(this.Panel_Paint);
     }
@@ -124,31 +125,31 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
         }
         // The catalog values are shown first; the script's own values later override them when an
         // entry exists.
-        this.statBox1.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat1.ToString();
-        this.statBox2.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat2.ToString();
-        this.statBox3.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat3.ToString();
-        this.statBox4.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat4.ToString();
-        this.statBox5.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat5.ToString();
-        this.statBox6.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat6.ToString();
-        this.statBox7.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat7.ToString();
-        this.statBox12.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat12.ToString();
+        this.statBox1.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].Cost.ToString();
+        this.statBox2.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].PowerReq.ToString();
+        this.statBox3.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].FoodReq.ToString();
+        this.statBox4.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].HP_Maximum.ToString();
+        this.statBox5.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].Armor.ToString();
+        this.statBox6.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].ProductionTime.ToString();
+        this.statBox7.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].ViewRange.ToString();
+        this.statBox12.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].MovementSpeed.ToString();
         this.statLabel3.ForeColor = Color.Black;
         this.statLabel12.ForeColor = Color.Black;
         this.statBox3.Enabled = true;
         this.statBox12.Enabled = true;
         // Vehicles and buildings can't edit stats 3 and 12. The boxes are still read and written
         // by Apply, keeping their shown values.
-        if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Kind == TeamKind.kVehicle || GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Kind == TeamKind.kBuilding)
+        if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].Behavior == UnitBehavior.Vehicle || TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].Behavior == UnitBehavior.Building)
         {
             this.statLabel3.ForeColor = Color.Gray;
             this.statBox3.Enabled = false;
             this.statLabel12.ForeColor = Color.Gray;
             this.statBox12.Enabled = false;
         }
-        this.statBox8.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat8.ToString();
-        this.statBox9.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat9.ToString();
-        this.statBox10.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat10.ToString();
-        this.statBox11.Text = GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Stat11.ToString();
+        this.statBox8.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].SupplyShardium.ToString();
+        this.statBox9.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].SupplyPower.ToString();
+        this.statBox10.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].SupplyFood.ToString();
+        this.statBox11.Text = TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].StorageAmount.ToString();
         this.requirementsList.Items.Clear();
         this.requirementsList.Enabled = true;
         this.requirementsLabel.ForeColor = Color.Black;
@@ -157,7 +158,7 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
         this.requirementCombo.Enabled = true;
         // Requirements can't be edited for buildings, or for units whose catalog has none. Any
         // requirements already found in the script are still listed.
-        if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Kind == TeamKind.kBuilding || GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements == null)
+        if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].Behavior == UnitBehavior.Building || TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard == null)
         {
             this.requirementsLabel.ForeColor = Color.Gray;
             this.requirementsList.Enabled = false;
@@ -165,36 +166,36 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
             this.removeRequirementButton.Enabled = false;
             this.requirementCombo.Enabled = false;
         }
-        if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements != null)
+        if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard != null)
         {
-            for (int index1 = 0; index1 < GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements.Length; ++index1)
+            for (int index1 = 0; index1 < TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard.Length; ++index1)
             {
-                if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Kind == RequirementKind.Ability)
+                if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementType == CommandCardElementType.Ability)
                 {
-                    for (int index2 = 0; index2 < Enum.GetNames(typeof(GameCatalog.Ability_ID)).Length; ++index2)
+                    for (int index2 = 0; index2 < Enum.GetNames(typeof(TypeCollections.Ability_ID)).Length; ++index2)
                     {
-                        if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Id == index2)
-                            this.requirementsList.Items.Add((object)Enum.GetNames(typeof(GameCatalog.Ability_ID))[index2]);
+                        if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementIndex == index2)
+                            this.requirementsList.Items.Add((object)Enum.GetNames(typeof(TypeCollections.Ability_ID))[index2]);
                     }
                 }
-                if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Kind == RequirementKind.NoAbility)
+                if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementType == CommandCardElementType.Empty)
                     this.requirementsList.Items.Add((object)StringDecoder.LookupString(1473106668));
-                if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Kind == RequirementKind.Research)
+                if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementType == CommandCardElementType.Research)
                 {
-                    for (int index2 = 0; index2 < Enum.GetNames(typeof(GameCatalog.Research_ID)).Length; ++index2)
+                    for (int index2 = 0; index2 < Enum.GetNames(typeof(TypeCollections.Research_ID)).Length; ++index2)
                     {
                         // Research requirement ids are offset by 100 from their Research_ID index,
                         // so an id of 103 maps to index 3.
-                        if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Id - 100 == index2)
-                            this.requirementsList.Items.Add((object)Enum.GetNames(typeof(GameCatalog.Research_ID))[index2]);
+                        if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementIndex - 100 == index2)
+                            this.requirementsList.Items.Add((object)Enum.GetNames(typeof(TypeCollections.Research_ID))[index2]);
                     }
                 }
-                if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Kind == RequirementKind.Unit)
+                if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementType == CommandCardElementType.Unit)
                 {
-                    for (int index2 = 0; index2 < Enum.GetNames(typeof(GameCatalog.Unit_ID)).Length; ++index2)
+                    for (int index2 = 0; index2 < Enum.GetNames(typeof(TypeCollections.Unit_ID)).Length; ++index2)
                     {
-                        if (GameCatalog.UnitDefinitions[this.unitCombo.SelectedIndex].Requirements[index1].Id == index2)
-                            this.requirementsList.Items.Add((object)Enum.GetNames(typeof(GameCatalog.Unit_ID))[index2]);
+                        if (TypeCollections.UnitTypes[this.unitCombo.SelectedIndex].CommandCard[index1].ElementIndex == index2)
+                            this.requirementsList.Items.Add((object)Enum.GetNames(typeof(TypeCollections.Unit_ID))[index2]);
                     }
                 }
             }

@@ -7,6 +7,7 @@ namespace Meridian___New_World.Engine.Elements
     {
         at_Ground,
         at_Air,
-        at_GroundAndAir
+        at_GroundAndAir,
+        at_NoAttack
     }
 }

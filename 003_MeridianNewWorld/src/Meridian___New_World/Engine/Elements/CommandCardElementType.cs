@@ -10,6 +10,7 @@ namespace Meridian___New_World.Engine.Elements
         Empty,
         Unit,
         Research,
-        Ability
+        Ability,
+        NoCommand = Empty
     }
 }

@@ -35,6 +35,7 @@ namespace Meridian___New_World.Engine.Elements
         tt_Mech_Catherine,
         tt_Black,
         tt_Jenny_Trooper,
-        tt_Manticore
+        tt_Manticore,
+        tt_BDrone = tt_Building1
     }
 }

@@ -5,9 +5,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Meridian___New_World.Engine.Particles;
-using Meridian___New_World.Engine.Static_Sound_Wrapper;
 using Engine.Audio;
-using Meridian___New_World.Other_Code;
 #endregion
 
 namespace Meridian___New_World.Engine.Elements

@@ -9,6 +9,15 @@ namespace Meridian___New_World.Engine.Elements
         Infantry,
         Vehicle,
         Airborne,
-        Neutral
+        Neutral,
+        Bullet,
+        Resource,
+        // Other names the code uses for Building.
+        Structure = Building,
+        None = Building,
+        Static = Building,
+        Stationary = Building,
+        Buildable = Building,
+        u_Building = Building
     }
 }
