@@ -33,10 +33,10 @@ public sealed class CameraController : DrawableGameComponent {
 	/// </summary>
 	public void PlaceCamera() {
 		base.Initialize();
-		Focus.X = (editor.MapView.rt.yj() / 2f);
-		Focus.Z = (editor.MapView.rt.yj() / 2f);
-		Focus.Y = editor.MapView.rt.yh().lt(Focus.X, Focus.Z) + (float)heightOffset;
-		Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(55f), base.GraphicsDevice.Viewport.AspectRatio, 1f, editor.MapView.rt.yg().Radius * 2f);
+		Focus.X = (editor.MapView.Terrain.GetWorldSize() / 2f);
+		Focus.Z = (editor.MapView.Terrain.GetWorldSize() / 2f);
+		Focus.Y = editor.MapView.Terrain.GetHeightMap().Sample(Focus.X, Focus.Z) + (float)heightOffset;
+		Projection = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(55f), base.GraphicsDevice.Viewport.AspectRatio, 1f, editor.MapView.Terrain.yg().Radius * 2f);
 		SetLookAt(Focus, new Vector3(Focus.X, Focus.Y - 700f, Focus.Z - 500f), Vector3.Up);
 	}
 
@@ -107,8 +107,8 @@ public sealed class CameraController : DrawableGameComponent {
 		if (Focus.Y > 5000f) {
 			View = Matrix.CreateLookAt(Focus, new Vector3(Focus.X, Focus.Y - 700f, Focus.Z - 1f), Vector3.Up);
 		}
-		TileX = (int)(Focus.X / (float)editor.MapView.rt.yk());
-		TileZ = (int)(Focus.Z / (float)editor.MapView.rt.yk());
+		TileX = (int)(Focus.X / (float)editor.MapView.Terrain.GetTileSize());
+		TileZ = (int)(Focus.Z / (float)editor.MapView.Terrain.GetTileSize());
 		base.Update(gameTime);
 	}
 }

@@ -43,7 +43,7 @@ public sealed class FileBrowser : ImageButton
         UpdateOrder = 1;
         SearchFor = SearchString;
         SelectedPath = StringResolver.ResolveString(647253822);
-        Refresh(System.Windows.Forms.Application.StartupPath);
+        Refresh(AppContext.BaseDirectory);
     }
     #region Buttons
     /// <summary>
@@ -293,19 +293,19 @@ public sealed class FileBrowser : ImageButton
                 QueuedRefresh = true;
             }
             // If the file does not exist and the directory exists as required...
-            if (!File.Exists(Path + @"\" + FileEntries[I].Hint) &&
-                Directory.Exists(Path + @"\" + FileEntries[I].Hint) && !QueuedRefresh)
+            if (!File.Exists(Path + "/" + FileEntries[I].Hint) &&
+                Directory.Exists(Path + "/" + FileEntries[I].Hint) && !QueuedRefresh)
             {
                 // ... get the button's name and refresh to that dir
-                Refresh(Path + @"\" + FileEntries[I].Hint);
+                Refresh(Path + "/" + FileEntries[I].Hint);
                 // set refresh queue to true
                 QueuedRefresh = true;
             }
             // If the file _does_ exist and we have not queued a refresh...
-            if (File.Exists(Path + @"\" + FileEntries[I].Hint) && !QueuedRefresh)
+            if (File.Exists(Path + "/" + FileEntries[I].Hint) && !QueuedRefresh)
             {
                 // Set the result to the value of the clicked button
-                SelectedPath = Path + @"\" + FileEntries[I].Hint;
+                SelectedPath = Path + "/" + FileEntries[I].Hint;
                 SelectedName = FileEntries[I].Hint;
                 // Choosing a file hides the panel; callers read SelectedPath and SelectedName once
                 // Visible turns false.

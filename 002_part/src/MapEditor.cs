@@ -172,7 +172,6 @@ public sealed class MapEditor : Game
     [STAThread]
     private static void Main(string[] args)
     {
-        System.Windows.Forms.Application.EnableVisualStyles();
         using (MapEditor game = new MapEditor())
         {
             try
@@ -339,10 +338,10 @@ public sealed class MapEditor : Game
     {
 
         //Check to see what resolution current display is
-        backBufferWidth = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Width - 120;
+        backBufferWidth = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Width - 120;
         // The back buffer is made 120 pixels smaller than the primary screen in each direction, so
         // the window fits inside the desktop.
-        backBufferHeight = System.Windows.Forms.Screen.PrimaryScreen.Bounds.Height - 120;
+        backBufferHeight = GraphicsAdapter.DefaultAdapter.CurrentDisplayMode.Height - 120;
 
         graphics.SynchronizeWithVerticalRetrace = true;
 
@@ -419,7 +418,8 @@ public sealed class MapEditor : Game
         int CountUnits = 0;
         for (int i = 0; i < this.MapObjects.Count; i++)
         {
-            if (this.MapObjects[i] != null)
+            // Counts only the objects written below, so readers of the count stay in step.
+            if (this.MapObjects[i] != null && this.MapObjects[i].GridX < 128 && this.MapObjects[i].GridZ < 128 && this.MapObjects[i].GridX > 0 && this.MapObjects[i].GridZ > 0)
             {
                 CountUnits += 1;
             }
@@ -473,6 +473,8 @@ public sealed class MapEditor : Game
     {
         for (int i = 0; i < this.Waypoints.Count; i++)
         {
+            // MonoGame's Dispose leaves a component in Game.Components (XNA's took it out).
+            Components.Remove(this.Waypoints[i]);
             this.Waypoints[i].Dispose();
             this.Waypoints[i] = null;
         }
@@ -491,7 +493,8 @@ public sealed class MapEditor : Game
         int CountUnits = 0;
         for (int i = 0; i < this.MapObjects.Count; i++)
         {
-            if (this.MapObjects[i] != null)
+            // Counts only the objects written below, so readers of the count stay in step.
+            if (this.MapObjects[i] != null && this.MapObjects[i].GridX < 128 && this.MapObjects[i].GridZ < 128 && this.MapObjects[i].GridX > 0 && this.MapObjects[i].GridZ > 0)
             {
                 CountUnits += 1;
             }
@@ -558,7 +561,8 @@ public sealed class MapEditor : Game
         int CountWaypoints = 0;
         for (int i = 0; i < this.Waypoints.Count; i++)
         {
-            if (this.Waypoints[i] != null)
+            // Counts only the regions written below, so readers of the count stay in step.
+            if (this.Waypoints[i] != null && this.Waypoints[i].StartX < 128 && this.Waypoints[i].StartZ < 128 && this.Waypoints[i].StartX > 0 && this.Waypoints[i].StartZ > 0)
             {
                 CountWaypoints += 1;
             }
@@ -588,7 +592,8 @@ public sealed class MapEditor : Game
         int CountWaypoints = 0;
         for (int i = 0; i < this.Waypoints.Count; i++)
         {
-            if (this.Waypoints[i] != null)
+            // Counts only the regions written below, so readers of the count stay in step.
+            if (this.Waypoints[i] != null && this.Waypoints[i].StartX < 128 && this.Waypoints[i].StartZ < 128 && this.Waypoints[i].StartX > 0 && this.Waypoints[i].StartZ > 0)
             {
                 CountWaypoints += 1;
             }
@@ -850,7 +855,7 @@ public sealed class MapEditor : Game
             {
                 // Any cell whose height differs from 2048 counts as blocked, so only cells left at
                 // that height are free for placement.
-                if (this.MapView.Terrain.GetHeightMap().GetHeightArray()[this.MapView.Terrain.GetHeightMap().GetArrayPos(x, y)] != 2048f)
+                if (this.MapView.Terrain.GetHeightMap().GetHeights()[this.MapView.Terrain.GetHeightMap().IndexOf(x, y)] != 2048f)
                 {
                     Rectangle tempblock2 = new Rectangle();
                     tempblock2.X = x;
@@ -989,7 +994,7 @@ public sealed class MapEditor : Game
         {
             for (int y = 0; y < 128; y++)
             {
-                if (this.MapView.Terrain.GetHeightMap().GetHeightArray()[this.MapView.Terrain.GetHeightMap().GetArrayPos(x, y)] != 2048f)
+                if (this.MapView.Terrain.GetHeightMap().GetHeights()[this.MapView.Terrain.GetHeightMap().IndexOf(x, y)] != 2048f)
                 {
                     Rectangle tempblock3 = new Rectangle();
                     tempblock3.X = x;
@@ -1147,7 +1152,7 @@ public sealed class MapEditor : Game
 
         // Grid cells map to world space at 64 units per cell, so cell (3, 5) is probed at x=192,
         // z=320, at the terrain's surface height.
-        int marker = this.Markers.PlacementTouch(new Vector3((float)(x * 64), this.MapView.Terrain.GetHeightMap().GetSurfaceElevation(x, z), (float)(z * 64)));
+        int marker = this.Markers.PlacementTouch(new Vector3((float)(x * 64), this.MapView.Terrain.GetHeightMap().GetHeight(x, z), (float)(z * 64)));
         if (marker > -1)
         {
             this.Markers.Positions.RemoveAt(marker);
@@ -1161,11 +1166,11 @@ public sealed class MapEditor : Game
     /// </summary>
     private void CopyMirrorCell(int fromX, int fromZ, int toX, int toZ)
     {
-        int source = this.MapView.Terrain.GetHeightMap().GetCellIndex(fromX, fromZ);
-        int target = this.MapView.Terrain.GetHeightMap().GetCellIndex(toX, toZ);
+        int source = this.MapView.Terrain.GetHeightMap().IndexOf(fromX, fromZ);
+        int target = this.MapView.Terrain.GetHeightMap().IndexOf(toX, toZ);
         // The height array is indexed through GetCellIndex, so source and target refer to the same
         // layout that the mesh rebuild reads.
-        this.MapView.Terrain.GetHeightMap().GetHeightArray()[target] = this.MapView.Terrain.GetHeightMap().GetHeightArray()[source];
+        this.MapView.Terrain.GetHeightMap().GetHeights()[target] = this.MapView.Terrain.GetHeightMap().GetHeights()[source];
         this.CellTypes[toX, toZ] = this.CellTypes[fromX, fromZ];
 
         for (int i = 0; i < this.MapObjects.Count; i++)
@@ -1189,12 +1194,12 @@ public sealed class MapEditor : Game
             }
         }
 
-        int marker = this.Markers.PlacementTouch(new Vector3((float)(fromX * 64), this.MapView.Terrain.GetHeightMap().GetSurfaceElevation(fromX, fromZ), (float)(fromZ * 64)));
+        int marker = this.Markers.PlacementTouch(new Vector3((float)(fromX * 64), this.MapView.Terrain.GetHeightMap().GetHeight(fromX, fromZ), (float)(fromZ * 64)));
         if (marker > -1)
         {
             // The new marker takes the source cell's elevation, not the target's, because the
             // heights were just copied.
-            this.Markers.AddPlacement(new Vector3((float)(toX * 64), this.MapView.Terrain.GetHeightMap().GetSurfaceElevation(fromX, fromZ), (float)(toZ * 64)));
+            this.Markers.AddPlacement(new Vector3((float)(toX * 64), this.MapView.Terrain.GetHeightMap().GetHeight(fromX, fromZ), (float)(toZ * 64)));
         }
     }
 
@@ -1243,8 +1248,8 @@ public sealed class MapEditor : Game
             // repeats this on every frame until it is released.
             this.Tools.ShowMenus(false, false, false, false, false);
             this.Tools.pendingFlatten = true;
-            this.Tools.confirmDialog.SetText(StringResolver.ResolveString(647235488));
-            this.Tools.confirmDialog.Show();
+            this.Tools.confirmDialog.SetTitle(StringResolver.ResolveString(647235488));
+            this.Tools.confirmDialog.ShowDialog();
         }
 
 
@@ -1252,8 +1257,8 @@ public sealed class MapEditor : Game
         {
             this.Tools.ShowMenus(false, false, false, false, false);
             this.Tools.pendingWaterToggle = true;
-            this.Tools.confirmDialog.SetText(StringResolver.ResolveString(647247970));
-            this.Tools.confirmDialog.Show();
+            this.Tools.confirmDialog.SetTitle(StringResolver.ResolveString(647247970));
+            this.Tools.confirmDialog.ShowDialog();
         }
 
 
@@ -1433,7 +1438,7 @@ public sealed class MapEditor : Game
                         Vector3 reposition = this.MapView.Cursor.Position;
                         // The entity is dropped onto the terrain height under the cursor. Its grid
                         // cell is the cursor position divided by the tile size.
-                        reposition.Y = this.MapView.Terrain.GetHeightMap().GetHeight(this.MapView.Cursor.Position.X, this.MapView.Cursor.Position.Z);
+                        reposition.Y = this.MapView.Terrain.GetHeightMap().Sample(this.MapView.Cursor.Position.X, this.MapView.Cursor.Position.Z);
                         this.Entities.Place(reposition, this.ActiveToolId, (int)(this.MapView.Cursor.Position.X / mysquaretile), (int)(this.MapView.Cursor.Position.Z / mysquaretile));
                         this.Dirty = true;
                         this.RebuildBlockedGrid();
@@ -1535,6 +1540,7 @@ public sealed class MapEditor : Game
                             mypos.Y = 0;
                             if (RandomUtil.Distance(markerpos, mypos) < this.MapView.Terrain.GetTileSize() * this.brushWidth)
                             {
+                                Components.Remove(this.Waypoints[i]);
                                 this.Waypoints[i].Dispose();
                                 this.Waypoints[i] = null;
                                 removed = i;
@@ -1840,11 +1846,11 @@ public sealed class MapEditor : Game
         // of the 3D view.
         base.Draw(gameTime);
 
-        this.Tools.ViewMenu.DrawMenu();
-        this.Tools.TerrainMenu.DrawMenu();
-        this.Tools.ObjectMenu.DrawMenu();
-        this.Tools.DecorMenu.DrawMenu();
-        this.Tools.TextureMenu.DrawMenu();
+        this.Tools.ViewMenu.ApplyEntries();
+        this.Tools.TerrainMenu.ApplyEntries();
+        this.Tools.ObjectMenu.ApplyEntries();
+        this.Tools.DecorMenu.ApplyEntries();
+        this.Tools.TextureMenu.ApplyEntries();
 
         DisplayFrameRate();
 
@@ -1877,13 +1883,11 @@ public sealed class MapEditor : Game
 
         float tilesz = this.MapView.Terrain.GetTileSize();
 
-        this.MapView.Terrain.GetHeightMap().GetMeshOffset();
-
         float edgesizeoffset = tilesz * 2;
 
         float edgesizeoffsetbegin = 128f * tilesz * this.worldScale;
 
-        float yclimb = this.MapView.Terrain.GetHeightMap().GetHeight(tp.X, tp.Z) + this.loadheader;
+        float yclimb = this.MapView.Terrain.GetHeightMap().Sample(tp.X, tp.Z) + this.loadheader;
 
 
         if (tp.X < edgesizeoffset) { tp.X = edgesizeoffset; }

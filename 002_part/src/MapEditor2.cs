@@ -484,7 +484,7 @@ public sealed partial class MapEditor2 : GameComponent {
 		Game.Components.Add(resolutionDialog);
 
 		// map list
-		string userPath = System.Windows.Forms.Application.StartupPath + StringResolver.ResolveString(647234388);
+		string userPath = AppContext.BaseDirectory + StringResolver.ResolveString(647234388);
 		// Directory.GetFiles throws if the folder is missing, and nothing here catches that, so
 		// Initialize fails when the folder does not exist.
 		string[] files = Directory.GetFiles(userPath);
@@ -503,7 +503,7 @@ public sealed partial class MapEditor2 : GameComponent {
 		}
 
 		// prefab list
-		string prefabPath = System.Windows.Forms.Application.StartupPath + StringResolver.ResolveString(647234369);
+		string prefabPath = AppContext.BaseDirectory + StringResolver.ResolveString(647234369);
 		string[] files2 = Directory.GetFiles(prefabPath);
 		for (int loop = 0; loop < files2.Length; loop++) {
 			try {
@@ -603,10 +603,10 @@ public sealed partial class MapEditor2 : GameComponent {
 
 				CloseMenus(false, true, false, false, false);
 				try {
-					System.Diagnostics.Process.Start(System.Windows.Forms.Application.StartupPath + StringResolver.ResolveString(647235000));
+					System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(AppContext.BaseDirectory + StringResolver.ResolveString(647235000)) { UseShellExecute = true });
 				}
 				catch {
-					System.Windows.Forms.MessageBox.Show(StringResolver.ResolveString(647234964));
+					builder.AppendLine(StringResolver.ResolveString(647234964)); messageCount++;
 				}
 			}
 
@@ -805,11 +805,11 @@ public sealed partial class MapEditor2 : GameComponent {
 				// Camera height tells the two views apart: below 10000 the camera moves to 10002
 				// above the map centre for the top view, and above it the camera returns to 2798
 				// for the angled view.
-				if (editor.Camera.Position.Y < 10000f) {
-					editor.Camera.Position = new Vector3(center.X, 10002f, center.Z);
+				if (editor.Camera.Focus.Y < 10000f) {
+					editor.Camera.Focus = new Vector3(center.X, 10002f, center.Z);
 					// The look target is offset by 1 on Z so the view direction is not exactly
 					// parallel to Vector3.Up, which would give LookAt a degenerate basis.
-					editor.Camera.LookAt(editor.Camera.Position, new Vector3(center.X, center.Y - 500f, center.Z - 1f), Vector3.Up);
+					editor.Camera.SetLookAt(editor.Camera.Focus, new Vector3(center.X, center.Y - 500f, center.Z - 1f), Vector3.Up);
 					CameraButton.Text = StringResolver.ResolveString(647235138);
 					CameraButton.IsActive = true;
 					switched = true;
@@ -817,10 +817,10 @@ public sealed partial class MapEditor2 : GameComponent {
 
 				// The switched flag keeps this branch from undoing the move just made; a height of
 				// exactly 10000 matches neither branch, so nothing changes.
-				if (!switched && editor.Camera.Position.Y > 10000f) {
+				if (!switched && editor.Camera.Focus.Y > 10000f) {
 					editor.sentinelHeight = 2048f;
-					editor.Camera.Position = new Vector3(center.X, center.Y, center.Z);
-					editor.Camera.LookAt(editor.Camera.Position, new Vector3(center.X, center.Y - 700f, center.Z - 500f), Vector3.Up);
+					editor.Camera.Focus = new Vector3(center.X, center.Y, center.Z);
+					editor.Camera.SetLookAt(editor.Camera.Focus, new Vector3(center.X, center.Y - 700f, center.Z - 500f), Vector3.Up);
 					CameraButton.IsActive = false;
 					CameraButton.Text = StringResolver.ResolveString(647240802);
 				}
@@ -864,7 +864,7 @@ public sealed partial class MapEditor2 : GameComponent {
 					pendingMapClear = false;
 					ResetButton.IsSelected = false;
 					editor.Markers.Clear();
-					editor.Waypoints.Clear();
+					editor.ClearWaypoints();
 					messageCount = 0;
 					builder.Clear();
 					editor.Window.Title = StringResolver.ResolveString(647235086);
@@ -905,7 +905,7 @@ public sealed partial class MapEditor2 : GameComponent {
 
 					// After saving, the map list is rebuilt with the same trimming as in
 					// Initialize so the new name appears without a restart.
-					string mapPath = System.Windows.Forms.Application.StartupPath + StringResolver.ResolveString(647234388);
+					string mapPath = AppContext.BaseDirectory + StringResolver.ResolveString(647234388);
 					string[] mapFiles = Directory.GetFiles(mapPath);
 					MapList.Lines.Clear();
 					for (int loop = 0; loop < mapFiles.Length; loop++) {
@@ -1011,15 +1011,13 @@ public sealed partial class MapEditor2 : GameComponent {
 				}
 
 				try {
-					System.Diagnostics.Process.Start(System.Windows.Forms.Application.StartupPath + StringResolver.ResolveString(647235376));
-					// Minimising assumes the XNA window handle maps to a Windows Forms Form; if it
-					// does not, the cast or the property access throws and shows the same error
-					// box as a failed launch.
-					System.Windows.Forms.Form window = (System.Windows.Forms.Form)System.Windows.Forms.Control.FromHandle(editor.Window.Handle);
-					window.WindowState = System.Windows.Forms.FormWindowState.Minimized;
+					System.Diagnostics.Process.Start(new System.Diagnostics.ProcessStartInfo(AppContext.BaseDirectory + StringResolver.ResolveString(647235376)) { UseShellExecute = true });
+					// The window handle is the SDL window; if minimising it fails, the same message
+					// as a failed launch is recorded.
+					SDL_MinimizeWindow(editor.Window.Handle);
 				}
 				catch {
-					System.Windows.Forms.MessageBox.Show(StringResolver.ResolveString(647235344));
+					builder.AppendLine(StringResolver.ResolveString(647235344)); messageCount++;
 				}
 			}
 
@@ -1318,7 +1316,7 @@ public sealed partial class MapEditor2 : GameComponent {
 				RegenerateButton.WasClicked = false;
 				RegenerateButton.ClickCooldown = 30;
 
-				editor.MapView.Terrain.GetHeightMap().Generate();
+				editor.MapView.Terrain.GetHeightMap().Generate(1f);
 				editor.MapView.Terrain.Rebuild();
 				editor.RebuildBlockedGrid();
 				editor.Dirty = true;
@@ -1355,7 +1353,7 @@ public sealed partial class MapEditor2 : GameComponent {
 				bottom += editor.brushWidth / 2;
 
 				paintCooldown = 10;
-				editor.MapView.Terrain.GetHeightMap().ApplyBrush(left, top, right, bottom);
+				editor.MapView.Terrain.GetHeightMap().SmoothRegion(left, top, right, bottom);
 				editor.MapView.Terrain.Rebuild();
 				editor.RebuildBlockedGrid();
 				editor.Dirty = true;

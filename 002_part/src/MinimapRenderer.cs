@@ -51,12 +51,12 @@ public sealed class MinimapRenderer : DrawableGameComponent
                         {
                             if (Mouse.GetState().Y < (h))
                             {
-                                _ui.Camera.Reset();
-                                _ui.Camera.Position.X = Mouse.GetState().X - (w - 256);
-                                _ui.Camera.Position.Z = Mouse.GetState().Y - (h - 256) + 15;
+                                _ui.Camera.ResetVelocity();
+                                _ui.Camera.Focus.X = Mouse.GetState().X - (w - 256);
+                                _ui.Camera.Focus.Z = Mouse.GetState().Y - (h - 256) + 15;
 
-                                _ui.Camera.Position.X *= _ui.MapView.Terrain.GetCellSize() / 2;
-                                _ui.Camera.Position.Z *= _ui.MapView.Terrain.GetCellSize() / 2;
+                                _ui.Camera.Focus.X *= _ui.MapView.Terrain.GetCellSize() / 2;
+                                _ui.Camera.Focus.Z *= _ui.MapView.Terrain.GetCellSize() / 2;
                             }
                         }
                     }
@@ -70,8 +70,8 @@ public sealed class MinimapRenderer : DrawableGameComponent
     public void SaveMinimapPng()
     {
         // retrieve the path where minimap texture will be saved
-        string path = System.Windows.Forms.Application.StartupPath;
-        using (System.IO.Stream file = System.IO.File.Create(path + "\\minimap.png"))
+        string path = System.AppContext.BaseDirectory;
+        using (System.IO.Stream file = System.IO.File.Create(path + "minimap.png"))
         {
             _minimapTexture.SaveAsPng(file,256,256);
         }
@@ -106,9 +106,9 @@ public sealed class MinimapRenderer : DrawableGameComponent
         }
 
         if (_ui.IsWideView)
-            _batch.Draw(_arrowTexture, new Rectangle(_ui.Camera.PosXNoTarget*2 - 48, _ui.Camera.PosYNoTarget*2 - 32-25, 96, 64), Color.White);
+            _batch.Draw(_arrowTexture, new Rectangle(_ui.Camera.TileX*2 - 48, _ui.Camera.TileZ*2 - 32-25, 96, 64), Color.White);
         if (!_ui.IsWideView)
-            _batch.Draw(_arrowTexture, new Rectangle(_ui.Camera.PosXNoTarget * 2 - 40, _ui.Camera.PosYNoTarget * 2 - 32 - 25, 80, 64), Color.White);
+            _batch.Draw(_arrowTexture, new Rectangle(_ui.Camera.TileX * 2 - 40, _ui.Camera.TileZ * 2 - 32 - 25, 80, 64), Color.White);
 
         _batch.End();
 
@@ -120,8 +120,8 @@ public sealed class MinimapRenderer : DrawableGameComponent
     {
         Matrix proj = Matrix.CreatePerspectiveFieldOfView(MathHelper.ToRadians(1), 1.0f, 1, 4000000);
         Vector3 up = Vector3.Zero;
-        up.X = _ui.MapView.Terrain.GetSize() / 2f - 30f;
-        up.Z = _ui.MapView.Terrain.GetSize() / 2f + 630f;
+        up.X = _ui.MapView.Terrain.GetWorldSize() / 2f - 30f;
+        up.Z = _ui.MapView.Terrain.GetWorldSize() / 2f + 630f;
 
 
         up.Y = _ui.MapView.Terrain.GetHeightMap().Sample(up.X, up.Z) + 460000f;

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -120,7 +119,7 @@ public sealed class SceneModelComponent : DrawableGameComponent
 
         // The running StatusCode counter is appended to the name so each submitted object gets a
         // distinct name. The counter is increased right after use.
-        Scene_Object = new SynapseGaming.LightingSystem.Rendering.SceneObject( SceneModel, (Effect)Host.Overview.Effects[this.VariantIndex], Template.Name + Convert.ToString( Host.StatusCode ) );
+        Scene_Object = new SynapseGaming.LightingSystem.Rendering.SceneObject( SceneModel, (Effect)Host.Overview.MaterialEffects[this.VariantIndex], Template.Name + Convert.ToString( Host.StatusCode ) );
         Host.StatusCode++;
         Scene_Object.UpdateType = (SynapseGaming.LightingSystem.Core.UpdateType)1;
         Scene_Object.Visibility = (SynapseGaming.LightingSystem.Core.ObjectVisibility)7;

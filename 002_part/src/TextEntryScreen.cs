@@ -33,7 +33,8 @@ public sealed class TextEntryScreen : ImageButton
 
     protected override void LoadContent()
     {
-        LoadTextures("", "");
+        // The box is the editor's dialog body, as ChoiceDialog draws it; an empty asset name cannot load.
+        LoadTextures(StringResolver.ResolveString(647253689), StringResolver.ResolveString(647253689));
 
         box = Game.Content.Load<Texture2D>("CommandInfo");
         box2 = Game.Content.Load<Texture2D>("CommandBox");

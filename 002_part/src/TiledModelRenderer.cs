@@ -30,8 +30,8 @@ public sealed class TiledModelRenderer : DrawableGameComponent {
 		foreach (ModelMesh mesh in model.Meshes) {
 			foreach (BasicEffect effect in mesh.Effects) {
 				Vector3 vector = Origin;
-				vector.X += (float)column * editor.MapView.rt.yk();
-				vector.Z += (float)row * editor.MapView.rt.yk();
+				vector.X += (float)column * editor.MapView.Terrain.GetTileSize();
+				vector.Z += (float)row * editor.MapView.Terrain.GetTileSize();
 				// Rotates 90 degrees about X so the model lies flat on the XZ plane before it is
 				// moved to the tile.
 				effect.World = Matrix.CreateRotationX(MathHelper.ToRadians(90f)) * Matrix.CreateTranslation(vector);
@@ -58,8 +58,8 @@ public sealed class TiledModelRenderer : DrawableGameComponent {
 					foreach (ModelMesh mesh in model.Meshes) {
 						foreach (BasicEffect effect in mesh.Effects) {
 							Vector3 vector = Origin;
-							vector.X += (float)i * editor.MapView.rt.yk();
-							vector.Z += (float)j * editor.MapView.rt.yk();
+							vector.X += (float)i * editor.MapView.Terrain.GetTileSize();
+							vector.Z += (float)j * editor.MapView.Terrain.GetTileSize();
 							effect.World = Matrix.CreateRotationX(MathHelper.ToRadians(90f)) * Matrix.CreateTranslation(vector);
 							effect.TextureEnabled = true;
 							effect.Texture = texture;

@@ -27,6 +27,8 @@ public sealed class UnitData
     public Vector3 Offset;
     public Ability[] Abilities;
     public int Scale2 = 1;
+    // The footprint in cells, as the placement and block-grid code calls it.
+    public int Size { get { return Scale2; } }
     public AttackPattern Team;
     public string Icon;
     public string Model;
@@ -43,7 +45,7 @@ public sealed class FileCipher
 {
     public static string GetPassphrase()
     {
-        return "CIPHER_PASSPHRASE";
+        return "ENCRYPTION_KEY_PLACEHOLDER";
     }
 
     public static List<string> ReadLines(System.IO.StreamReader reader)
@@ -96,7 +98,8 @@ public sealed class FileCipher
         System.Security.Cryptography.CryptoStream cryptoStream = new System.Security.Cryptography.CryptoStream(fsIn, decryptor, System.Security.Cryptography.CryptoStreamMode.Read);
 
         byte[] readBytes = new byte[fsIn.Length];
-        int read = cryptoStream.Read(readBytes, 0, (int)fsIn.Length);
+        // .NET's CryptoStream may hand the plain text over in several reads, so it reads to the end.
+        int read = cryptoStream.ReadAtLeast(readBytes, (int)fsIn.Length, false);
 
         System.IO.FileStream fsOut = new System.IO.FileStream(outputFile, System.IO.FileMode.Create, System.IO.FileAccess.Write);
         fsOut.Write(readBytes, 0, read);

@@ -99,8 +99,9 @@ namespace Meridian___New_World.Engine.Map
             // Plaintext is never longer than ciphertext, so a buffer of the input length is
             // enough.
             byte[] bytes = new byte[(int)FStIn.Length];
-            // A single Read is trusted to return all data; only the returned count is written out.
-            int numBytesReadOfBytes = cStream.Read(bytes, 0, (int)FStIn.Length);
+            // .NET's CryptoStream may return the data over several reads, so it reads to the end; only
+            // the returned count is written out.
+            int numBytesReadOfBytes = cStream.ReadAtLeast(bytes, (int)FStIn.Length, false);
 
             FileStream FStOut = new FileStream(outputFile,
                 FileMode.Create, FileAccess.Write);

@@ -1,0 +1,385 @@
+// Placeholder generator, run by the game's build (README: "Content"). The game's art, sound and
+// engine scenes are not in the repository, so every asset the code loads gets a blank stand-in:
+// one MonoGame XNB file (DesktopGL, format 5, uncompressed) per "Type name" line of Assets.txt.
+// It also encrypts the default commander profile with the game's own Encrypter.
+// Usage: ContentPlaceholders <asset list> <content folder> [<plain profile> <encrypted profile>]
+using System;
+using System.IO;
+using System.Text;
+using Meridian___New_World.Engine.Map;
+
+namespace ContentPlaceholders
+{
+    static class Program
+    {
+        const string Xna = "Microsoft.Xna.Framework.Content.";
+
+        static int Main(string[] args)
+        {
+            int count = 0;
+            foreach (string line in File.ReadAllLines(args[0]))
+            {
+                if (line.Trim().Length == 0)
+                    continue;
+                int space = line.IndexOf(' ');
+                string type = line.Substring(0, space), name = line.Substring(space + 1).Trim();
+                // The music is XACT (settings, sound bank, wave bank), not XNB.
+                if (type == "XactMusic")
+                {
+                    Xact.WriteMusic(Path.Combine(args[1], name), Path.GetFileName(name), 1);
+                    count++;
+                    continue;
+                }
+                byte[] xnb = Placeholder(type, name);
+                // Fonts are built by the content builder (Fonts/Fonts.mgcb), not here.
+                if (xnb == null)
+                    continue;
+                string path = Path.Combine(args[1], name.Replace('\\', '/') + ".xnb");
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllBytes(path, xnb);
+                count++;
+            }
+            if (args.Length > 3)
+                Encrypter.EncryptFile(args[2], args[3]);
+            Console.WriteLine("ContentPlaceholders: " + count + " placeholders in " + args[1]);
+            return 0;
+        }
+
+        static byte[] Placeholder(string type, string name)
+        {
+            switch (type)
+            {
+                case "Texture2D": return Xnb(new[] { Xna + "Texture2DReader" }, 0, w => Texture2D(w, name));
+                case "Texture3D": return Xnb(new[] { Xna + "Texture3DReader" }, 0, Texture3D);
+                case "SoundEffect": return Xnb(new[] { Xna + "SoundEffectReader" }, 0, SoundEffect);
+                case "Effect": return Xnb(new[] { Xna + "EffectReader" }, 0, w => { byte[] e = Effect(); w.Write(e.Length); w.Write(e); });
+                case "Model": return Model(name);
+                case "Scene": return Blank("SynapseGaming.LightingSystem.Content.SceneReader, SunBurn");
+                case "SceneEnvironment": return Blank("SynapseGaming.LightingSystem.Content.SceneEnvironmentReader, SunBurn");
+                case "SasEffect": return Blank("SynapseGaming.LightingSystem.Content.SasEffectReader, SunBurn");
+                case "ContentRepository": return Blank("SynapseGaming.LightingSystem.Content.ContentRepositoryReader, SunBurn");
+                case "SkinnedModel": return Blank("SgMotion.Content.SkinnedModelReader, SgMotion");
+                case "SpriteFont": return null;
+            }
+            throw new InvalidDataException("No placeholder for content type " + type + " (" + name + ")");
+        }
+
+        // XNB container: header, the list of type readers, the shared resource count, then the
+        // asset as reader index (1-based) and payload; the body writes any shared resources after it.
+        static byte[] Xnb(string[] readers, int sharedResources, Action<BinaryWriter> body)
+        {
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms);
+            w.Write(Encoding.ASCII.GetBytes("XNBd"));
+            w.Write((byte)5);
+            w.Write((byte)0);
+            w.Write(0);
+            w.Write7BitEncodedInt(readers.Length);
+            foreach (string reader in readers)
+            {
+                w.Write(reader);
+                w.Write(0);
+            }
+            w.Write7BitEncodedInt(sharedResources);
+            w.Write7BitEncodedInt(1);
+            body(w);
+            w.Flush();
+            byte[] bytes = ms.ToArray();
+            BitConverter.GetBytes(bytes.Length).CopyTo(bytes, 6);
+            return bytes;
+        }
+
+        // A stand-in type whose reader reads nothing.
+        static byte[] Blank(string reader)
+        {
+            return Xnb(new[] { reader }, 0, w => { });
+        }
+
+        // 4x4, Color format, premultiplied alpha. GUI art is drawn by SpriteBatch over other GUI
+        // art, so a dark translucent grey keeps panels and buttons visible and text readable. The
+        // game's two plain squares (a fade to black, a square it tints) keep their names' colour.
+        static void Texture2D(BinaryWriter w, string name)
+        {
+            byte[] rgba = { 64, 64, 64, 128 };
+            if (name.Replace('\\', '/') == "Textures/BlackSquare")
+                rgba = new byte[] { 0, 0, 0, 255 };
+            else if (name.Replace('\\', '/') == "Textures/Square")
+                rgba = new byte[] { 255, 255, 255, 255 };
+            w.Write(0);
+            w.Write(4);
+            w.Write(4);
+            w.Write(1);
+            w.Write(4 * 4 * 4);
+            for (int i = 0; i < 16; i++)
+                w.Write(rgba);
+        }
+
+        // 2x2x2 mid-grey noise volume, Color format.
+        static void Texture3D(BinaryWriter w)
+        {
+            w.Write(0);
+            w.Write(2);
+            w.Write(2);
+            w.Write(2);
+            w.Write(1);
+            w.Write(2 * 2 * 2 * 4);
+            for (int i = 0; i < 8; i++)
+                w.Write(new byte[] { 128, 128, 128, 255 });
+        }
+
+        // 0.1 s of silence: 16-bit mono PCM at 22050 Hz (WAVEFORMATEX header).
+        static void SoundEffect(BinaryWriter w)
+        {
+            const int rate = 22050, samples = rate / 10;
+            w.Write(18);
+            w.Write((short)1);
+            w.Write((short)1);
+            w.Write(rate);
+            w.Write(rate * 2);
+            w.Write((short)2);
+            w.Write((short)16);
+            w.Write((short)0);
+            w.Write(samples * 2);
+            w.Write(new byte[samples * 2]);
+            w.Write(0);
+            w.Write(samples);
+            w.Write(100);
+        }
+
+        // One root bone and one mesh with one part, as the callers expect (Bones, Meshes[0],
+        // MeshParts[0], mesh.Effects holding a BasicEffect). Models\Plane is the flat 2x2 quad the
+        // game lays on the ground for markers; every other model is a single degenerate triangle
+        // that draws nothing.
+        static byte[] Model(string name)
+        {
+            bool plane = name.Replace('\\', '/') == "Models/Plane";
+            string[] readers = { Xna + "ModelReader", Xna + "StringReader", Xna + "VertexBufferReader",
+                Xna + "VertexDeclarationReader", Xna + "IndexBufferReader", Xna + "BasicEffectReader" };
+            return Xnb(readers, 3, w =>
+            {
+                w.Write(1u);                        // bones
+                w.Write7BitEncodedInt(2);
+                w.Write("Root");
+                WriteMatrixIdentity(w);
+                w.Write((byte)0);                   // parent: none
+                w.Write(0u);                        // children
+                // The dropship's second mesh takes its own effect (Dropship.cs).
+                int meshes = name.Replace('\\', '/') == "Models/Army/Dropship" ? 2 : 1;
+                w.Write(meshes);
+                for (int m = 0; m < meshes; m++)
+                {
+                    w.Write7BitEncodedInt(2);
+                    w.Write("Mesh");
+                    w.Write((byte)1);                   // parent bone: Root
+                    w.Write(0f); w.Write(0f); w.Write(0f); w.Write(plane ? 1.5f : 0f);
+                    w.Write7BitEncodedInt(0);           // tag
+                    w.Write(1);                         // parts
+                    w.Write(0);
+                    w.Write(plane ? 4 : 3);
+                    w.Write(0);
+                    w.Write(plane ? 4 : 1);
+                    w.Write7BitEncodedInt(0);           // tag
+                    w.Write7BitEncodedInt(1);           // vertex buffer: shared resource 1
+                    w.Write7BitEncodedInt(2);           // index buffer
+                    w.Write7BitEncodedInt(3);           // effect
+                }
+                w.Write((byte)1);                   // root bone
+                w.Write7BitEncodedInt(0);           // tag
+
+                // Shared resource 1: VertexPositionNormalTexture vertices.
+                w.Write7BitEncodedInt(3);
+                w.Write(32);
+                w.Write(3);
+                w.Write(0); w.Write(2); w.Write(0); w.Write(0);    // Vector3 Position
+                w.Write(12); w.Write(2); w.Write(3); w.Write(0);   // Vector3 Normal
+                w.Write(24); w.Write(1); w.Write(2); w.Write(0);   // Vector2 TextureCoordinate
+                float[][] vertices = plane
+                    ? new[] { new float[] { -1, 1, 0, 0 }, new float[] { 1, 1, 1, 0 }, new float[] { -1, -1, 0, 1 }, new float[] { 1, -1, 1, 1 } }
+                    : new[] { new float[] { 0, 0, 0, 0 }, new float[] { 0, 0, 0, 0 }, new float[] { 0, 0, 0, 0 } };
+                w.Write((uint)vertices.Length);
+                foreach (float[] v in vertices)
+                {
+                    w.Write(v[0]); w.Write(v[1]); w.Write(0f);
+                    w.Write(0f); w.Write(0f); w.Write(1f);
+                    w.Write(v[2]); w.Write(v[3]);
+                }
+
+                // Shared resource 2: 16-bit indices.
+                // The quad's two triangles are listed in both windings, so it shows from either side.
+                short[] indices = plane ? new short[] { 0, 1, 2, 1, 3, 2, 0, 2, 1, 1, 2, 3 } : new short[] { 0, 1, 2 };
+                w.Write7BitEncodedInt(5);
+                w.Write(true);
+                w.Write(indices.Length * 2);
+                foreach (short i in indices)
+                    w.Write(i);
+
+                // Shared resource 3: a white, untextured BasicEffect.
+                w.Write7BitEncodedInt(6);
+                w.Write("");
+                w.Write(1f); w.Write(1f); w.Write(1f);
+                w.Write(0f); w.Write(0f); w.Write(0f);
+                w.Write(0f); w.Write(0f); w.Write(0f);
+                w.Write(16f);
+                w.Write(1f);
+                w.Write(false);
+            });
+        }
+
+        static void WriteMatrixIdentity(BinaryWriter w)
+        {
+            for (int i = 0; i < 16; i++)
+                w.Write(i % 5 == 0 ? 1f : 0f);
+        }
+
+        static byte[] effect;
+
+        // MonoGame's own compiled BasicEffect (OpenGL), with the parameters and the technique the
+        // game's four effects are asked for added, so that every lookup finds an entry. The added
+        // parameters feed no shader: these effects draw nothing visible.
+        static byte[] Effect()
+        {
+            if (effect != null)
+                return effect;
+            MemoryStream source = new MemoryStream();
+            using (Stream s = typeof(Microsoft.Xna.Framework.Game).Assembly.GetManifestResourceStream(
+                "Microsoft.Xna.Framework.Platform.Graphics.Effect.Resources.BasicEffect.ogl.mgfxo"))
+                s.CopyTo(source);
+            byte[] b = source.ToArray();
+            BinaryReader r = new BinaryReader(new MemoryStream(b));
+            r.BaseStream.Position = 10;
+            int buffers = r.ReadInt32();
+            for (int i = 0; i < buffers; i++)
+            {
+                r.ReadString();
+                r.ReadInt16();
+                int n = r.ReadInt32();
+                r.BaseStream.Position += n * 6;
+            }
+            int shaders = r.ReadInt32();
+            for (int i = 0; i < shaders; i++)
+                SkipShader(r);
+            int parametersAt = (int)r.BaseStream.Position;
+            int parameters = r.ReadInt32();
+            for (int i = 0; i < parameters; i++)
+                SkipParameter(r);
+            int techniquesAt = (int)r.BaseStream.Position;
+            int techniques = r.ReadInt32();
+            int firstTechnique = (int)r.BaseStream.Position;
+            r.ReadString();
+            int firstTechniqueBody = (int)r.BaseStream.Position;
+            SkipTechniqueBody(r);
+            int firstTechniqueEnd = (int)r.BaseStream.Position;
+            for (int i = 1; i < techniques; i++)
+            {
+                r.ReadString();
+                SkipTechniqueBody(r);
+            }
+            int end = (int)r.BaseStream.Position;
+
+            MemoryStream ms = new MemoryStream();
+            BinaryWriter w = new BinaryWriter(ms);
+            w.Write(b, 0, parametersAt);
+            w.Write(parameters + 9);
+            w.Write(b, parametersAt + 4, techniquesAt - parametersAt - 4);
+            WriteParameter(w, 0, 3, "Timer", 1, 1, 0);                 // Holo
+            WriteParameter(w, 3, 7, "NoiseTex", 0, 0, 0);
+            WriteParameter(w, 2, 3, "worldViewProjection", 4, 4, 0);   // SkyBox
+            WriteParameter(w, 3, 7, "baseTexture", 0, 0, 0);
+            WriteParameter(w, 2, 3, "world_matrices", 4, 4, 3);        // Thruster flames
+            WriteParameter(w, 1, 3, "thrust_color", 1, 4, 2);
+            WriteParameter(w, 0, 3, "ticks", 1, 1, 0);
+            WriteParameter(w, 3, 8, "noise_texture", 0, 0, 0);
+            WriteParameter(w, 3, 7, "mask_texture", 0, 0, 0);
+            w.Write(techniques + 1);
+            w.Write(b, firstTechnique, end - firstTechnique);
+            w.Write("thrust_technique");
+            w.Write(b, firstTechniqueBody, firstTechniqueEnd - firstTechniqueBody);
+            w.Write(b, end, b.Length - end);
+            w.Flush();
+            effect = ms.ToArray();
+            // A key of its own: the device caches effects by this key, and the stock BasicEffect
+            // already holds MonoGame's.
+            BitConverter.GetBytes(0x4D4E5750).CopyTo(effect, 6);
+            return effect;
+        }
+
+        static void SkipShader(BinaryReader r)
+        {
+            r.ReadBoolean();
+            int length = r.ReadInt32();
+            r.BaseStream.Position += length;
+            int samplers = r.ReadByte();
+            for (int i = 0; i < samplers; i++)
+            {
+                r.BaseStream.Position += 3;
+                if (r.ReadBoolean())
+                    r.BaseStream.Position += 3 + 4 + 1 + 4 + 4 + 4;
+                r.ReadString();
+                r.ReadByte();
+            }
+            int cbuffers = r.ReadByte();
+            r.BaseStream.Position += cbuffers;
+            int attributes = r.ReadByte();
+            for (int i = 0; i < attributes; i++)
+            {
+                r.ReadString();
+                r.BaseStream.Position += 4;
+            }
+        }
+
+        static void SkipParameter(BinaryReader r)
+        {
+            r.ReadByte();
+            int type = r.ReadByte();
+            r.ReadString();
+            r.ReadString();
+            r.ReadInt32();
+            int rows = r.ReadByte(), columns = r.ReadByte();
+            int elements = r.ReadInt32();
+            for (int i = 0; i < elements; i++)
+                SkipParameter(r);
+            int members = r.ReadInt32();
+            for (int i = 0; i < members; i++)
+                SkipParameter(r);
+            if (elements == 0 && members == 0 && type >= 1 && type <= 3)
+                r.BaseStream.Position += rows * columns * 4;
+        }
+
+        static void SkipTechniqueBody(BinaryReader r)
+        {
+            r.ReadInt32();
+            int passes = r.ReadInt32();
+            for (int i = 0; i < passes; i++)
+            {
+                r.ReadString();
+                r.ReadInt32();
+                r.BaseStream.Position += 8;
+                if (r.ReadBoolean())
+                    r.BaseStream.Position += 3 + 4 + 3 + 4 + 4;
+                if (r.ReadBoolean())
+                    r.BaseStream.Position += 4 + 1 + 1 + 1 + 4 + 1 + 1 + 1 + 1 + 4 + 1 + 4 + 1;
+                if (r.ReadBoolean())
+                    r.BaseStream.Position += 1 + 4 + 1 + 1 + 1 + 4;
+            }
+        }
+
+        // class: 0 scalar, 1 vector, 2 matrix, 3 object; type: 3 single, 7 texture2D, 8 texture3D.
+        // An array (elements > 0) holds that many copies of the same parameter.
+        static void WriteParameter(BinaryWriter w, byte cls, byte type, string name, int rows, int columns, int elements)
+        {
+            w.Write(cls);
+            w.Write(type);
+            w.Write(name);
+            w.Write("");
+            w.Write(0);
+            w.Write((byte)rows);
+            w.Write((byte)columns);
+            w.Write(elements);
+            for (int i = 0; i < elements; i++)
+                WriteParameter(w, cls, type, "", rows, columns, 0);
+            w.Write(0);
+            if (elements == 0 && type == 3)
+                w.Write(new byte[rows * columns * 4]);
+        }
+    }
+}
