@@ -1,7 +1,8 @@
 #!/usr/bin/env bash
 # Installs what these machines lack to build, test and run the three programs. Safe to run twice.
 set -euo pipefail
-pkgs="libsdl2-2.0-0 libopenal1 libgl1-mesa-dri xvfb xauth mono-complete fonts-dejavu-core"
+# libfreetype-dev and libopenal-dev give the unversioned library names that the font builder and MonoGame look for on Arm.
+pkgs="libsdl2-2.0-0 libopenal1 libopenal-dev libfreetype-dev libgl1-mesa-dri xvfb xauth mono-complete fonts-dejavu-core"
 missing=""
 for p in $pkgs; do dpkg -s "$p" >/dev/null 2>&1 || missing="$missing $p"; done
 if [ -n "$missing" ]; then

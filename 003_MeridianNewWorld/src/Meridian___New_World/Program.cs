@@ -1,5 +1,4 @@
 using System;
-using System.Windows.Forms;
 
 namespace Meridian___New_World
 {
@@ -11,7 +10,6 @@ namespace Meridian___New_World
         [STAThread]
         static void Main(string[] args)
         {
-            Application.EnableVisualStyles();
             // The using block disposes the game once Run returns, when the window closes.
             using (Main game = new Main())
             {

@@ -1,8 +1,9 @@
 // Placeholder generator, run by the game's build (README: "Content"). The game's art, sound and
 // engine scenes are not in the repository, so every asset the code loads gets a blank stand-in:
 // one MonoGame XNB file (DesktopGL, format 5, uncompressed) per "Type name" line of Assets.txt.
-// It also encrypts the default commander profile with the game's own Encrypter.
-// Usage: ContentPlaceholders <asset list> <content folder> [<plain profile> <encrypted profile>]
+// It also encrypts the default commander profile with the game's own Encrypter, and writes the
+// shipped maps (see Maps below) in MapLoader's layout, encrypted the same way.
+// Usage: ContentPlaceholders <asset list> <content folder> [<plain profile> <encrypted profile> [<maps folder>]]
 using System;
 using System.IO;
 using System.Text;
@@ -41,8 +42,73 @@ namespace ContentPlaceholders
             }
             if (args.Length > 3)
                 Encrypter.EncryptFile(args[2], args[3]);
+            if (args.Length > 4)
+                WriteMaps(args[4]);
             Console.WriteLine("ContentPlaceholders: " + count + " placeholders in " + args[1]);
             return 0;
+        }
+
+        // The shipped maps: file (under Maps/), header ("SKR" skirmish, "" custom game), tileset,
+        // start tiles (player n at index n-1; each gets a Shardium_Mine, the start marker, and a
+        // Trooper), then one Shardium field per start. No locations and no script (deathmatch).
+        static readonly (string File, string Header, int Tileset, int[] Starts)[] Maps =
+        {
+            ("Skirmish/Twin Rivers", "SKR", 0, new[] { 20, 20, 107, 107 }),
+            ("Skirmish/Dune Cross", "SKR", 1, new[] { 20, 64, 107, 64, 64, 20, 64, 107 }),
+            ("Frozen Pass", "", 2, new[] { 24, 100, 104, 28 }),
+        };
+
+        // MapLoader.LoadMap's layout, one value a line: [header], tileset, 128x128 heights (index
+        // z*128+x), 128x128 layer bytes (x outer), units {id, tileX, tileZ, player} (9999 is a
+        // Shardium field), location count 0, script length 0, then decor {type, x, y, z, dir, size}
+        // to the end. With no locations the skirmish preview reads the same file alike: it takes
+        // the location count as its decor count and stops at the script length.
+        static void WriteMaps(string folder)
+        {
+            foreach (var map in Maps)
+            {
+                StringBuilder t = new StringBuilder();
+                if (map.Header.Length > 0)
+                    t.AppendLine(map.Header);
+                t.AppendLine(map.Tileset.ToString());
+                for (int z = 0; z < 128; z++)
+                    for (int x = 0; x < 128; x++)
+                        t.AppendLine(Height(x, z).ToString(System.Globalization.CultureInfo.InvariantCulture));
+                for (int x = 0; x < 128; x++)
+                    for (int z = 0; z < 128; z++)
+                        t.AppendLine(((x / 16 + z / 16) % 4).ToString());
+                int starts = map.Starts.Length / 2;
+                t.AppendLine((starts * 4).ToString());
+                for (int p = 0; p < starts; p++)
+                {
+                    int sx = map.Starts[p * 2], sz = map.Starts[p * 2 + 1];
+                    int dx = sx < 64 ? 1 : -1, dz = sz < 64 ? 1 : -1;
+                    foreach (int[] u in new[] { new[] { 0, sx, sz }, new[] { 15, sx + 4 * dx, sz + 4 * dz },
+                        new[] { 12, sx + 7 * dx, sz }, new[] { 9999, sx + 7 * dx, sz } })
+                        t.AppendLine(u[0] + "\n" + u[1] + "\n" + u[2] + "\n" + (p + 1));
+                }
+                t.AppendLine("0");
+                t.AppendLine("0");
+                // Decor: a ring of scenery around the middle of the map.
+                for (int i = 0; i < 12; i++)
+                {
+                    double a = i * Math.PI / 6;
+                    int x = 64 + (int)Math.Round(Math.Cos(a) * 30), z = 64 + (int)Math.Round(Math.Sin(a) * 30);
+                    t.AppendLine(i % 4 + "\n" + x * 64 + "\n" + Height(x, z) + "\n" + z * 64 + "\n" + i * 30 + "\n" + (1 + i % 3));
+                }
+                string path = Path.Combine(folder, map.File + ".mnwmap");
+                Directory.CreateDirectory(Path.GetDirectoryName(path));
+                File.WriteAllText(path + ".txt", t.ToString());
+                Encrypter.EncryptFile(path + ".txt", path);
+                File.Delete(path + ".txt");
+            }
+        }
+
+        // Units walk only on the flat level (2048, where the map editor places the ground); a rock
+        // ridge across the middle (tiles 60..67 by 44..83) stands 128 higher and blocks the way.
+        static int Height(int x, int z)
+        {
+            return x >= 60 && x < 68 && z >= 44 && z < 84 ? 2176 : 2048;
         }
 
         static byte[] Placeholder(string type, string name)

@@ -330,7 +330,7 @@ namespace Engine.Audio
             }
             if (InterfaceOn)
             {
-                if (Snd == SoundEffectName.achievement)
+                if (Snd == SoundEffectName.Achi)
                     SndEffects[37].Play(0.6f, 0.0f, Panning);
             }
             if (InterfaceOn)

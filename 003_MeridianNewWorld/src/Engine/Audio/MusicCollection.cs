@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
-using System.Windows.Forms;
 using Meridian___New_World.Engine;
 
 namespace Engine.Audio
@@ -31,9 +30,9 @@ namespace Engine.Audio
 
             // The engine must be created first because both banks are built against it. Every file
             // is read from Content\Audio\Music\<MusicName>\ under the startup folder.
-            this.Tracks = new AudioEngine(Application.StartupPath + "\\Content\\Audio\\Music\\" + MusicType + "\\" + MusicType + ".xgs");
-            this.soundBank = new SoundBank(this.Tracks, Application.StartupPath + "\\Content\\Audio\\Music\\" + MusicType + "\\Sound Bank.xsb");
-            this.waveBank = new WaveBank(this.Tracks, Application.StartupPath + "\\Content\\Audio\\Music\\" + MusicType + "\\Wave Bank.xwb");
+            this.Tracks = new AudioEngine("Content/Audio/Music/" + MusicType + "/" + MusicType + ".xgs");
+            this.soundBank = new SoundBank(this.Tracks, "Content/Audio/Music/" + MusicType + "/Sound Bank.xsb");
+            this.waveBank = new WaveBank(this.Tracks, "Content/Audio/Music/" + MusicType + "/Wave Bank.xwb");
         }
 
         public void SetVolume(float Volume)

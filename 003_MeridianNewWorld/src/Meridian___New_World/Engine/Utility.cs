@@ -33,8 +33,8 @@ namespace Meridian___New_World.Engine
 
         public static string Justify(string str, int PxWidth, SpriteFont Fnt)
         {
-            // Each part is justified on its own and appended with no separator, so the newline
-            // delimiters are not put back.
+            // Each part is justified on its own and appended with no separator; the newline
+            // parts come back from JustifyLine unchanged.
             string[] words = Explode(str, splitCharsLine);
 
             StringBuilder sb = new StringBuilder();

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using Meridian___New_World.Engine;
 using Microsoft.Xna.Framework;
-using Engine.SFX;
 using Meridian___New_World.Engine.Particles;
 using Meridian___New_World.Engine.GUI;
 using Engine.Audio;
@@ -66,12 +65,12 @@ namespace Meridian___New_World.Engine.Elements
                                         {
                                             bool aJoin = true;
 
-                                            // Units whose first weapon is t_NoAttack are excluded
+                                            // Units whose first weapon is at_NoAttack are excluded
                                             // from the rally. Units with no weapon array still
                                             // join.
                                             if (aMain.Units[p].Weapons != null && aMain.Units[p].Weapons.Length > 0 && aMain.Units[p].Weapons[0] != null)
                                             {
-                                                if (aMain.Units[p].Weapons[0].attackType == WeaponType.t_NoAttack)
+                                                if (aMain.Units[p].Weapons[0].attackType == AttackType.at_NoAttack)
                                                 {
                                                     aJoin = false;
                                                 }
@@ -492,11 +491,11 @@ namespace Meridian___New_World.Engine.Elements
             if (!aMain.Units[aUID].Moving && aMain.Units[aUID].UnitData.Behavior != UnitBehavior.Building && aMain.Units[aUID].UnitData.Behavior != UnitBehavior.Neutral && !aMain.Units[aUID].Miner && aMain.Units[aUID].TargetID == -1)
             {
                 bool Join = true;
-                // Unarmed units (first weapon t_NoAttack) avoid air targets but still target
+                // Unarmed units (first weapon at_NoAttack) avoid air targets but still target
                 // ground units.
                 if (aMain.Units[aUID].Weapons != null && aMain.Units[aUID].Weapons.Length > 0 && aMain.Units[aUID].Weapons[0] != null)
                 {
-                    if (aMain.Units[aUID].Weapons[0].attackType == WeaponType.t_NoAttack)
+                    if (aMain.Units[aUID].Weapons[0].attackType == AttackType.at_NoAttack)
                     {
                         Join = false;
                     }
@@ -963,7 +962,7 @@ namespace Meridian___New_World.Engine.Elements
 
                                 if (aMain.Units[u].Weapons != null && aMain.Units[u].Weapons.Length > 0 && aMain.Units[u].Weapons[0] != null)
                                 {
-                                    if (aMain.Units[u].Weapons[0].attackType == WeaponType.t_NoAttack)
+                                    if (aMain.Units[u].Weapons[0].attackType == AttackType.at_NoAttack)
                                     {
                                         aJoin = false;
                                     }

@@ -8,6 +8,7 @@ namespace Meridian___New_World.Engine.Elements
         ct_Player,
         ct_Computer,
         ct_Disabled,
-        ct_Neutral
+        ct_Neutral,
+        ct_Remote
     }
 }

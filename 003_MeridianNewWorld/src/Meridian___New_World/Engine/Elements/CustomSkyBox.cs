@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 
 
 namespace Meridian___New_World.Engine.Elements
@@ -245,7 +244,7 @@ namespace Meridian___New_World.Engine.Elements
             // create our index buffer
             indices = new IndexBuffer(
               graphicsService.GraphicsDevice,
-              typeof(short), 36, BufferUsage.WriteOnly);
+              IndexElementSize.SixteenBits, 36, BufferUsage.WriteOnly);
 
             // create the data
             short[] inds = new short[36];

@@ -4,15 +4,7 @@ using SynapseGaming.LightingSystem.Core;
 using Microsoft.Xna.Framework;
 
 using Engine;
-using Engine.Storages;
-using Engine.Graphics;
-using Engine.Input;
 using Engine.Audio;
-using Engine.Physics.Collision.Shapes;
-using Engine.Physics;
-using Engine.Physics.Collision;
-using Engine.Physics.Collision.Response;
-using Engine.Physics.Collision.Primitives;
 
 namespace Meridian___New_World.Engine.Elements
 {

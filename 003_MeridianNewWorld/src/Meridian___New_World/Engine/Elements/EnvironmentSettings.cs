@@ -3,8 +3,6 @@ using System.Text;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Rendering.Editor;
 
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;

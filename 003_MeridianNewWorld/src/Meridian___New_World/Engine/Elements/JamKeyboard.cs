@@ -3,7 +3,6 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework;
 using System.Runtime.InteropServices;
 using System.Diagnostics;
-using System.Windows.Forms;
 
 namespace Meridian___New_World.Engine.Elements
 {
@@ -52,7 +51,7 @@ namespace Meridian___New_World.Engine.Elements
         private struct KBDLLHOOKSTRUCT
         {
             /// <summary>
-            /// The virtual-key code, read straight into the Windows Forms Keys enum because both
+            /// The virtual-key code, read straight into the Keys enum because both
             /// use the same numbering.
             /// </summary>
             public Keys key;
@@ -101,7 +100,7 @@ namespace Meridian___New_World.Engine.Elements
                    lp, typeof(KBDLLHOOKSTRUCT));
 
                 // this block the WIN key
-                if (objKeyInfo.key == Keys.RWin || objKeyInfo.key == Keys.LWin)
+                if (objKeyInfo.key == Keys.RightWindows || objKeyInfo.key == Keys.LeftWindows)
                 {
                     // A nonzero return without calling CallNextHookEx stops both the key press and
                     // the key release from reaching any window.

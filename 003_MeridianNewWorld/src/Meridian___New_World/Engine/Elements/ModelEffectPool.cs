@@ -5,8 +5,6 @@ using Microsoft.Xna.Framework.Content;
 using Meridian___New_World;
 using Meridian___New_World.Engine;
 using Meridian___New_World.Engine.Elements;
-using Meridian___New_World.Engine.Gameplay;
-using Meridian___New_World.Engine.Drawing;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
 using SynapseGaming.LightingSystem.Effects.Forward;
@@ -236,9 +234,9 @@ namespace Meridian___New_World.Engine.Elements
                 }
 
 
-                // Only WarFactory types get the three unloading stages. Their Compl_0..2 names
+                // Only Building types get the three unloading stages. Their Compl_0..2 names
                 // must point to existing assets, or Load throws.
-                if (TypeCollections.UnitTypes[i].Behavior == TypeCollections.UnitBehaviors.WarFactory)
+                if (TypeCollections.UnitTypes[i].Behavior == UnitBehavior.Building)
                 {
                     Ul_0[i] = Game.Content.Load<Model>(TypeCollections.UnitTypes[i].Compl_0); //Load the complete model
 
@@ -1848,7 +1846,7 @@ namespace Meridian___New_World.Engine.Elements
                 ShadowTex = new Texture2D[TypeCollections.UnitTypes.Length]; //Array to hold 'Shadow' textures
                 for (int i = 0; i < TypeCollections.UnitTypes.Length; i++)
                 {
-                    if (TypeCollections.UnitTypes[i].Behavior == TypeCollections.UnitBehaviors.WarFactory)
+                    if (TypeCollections.UnitTypes[i].Behavior == UnitBehavior.Building)
                     {
                         if (TypeCollections.UnitTypes[i].UnitSize > 1)
                         {

@@ -1,23 +1,12 @@
 using System.Collections.Generic;
-using System.Windows.Forms;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Net;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.EditorExtensions;
 using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Sky;
 using SynapseGaming.LightingSystem.Shadows;
-using SynapseGaming.LightingSystem.Editor.Commands;
-using AE2_Particles;
-using Graphics;
 using Microsoft.Xna.Framework.Input;
-using SynapseGaming.LightingSystem.Animation;
-using SynapseGaming.LightingSystem.Helpers;
-using SynapseGaming.LightingSystem.Text;
 using Engine.Audio;
 
 namespace Meridian___New_World.Engine.Elements

@@ -299,7 +299,7 @@ namespace Meridian___New_World.Engine.Elements
                 OurMain.sceneInterface.ObjectManager.Submit(obj);
             }
 
-            if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Frozar)
+            if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine)
             {
 
                 //Animated Sections

@@ -1,8 +1,6 @@
 #region
 
 using System.Collections.ObjectModel;
-using Meridian___New_World.Engine.CollisionManagement;
-using Meridian___New_World.Engine.XNALibrary;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Graphics;
@@ -689,7 +687,7 @@ namespace Meridian___New_World.Engine.Elements
                 }
                 // Factories have extra animated parts. Both types use objAnim1, and only
                 // Bio_Factory also has objAnim2. These objects must exist for these unit IDs.
-                if ((UnitData.Unit_Identifier == TypeCollections.Unit_ID.Bio_Factory) ||
+                if ((UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine) ||
                     (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Light_Factory))
                 {
                     for (int k = 0; k < ((ReadOnlyCollection<RenderableMesh>) (objAnim1.RenderableMeshes)).Count; k++)
@@ -698,7 +696,7 @@ namespace Meridian___New_World.Engine.Elements
                         temp.Effect = OurMain.modelEffects.LEffects[CurrentEffect];
                     }
                 }
-                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Bio_Factory)
+                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine)
                 {
                     for (int k = 0; k < ((ReadOnlyCollection<RenderableMesh>) (objAnim2.RenderableMeshes)).Count; k++)
                     {

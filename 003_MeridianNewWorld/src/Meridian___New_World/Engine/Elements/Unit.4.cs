@@ -5,7 +5,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Meridian___New_World.Engine;
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Editing;
 using SynapseGaming.LightingSystem.Effects;
 using SynapseGaming.LightingSystem.Rendering;
 using SynapseGaming.LightingSystem.Shadows;
@@ -227,7 +226,7 @@ namespace Meridian___New_World.Engine.Elements
             // their moving parts.
             if (currentContainmentType != ContainmentType.Disjoint && OurMain.modelEffects.PlayerUnpowered[Player] == false) //2096
             {
-                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Gas_Station && CompletionPercent == 100) //2123
+                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine && CompletionPercent == 100) //2123
                 {
                     // Spins 0.5 degrees per frame, wrapping at 360. The speed depends on frame
                     // rate, not on gameTime.

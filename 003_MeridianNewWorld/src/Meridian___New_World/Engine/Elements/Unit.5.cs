@@ -7,7 +7,6 @@ using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
 using SgMotion;
 using SgMotion.Controllers;
-using Meridian___New_World.Engine.Misc;
 namespace Meridian___New_World.Engine.Elements
 {
     /// <summary>
@@ -422,7 +421,7 @@ namespace Meridian___New_World.Engine.Elements
                                     Pos2.PosX = XO;
                                     Pos2.PosZ = ZO;
                                     int Ps = 0;
-                                    Ps = Meridian___New_World.Engine.PathFinding.Pathfinding.FindPath(PathFinding.PathFindingMethod.A_Star_PathFinding, Pos1, Pos2, OurMain.WalkableTiles, 128).Count;
+                                    Ps = PathFinding.Pathfinding.FindPath(PathFinding.PathFindingMethod.A_Star_PathFinding, Pos1, Pos2, OurMain.WalkableTiles, 128).Count;
                                     // An empty path result is counted as 250, which is above the
                                     // 200 cutoff, so unreachable tiles are never chosen.
                                     if (Ps == 0)
@@ -471,7 +470,7 @@ namespace Meridian___New_World.Engine.Elements
                                 Pos2.PosX = XO;
                                 Pos2.PosZ = ZO;
                                 int Ps = 0;
-                                Ps = Meridian___New_World.Engine.PathFinding.Pathfinding.FindPath(PathFinding.PathFindingMethod.A_Star_PathFinding, Pos1, Pos2, OurMain.WalkableTiles, 128).Count;
+                                Ps = PathFinding.Pathfinding.FindPath(PathFinding.PathFindingMethod.A_Star_PathFinding, Pos1, Pos2, OurMain.WalkableTiles, 128).Count;
                                 if (Ps == 0)
                                 {
                                     Ps = 250;

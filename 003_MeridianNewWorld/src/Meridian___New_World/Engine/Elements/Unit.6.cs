@@ -13,23 +13,12 @@ using SynapseGaming.LightingSystem.Effects;
 using SynapseGaming.LightingSystem.Rendering;
 using SgMotion;
 using SgMotion.Controllers;
-using Engine.Content;
-using Engine.Graphics;
 using PathFinding;
-using Engine.Data;
-using Engine.Physics;
-using Engine.Tools;
-using Engine.Sound;
-using Engine.Debug;
-using Engine.Input;
 using System.Xml.Serialization;
 using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Shadows;
-using SynapseGaming.LightingSystem.Postprocess;
 using Engine.Audio;
 using Meridian___New_World.Engine.GUI;
-using Meridian___New_World.Engine.Effects;
-using Meridian___New_World.Engine.Scene;
 
 namespace Meridian___New_World.Engine.Elements
 {
@@ -727,7 +716,7 @@ namespace Meridian___New_World.Engine.Elements
                         bool ok1 = true;
 
                         // Ignore airborne ADUnits.
-                        if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == WeaponAttackType.Ground)
+                        if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == AttackType.at_Ground)
                         {
                             ok1 = false;
                         }
@@ -1162,7 +1151,7 @@ namespace Meridian___New_World.Engine.Elements
                         HP_Current = HP_Max;
                         HP_Last = HP_Current;
 
-                        if (Player == OurMain.CurrentPlayer && UnitData.Unit_Identifier == TypeCollections.Unit_ID.Colony)
+                        if (Player == OurMain.CurrentPlayer && UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine)
                         {
                             OurMain.GUI.Log.AddLogMessage(OurMain.Strings.GetString("AchiUnlocked"), "Expand");
                         }
@@ -1714,7 +1703,7 @@ namespace Meridian___New_World.Engine.Elements
                                 MineID = -1;
 
                                 // Find nearby resource area.
-                                if (OurMain.Players[Player].Control == ControlType.ct_Human)
+                                if (OurMain.Players[Player].Control == ControlType.ct_Player)
                                 {
                                     for (int i = 0; i < OurMain.Units.Length; i++)
                                     {
@@ -1842,7 +1831,7 @@ namespace Meridian___New_World.Engine.Elements
                                     {
                                         // A miner that is within 5 tiles of a finished friendly
                                         // colony is sent there to unload.
-                                        if (OurMain.Units[i] != null && OurMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Colony && OurMain.Units[i].Player == Player &&
+                                        if (OurMain.Units[i] != null && OurMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine && OurMain.Units[i].Player == Player &&
                                             OurMain.Units[i].CompletionPercent == 100 && Vector2.Distance(new Vector2(PosX, PosZ), new Vector2(OurMain.Units[i].PosX, OurMain.Units[i].PosZ)) < 5)
                                         {
                                             ReturnToSpecifiedMine(i);
@@ -1862,12 +1851,12 @@ namespace Meridian___New_World.Engine.Elements
                     {
                         CheckCounter = 10;
 
-                        if (OurMain.Players[Player].MaxShardiumStorage >= OurMain.Players[Player].Shardium + Mined || OurMain.Players[Player].Control != ControlType.ct_Human)
+                        if (OurMain.Players[Player].MaxShardiumStorage >= OurMain.Players[Player].Shardium + Mined || OurMain.Players[Player].Control != ControlType.ct_Player)
                         {
                             // Check to see if it's not idling near a colony.
                             for (int i = 0; i < OurMain.Units.Length; i++)
                             {
-                                if (OurMain.Units[i] != null && OurMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Colony && OurMain.Units[i].Player == Player &&
+                                if (OurMain.Units[i] != null && OurMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine && OurMain.Units[i].Player == Player &&
                                     OurMain.Units[i].CompletionPercent == 100 && Vector2.Distance(new Vector2(OurMain.Units[i].PosX, OurMain.Units[i].PosZ), new Vector2(PosX, PosZ)) < 4.5f)
                                 {
                                     // Unload opcom.
@@ -1926,7 +1915,7 @@ namespace Meridian___New_World.Engine.Elements
 
                             for (int i = 0; i < OurMain.Units.Length; i++)
                             {
-                                if (OurMain.Units[i] != null && OurMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Colony && OurMain.Units[i].Player == Player &&
+                                if (OurMain.Units[i] != null && OurMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine && OurMain.Units[i].Player == Player &&
                                     OurMain.Units[i].CompletionPercent == 100 && Vector2.Distance(new Vector2(OurMain.Units[i].PosX, OurMain.Units[i].PosZ), new Vector2(PosX, PosZ)) < 4.5f)
                                 {
                                     StopMovement();
@@ -1970,7 +1959,7 @@ namespace Meridian___New_World.Engine.Elements
                     bool ok1 = true;
 
                     // Ignore airborne ADUnits.
-                    if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == WeaponAttackType.Ground)
+                    if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == AttackType.at_Ground)
                     {
                         ok1 = false;
                     }
@@ -2176,7 +2165,7 @@ namespace Meridian___New_World.Engine.Elements
                     bool ok2 = true;
 
                     // Ignore airborne ADUnits.
-                    if (Weapons[0].attackType == WeaponAttackType.Ground)
+                    if (Weapons[0].attackType == AttackType.at_Ground)
                     {
                         ok2 = false;
                     }
@@ -2254,7 +2243,7 @@ namespace Meridian___New_World.Engine.Elements
                 }
 
                 // Colonies supply shardium.
-                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Colony && CompletionPercent == 100 && !OurMain.modelEffects.PlayerUnpowered[Player])
+                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine && CompletionPercent == 100 && !OurMain.modelEffects.PlayerUnpowered[Player])
                 {
                     GiveMoneyRate += elapsed;
 
@@ -2350,7 +2339,7 @@ namespace Meridian___New_World.Engine.Elements
                                         bool ok1 = true;
 
                                         // Ignore airborne ADUnits.
-                                        if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == WeaponAttackType.Ground)
+                                        if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == AttackType.at_Ground)
                                         {
                                             ok1 = false;
                                         }
@@ -2474,7 +2463,7 @@ namespace Meridian___New_World.Engine.Elements
                                     bool ok1 = true;
 
                                     // Ignore airborne ADUnits.
-                                    if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == WeaponAttackType.Ground &&
+                                    if (Weapons != null && Weapons.Length > 0 && Weapons[0] != null && Weapons[0].attackType == AttackType.at_Ground &&
                                         OurMain.Units[TargetID].UnitData.Behavior == UnitBehavior.Airborne)
                                     {
                                         ok1 = false;
@@ -2554,7 +2543,7 @@ namespace Meridian___New_World.Engine.Elements
 
                                                                 // Ignore airborne ADUnits.
                                                                 if (OurMain.Units[TargetID].Weapons != null && OurMain.Units[TargetID].Weapons.Length > 0 && OurMain.Units[TargetID].Weapons[0] != null &&
-                                                                    OurMain.Units[TargetID].Weapons[0].attackType == WeaponAttackType.Ground)
+                                                                    OurMain.Units[TargetID].Weapons[0].attackType == AttackType.at_Ground)
                                                                 {
                                                                     ok2 = false;
                                                                 }

@@ -3,12 +3,9 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using SynapseGaming.LightingSystem.Effects;
-using Meridian___New_World.Engine.Spells;
-using Meridian___New_World.Engine.Misc;
 using Meridian___New_World.Engine;
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using Meridian___New_World.Engine.Elements.Races.oldLathusians;
 
 namespace Meridian___New_World.Engine.Elements
 {

@@ -181,7 +181,7 @@ namespace Meridian___New_World.Engine.Elements
                 volume = .8f;
             }
 
-            if (ID == WeaponSoundID.ZenlebexGun)
+            if (ID == WeaponSoundID.DanielGun)
             {
                 SndNumMin = 24f;
                 SndNumMax = 24f;
@@ -1020,7 +1020,7 @@ namespace Meridian___New_World.Engine.Elements
                     }
                 }
 
-                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.HQ)
+                if (UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine)
                 {
                     // Smoke only appears when the model's visibility flags equal exactly this
                     // combination. It also needs HP above a third and the owner not being

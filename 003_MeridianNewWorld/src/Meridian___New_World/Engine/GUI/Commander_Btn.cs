@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -386,8 +385,8 @@ namespace Meridian___New_World.Engine.GUI
         {
             string MyPath = System.Environment.GetFolderPath(Environment.SpecialFolder.Personal);
 
-            string EncPath = MyPath + "\\MeridianSaves\\Commander.mnwtxta";
-            string FinalPath = MyPath + "\\MeridianSaves\\Commander.mnwtxt";
+            string EncPath = MyPath + "/MeridianSaves/Commander.mnwtxta";
+            string FinalPath = MyPath + "/MeridianSaves/Commander.mnwtxt";
 
             CommanderProfile.SaveFile(EncPath);
             Encrypter.EncryptFile(EncPath, FinalPath);
@@ -486,14 +485,14 @@ namespace Meridian___New_World.Engine.GUI
                 // On first run, the default profile shipped beside the executable is decrypted
                 // into the saves folder, loaded, and the plain copy is deleted. It is then saved
                 // at once under the encrypted commander name, so the branch below reloads it.
-                if (!System.IO.File.Exists(MyPath + "\\MeridianSaves\\Commander.mnwtxt"))
+                if (!System.IO.File.Exists(MyPath + "/MeridianSaves/Commander.mnwtxt"))
                 {
-                    Encrypter.DecryptFile(System.Windows.Forms.Application.StartupPath + "\\DefaultProfile.mnwtxt",
-                        MyPath + "\\MeridianSaves\\DefaultProfile.mnwtxt");
+                    Encrypter.DecryptFile(AppContext.BaseDirectory + "DefaultProfile.mnwtxt",
+                        MyPath + "/MeridianSaves/DefaultProfile.mnwtxt");
 
 
-                    CommanderProfile.LoadLanguageNoStartupPath(MyPath + "\\MeridianSaves\\DefaultProfile");
-                    if (System.IO.File.Exists(MyPath + "\\MeridianSaves\\DefaultProfile.mnwtxt")) { System.IO.File.Delete(MyPath + "\\MeridianSaves\\DefaultProfile.mnwtxt"); }
+                    CommanderProfile.LoadLanguageNoStartupPath(MyPath + "/MeridianSaves/DefaultProfile");
+                    if (System.IO.File.Exists(MyPath + "/MeridianSaves/DefaultProfile.mnwtxt")) { System.IO.File.Delete(MyPath + "/MeridianSaves/DefaultProfile.mnwtxt"); }
 
                     DisplayNamingWnd = true;
 
@@ -502,13 +501,13 @@ namespace Meridian___New_World.Engine.GUI
 
                 // The encrypted save is decrypted to a temporary plain file, loaded, and the plain
                 // copy is deleted. This keeps only the encrypted form on disk between sessions.
-                if (System.IO.File.Exists(MyPath + "\\MeridianSaves\\Commander.mnwtxt"))
+                if (System.IO.File.Exists(MyPath + "/MeridianSaves/Commander.mnwtxt"))
                 {
-                    Encrypter.DecryptFile(MyPath + "\\MeridianSaves\\Commander.mnwtxt",
-                        MyPath + "\\MeridianSaves\\Commandera.mnwtxt");
+                    Encrypter.DecryptFile(MyPath + "/MeridianSaves/Commander.mnwtxt",
+                        MyPath + "/MeridianSaves/Commandera.mnwtxt");
 
-                    CommanderProfile.LoadLanguageNoStartupPath(MyPath + "\\MeridianSaves\\Commandera");
-                    if (System.IO.File.Exists(MyPath + "\\MeridianSaves\\Commandera.mnwtxt")) { System.IO.File.Delete(MyPath + "\\MeridianSaves\\Commandera.mnwtxt"); }
+                    CommanderProfile.LoadLanguageNoStartupPath(MyPath + "/MeridianSaves/Commandera");
+                    if (System.IO.File.Exists(MyPath + "/MeridianSaves/Commandera.mnwtxt")) { System.IO.File.Delete(MyPath + "/MeridianSaves/Commandera.mnwtxt"); }
 
                 }
 
@@ -1800,7 +1799,7 @@ namespace Meridian___New_World.Engine.GUI
                 if (Selected)
                 {
                     aMain.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
-                    aMain.spriteBatch.Draw(this.Square, new Rectangle(0, 0, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height), new Color(0, 0, 0, DarkenAlpha));
+                    aMain.spriteBatch.Draw(this.Square, new Rectangle(0, 0, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height), new Color(0, 0, 0, (int)DarkenAlpha));
                     aMain.spriteBatch.End();
                 }
                 Anim.Render();
@@ -1812,7 +1811,7 @@ namespace Meridian___New_World.Engine.GUI
             if (Selected && !DisplayNamingWnd && AnimationFinished)
             {
                 aMain.spriteBatch.Begin(SpriteSortMode.Immediate, BlendState.AlphaBlend);
-                aMain.spriteBatch.Draw(this.Square, new Rectangle(0, 0, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height), new Color(0, 0, 0, DarkenAlpha));
+                aMain.spriteBatch.Draw(this.Square, new Rectangle(0, 0, GraphicsDevice.Viewport.Width, GraphicsDevice.Viewport.Height), new Color(0, 0, 0, (int)DarkenAlpha));
 
 
                 aMain.spriteBatch.Draw(this.WndTex, new Rectangle((int)Pos.X, (int)Pos.Y,

@@ -313,7 +313,7 @@ namespace Meridian___New_World.Engine.GUI
         /// </summary>
         private void GetMapList()
         {
-            string p_lokstring = System.Windows.Forms.Application.StartupPath + @"\Maps\";
+            string p_lokstring = AppContext.BaseDirectory + @"Maps/";
             string[] p_maps = Directory.GetFiles(p_lokstring, "*.mnwmap");
             MapList.Clear();
 
@@ -1104,7 +1104,7 @@ namespace Meridian___New_World.Engine.GUI
                                                                 {
                                                                     // The camera starts over the human player's fort,
                                                                     // offset 600 units along Z.
-                                                                    if (aMain.Units[i].UnitData.Unit_Identifier == UnitIdentifier.ui_Fort)
+                                                                    if (aMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine)
                                                                     {
                                                                         aMain.GameCam.Position.X = aMain.Units[i].RealPos.X;
                                                                         aMain.GameCam.Position.Z = aMain.Units[i].RealPos.Z + 600;

@@ -12,9 +12,6 @@ using SgMotion.Controllers;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Editor.Designer;
-using SynapseGaming.LightingSystem.Effects.Deffered;
 using SynapseGaming.LightingSystem.Effects.Forward;
 using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Rendering;
@@ -1249,7 +1246,7 @@ namespace Meridian___New_World.Engine.GUI
 
             // then the panel
             OurMain.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend);
-            OurMain.spriteBatch.Draw(PanelPaint, new Rectangle(width - 192 - 8, height - 240 - OurMain.GUI.MRender.cOutPutRenderSize - 17, 192, 20), new Color(88, 170, 214, b));
+            OurMain.spriteBatch.Draw(PanelPaint, new Rectangle(width - 192 - 8, height - 240 - OurMain.GUI.MRender.cOutPutRenderSize - 17, 192, 20), new Color(88, 170, 214, (int)b));
             int cost = Engine.Elements.TypeCollections.UnitTypes[DisplayedUnit].Cost;
             cost += Engine.Elements.TypeCollections.WeaponTypes[LeftWep].EquipCost;
             // The right weapon's cost is added only for units with two weapon slots and only when
@@ -1263,7 +1260,7 @@ namespace Meridian___New_World.Engine.GUI
             // The string is drawn twice: a black copy offset by 2 pixels as a shadow, then the
             // real text. Both are right-aligned so they end 35 pixels from the edge.
             OurMain.spriteBatch.DrawString(smallFont, costs, new Vector2(width - 35 - MS.X + 2,
-                height - 240 - OurMain.GUI.MRender.cOutPutRenderSize - 17 + 2), new Color(0, 0, 0, b));
+                height - 240 - OurMain.GUI.MRender.cOutPutRenderSize - 17 + 2), new Color(0, 0, 0, (int)b));
             OurMain.spriteBatch.DrawString(smallFont, costs, new Vector2(width - 35 - MS.X,
                 height - 240 - OurMain.GUI.MRender.cOutPutRenderSize - 17), new Color(b, b, b, b));
 

@@ -2,9 +2,7 @@ using System;
 using System.Collections.Generic;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Engine.Input;
 using Microsoft.Xna.Framework.Input;
-using Engine.GUI;
 using Meridian___New_World.Engine.GUI;
 using Meridian___New_World;
 
@@ -71,7 +69,7 @@ namespace Meridian___New_World.Engine.GUI
             // a file is clicked.
             ReturnFile = "-";
 
-            SwitchToFolder(System.Windows.Forms.Application.StartupPath);
+            SwitchToFolder(AppContext.BaseDirectory);
         }
 
         private bool AddButton()
@@ -302,15 +300,15 @@ namespace Meridian___New_World.Engine.GUI
                     }
                     // ThisOK stops one click from doing two things: the tag is checked against the
                     // new folder after a switch.
-                    if (!System.IO.File.Exists(CurrentFolder + "\\" + ListItems[i].Tag)
-                         && System.IO.Directory.Exists(CurrentFolder + "\\" + ListItems[i].Tag) && !ThisOK)
+                    if (!System.IO.File.Exists(CurrentFolder + "/" + ListItems[i].Tag)
+                         && System.IO.Directory.Exists(CurrentFolder + "/" + ListItems[i].Tag) && !ThisOK)
                     {
-                                SwitchToFolder(CurrentFolder + "\\" + ListItems[i].Tag);
+                                SwitchToFolder(CurrentFolder + "/" + ListItems[i].Tag);
                                 ThisOK = true;
                     }
-                    if (System.IO.File.Exists(CurrentFolder + "\\" + ListItems[i].Tag) && !ThisOK)
+                    if (System.IO.File.Exists(CurrentFolder + "/" + ListItems[i].Tag) && !ThisOK)
                    {
-                        ReturnFile = CurrentFolder + "\\" + ListItems[i].Tag;
+                        ReturnFile = CurrentFolder + "/" + ListItems[i].Tag;
                         ReturnFileNameOnly = ListItems[i].Tag;
                         // Hiding the browser signals that ReturnFile and ReturnFileNameOnly now
                         // hold the pick.

@@ -8,10 +8,7 @@ using System.Linq;
 using System.Text;
 using System.IO;
 using Meridian___New_World.Engine.Map;
-using Meridian___New_World.Engine.Maths;
 using Meridian___New_World.Engine.Screens;
-using Meridian___New_World.Engine.Skills;
-using Meridian___New_World.Engine.AI;
 using Meridian___New_World.Engine.GUI.Transitions;
 #endregion
 
@@ -134,7 +131,7 @@ namespace Meridian___New_World.Engine.GUI
             // The list is rebuilt from disk on every call. Entries for files that no longer exist
             // are dropped.
             SaveList.Clear();
-            String Dir = aMain.Documents + @"\MeridianSaves\Save\";
+            String Dir = aMain.Documents + @"/MeridianSaves/Save/";
             String[] Files = System.IO.Directory.GetFiles(Dir, "*.mnwsave");
 
             for (int i = 0; i < Files.Length; i++)
@@ -288,7 +285,7 @@ namespace Meridian___New_World.Engine.GUI
                     DecisionWnd.Hide();
                     DeleteQActive = false;
 
-                    String Dir = aMain.Documents + @"\MeridianSaves\Save\"; 
+                    String Dir = aMain.Documents + @"/MeridianSaves/Save/"; 
                     // Deletes the file named by SelSaveName, which the last row click or load set.
                     File.Delete(Dir + SelSaveName + ".mnwsave");
 

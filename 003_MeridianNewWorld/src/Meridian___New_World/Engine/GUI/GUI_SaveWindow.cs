@@ -11,7 +11,6 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -141,7 +140,7 @@ namespace Meridian___New_World.Engine.GUI
         {
             SaveList.Clear();
             //Getting the directory
-            string SavePath = aMain.Documents + @"\MeridianSaves\Save\";
+            string SavePath = aMain.Documents + @"/MeridianSaves/Save/";
             string[] SearchRes = System.IO.Directory.GetFiles(SavePath, "*.mnwsave");
 
             //Parse the input list in each string, and remove the path string, so only the filenames remain
@@ -241,7 +240,7 @@ namespace Meridian___New_World.Engine.GUI
         public void SaveSel()
         {
             SelSaveName = DisplayText;
-            string SavePath = aMain.Documents + @"\MeridianSaves\Save\";
+            string SavePath = aMain.Documents + @"/MeridianSaves/Save/";
             // If the file exists, the overwrite question is asked and the save happens later in
             // Update, once "Yes" comes back. Otherwise the save is written at once.
             if (System.IO.File.Exists(SavePath + SelSaveName + ".mnwsave"))
@@ -322,7 +321,7 @@ namespace Meridian___New_World.Engine.GUI
                     DeleteQActive = false;
 
                     //DELETE from file system!
-                    string SavePath = aMain.Documents + @"\MeridianSaves\Save\";
+                    string SavePath = aMain.Documents + @"/MeridianSaves/Save/";
                     System.IO.File.Delete(SavePath + SelSaveName + ".mnwsave");
 
                     //Reset

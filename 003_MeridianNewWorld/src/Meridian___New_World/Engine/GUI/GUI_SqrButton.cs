@@ -135,7 +135,7 @@ namespace Meridian___New_World.Engine.GUI
                         Flashing = true;
                     }
                 }
-                aMain.spriteBatch.Draw(ButtonTex, new Rectangle((int)Pos.X + 5 + (int)((Size.X / 2) - (Size.Y / 2)), (int)Pos.Y + 5, (int)Size.Y - 10, (int)Size.Y - 10), new Color(255, 255, 255, FlashAmount));
+                aMain.spriteBatch.Draw(ButtonTex, new Rectangle((int)Pos.X + 5 + (int)((Size.X / 2) - (Size.Y / 2)), (int)Pos.Y + 5, (int)Size.Y - 10, (int)Size.Y - 10), new Color(255, 255, 255, (int)FlashAmount));
             }
             //SPRITEBATCH END
             aMain.spriteBatch.End();

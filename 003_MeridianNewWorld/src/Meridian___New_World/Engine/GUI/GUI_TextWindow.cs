@@ -2,7 +2,6 @@ using System.Collections.Generic;
 
 using SynapseGaming.LightingSystem.Core;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Editor;
 using SynapseGaming.LightingSystem.Lights;
 
 using Microsoft.Xna.Framework;

@@ -1053,7 +1053,7 @@ namespace Meridian___New_World.Engine.GUI
                     }
                     if (aMain.Units[SelID].CommandCard != null && aMain.Units[SelID].CompletionPercent == 100)
                     {
-                        for (int A = 0; A < aMain.Units[SelID].CommandCard.Length; A++)
+                        for (int A = 0; A < aMain.Units[SelID].CommandCard.Count; A++)
                         {
                             CommandCardElement CC = aMain.Units[SelID].CommandCard[A];
                             // Miners never get the attack command. The hotkey path uses
@@ -2499,7 +2499,7 @@ namespace Meridian___New_World.Engine.GUI
                         if (DAlpha < 255 )
                             {DAlpha += 5;}
                         byte Val = (byte)(255 - (int)DAlpha);
-                        Color A = new Color(255, 255, 255, Val);
+                        Color A = new Color(255, 255, 255, (int)Val);
                         Vector2 TextSize = smallFont.MeasureString(Script_DisplayText);
                         aMain.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                         aMain.spriteBatch.Draw(Flares[aMain.CurrentPlayer - 1], new Rectangle(ScreenWidth / 2 - DisplaySize / 2 - 82, MapCamSize - (int)TextSize.Y / 2 - 100, 164, 220), A);
@@ -2532,7 +2532,7 @@ namespace Meridian___New_World.Engine.GUI
                         if (DAlpha < 255)
                         {
                             byte Val = (byte)(255 - (int)DAlpha);
-                            Color A = new Color(255, 255, 255, Val);
+                            Color A = new Color(255, 255, 255, (int)Val);
                             aMain.spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.Additive);
                             aMain.spriteBatch.Draw(Flares[aMain.CurrentPlayer - 1], new Rectangle(ScreenWidth / 2 - DisplaySize / 2 - 82, MapCamSize - (int)TextSize.Y / 2 - 100, 164, 220), A);
                             aMain.spriteBatch.Draw(Flares[aMain.CurrentPlayer - 1], new Rectangle(ScreenWidth / 2 + DisplaySize / 2 - 82, MapCamSize - (int)TextSize.Y / 2 - 100, 164, 220), A);

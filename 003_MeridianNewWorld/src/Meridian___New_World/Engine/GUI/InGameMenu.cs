@@ -4,8 +4,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Microsoft.Xna.Framework.Net;
-using Microsoft.Xna.Framework.Storage;
 using Meridian___New_World.Engine;
 using Meridian___New_World.Engine.Elements;
 using Meridian___New_World.Engine.GUI;
@@ -242,7 +240,7 @@ namespace Meridian___New_World.Engine.GUI
             Special = "-";
             MenuActive = true;
             aMain.PausedGame = true;
-            ((System.Windows.Forms.Control.FromHandle(aMain.Window.Handle))).Cursor = aMain.c_[aMain.CurrentPlayer - 1];
+            Mouse.SetCursor(aMain.c_[aMain.CurrentPlayer - 1]);
             AnimationFinished = false;
             Anim.PlayOpenAnim();
             aMain.TerrainHnd.SelDelay = 0;
@@ -302,7 +300,7 @@ namespace Meridian___New_World.Engine.GUI
             }
             MenuActive = true;
             aMain.PausedGame = true;
-            ((System.Windows.Forms.Control.FromHandle(aMain.Window.Handle))).Cursor = aMain.c_[aMain.CurrentPlayer - 1];
+            Mouse.SetCursor(aMain.c_[aMain.CurrentPlayer - 1]);
 
             aMain.Scripts.Player_ClearSelection();
             aMain.TerrainHnd.SelDelay = 0;
@@ -346,7 +344,7 @@ namespace Meridian___New_World.Engine.GUI
             }
             MenuActive = true;
             aMain.PausedGame = true;
-            ((System.Windows.Forms.Control.FromHandle(aMain.Window.Handle))).Cursor = aMain.c_[aMain.CurrentPlayer - 1];
+            Mouse.SetCursor(aMain.c_[aMain.CurrentPlayer - 1]);
 
             aMain.Scripts.Player_ClearSelection();
             aMain.TerrainHnd.SelDelay = 0;
@@ -617,7 +615,7 @@ namespace Meridian___New_World.Engine.GUI
             aMain.Audio.StopMusic("Defeat");
             aMain.Audio.StopAllAmbience();
             aMain.Audio.StopTransmission();
-            ((System.Windows.Forms.Control.FromHandle(aMain.Window.Handle))).Cursor = aMain.c_[0];
+            Mouse.SetCursor(aMain.c_[0]);
         }
 
         /// <summary>
@@ -690,13 +688,13 @@ namespace Meridian___New_World.Engine.GUI
             aMain.Audio.StopMusic("Defeat");
 
             aMain.CurrentPlayer = this.CPlayer;
-            // After the restart the camera is put on the current player's Duke, 600 units behind
-            // it along Z. If there is more than one Duke, the last one found wins.
+            // After the restart the camera is put on the current player's Shardium_Mine, 600 units
+            // behind it along Z. If there is more than one, the last one found wins.
             for (int i = 0; i < aMain.Units.Length; i++)
             {
                 if (aMain.Units[i] != null && aMain.Units[i].Player == aMain.CurrentPlayer)
                 {
-                    if (aMain.Units[i].UnitData.Unit_Identifier == Unit_Identifier.Duke)
+                    if (aMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine)
                     {
                         aMain.GameCam.Position.X = aMain.Units[i].RealPos.X;
                         aMain.GameCam.Position.Z = aMain.Units[i].RealPos.Z + 600;
@@ -950,7 +948,7 @@ namespace Meridian___New_World.Engine.GUI
             if ((aMain.CommanderButton == null) || (aMain.CommanderButton.Square == null)) return;
 
             aMain.spriteBatch.Begin();
-            aMain.spriteBatch.Draw(aMain.CommanderButton.Square, new Rectangle(0, 0, base.GraphicsDevice.Viewport.Width, base.GraphicsDevice.Viewport.Height), new Color(0, 0, 0, DarkenAlpha));
+            aMain.spriteBatch.Draw(aMain.CommanderButton.Square, new Rectangle(0, 0, base.GraphicsDevice.Viewport.Width, base.GraphicsDevice.Viewport.Height), new Color(0, 0, 0, (int)DarkenAlpha));
             aMain.spriteBatch.End();
 
             int w, h;

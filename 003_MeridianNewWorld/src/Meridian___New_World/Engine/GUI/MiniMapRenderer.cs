@@ -2,7 +2,6 @@ using System;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Graphics;
-using Meridian___New_World.Engine.Managers;
 using Meridian___New_World.Engine.Elements;
 using System.IO;
 namespace Meridian___New_World.Engine.GUI
@@ -449,10 +448,10 @@ namespace Meridian___New_World.Engine.GUI
 
         public void SaveMinimap()
         {
-            string Directory = System.Windows.Forms.Application.StartupPath;
+            string Directory = AppContext.BaseDirectory;
             // Both images are written next to the executable, at the full 512x512 target size.
-            using (Stream stream = File.Create(Directory + "\\Minimap.png")) { Minimap.SaveAsPng(stream, 512, 512); }
-            using (Stream stream = File.Create(Directory + "\\MinimapDyn.png")) { Dynamic.SaveAsPng(stream, 512, 512); }
+            using (Stream stream = File.Create(Directory + "Minimap.png")) { Minimap.SaveAsPng(stream, 512, 512); }
+            using (Stream stream = File.Create(Directory + "MinimapDyn.png")) { Dynamic.SaveAsPng(stream, 512, 512); }
         }
 
         public void RenderAnim()

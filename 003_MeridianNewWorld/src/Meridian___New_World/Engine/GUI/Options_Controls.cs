@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Meridian___New_World.Engine.GUI.Controls.GUI;
 
 namespace Meridian___New_World.Engine.GUI
 {

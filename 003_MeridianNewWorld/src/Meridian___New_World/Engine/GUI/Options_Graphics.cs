@@ -324,12 +324,12 @@ namespace Meridian___New_World.Engine.GUI
             // Personal is the user's Documents folder. The folder is created before saving because
             // SaveFile writes inside it.
             string filePath = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-            if (!(Directory.Exists(filePath + "\\MeridianSaves")))
+            if (!(Directory.Exists(filePath + "/MeridianSaves")))
             {
-                Directory.CreateDirectory(filePath + "\\MeridianSaves");
+                Directory.CreateDirectory(filePath + "/MeridianSaves");
             }
 
-            aMain.Options.SaveFile(filePath + "\\MeridianSaves\\" + "Config.mnwtxt");
+            aMain.Options.SaveFile(filePath + "/MeridianSaves/" + "Config.mnwtxt");
         }
 
         public void ModifyPos()
@@ -376,7 +376,7 @@ namespace Meridian___New_World.Engine.GUI
             aMain.Options.Initialize();
 
             // Loads from the same MeridianSaves folder that SaveOptions writes to.
-            aMain.Options.LoadLanguageNoStartupPath(filePath + "\\MeridianSaves\\" + "Config");
+            aMain.Options.LoadLanguageNoStartupPath(filePath + "/MeridianSaves/" + "Config");
 
             int x = GraphicsDevice.Viewport.Width / 2 - 296; //Init Drop Down menus
             // Unlike ModifyPos and Update, y here is the full viewport height. The positions set

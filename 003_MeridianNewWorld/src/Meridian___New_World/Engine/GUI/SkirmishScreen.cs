@@ -303,7 +303,7 @@ namespace Meridian___New_World.Engine.GUI
 
             MapList = new List<string>();
             // Only *.mnwmap files in the Skirmish folder under the executable are listed.
-            string Path = System.Windows.Forms.Application.StartupPath + @"\Maps\Skirmish\";
+            string Path = AppContext.BaseDirectory + @"Maps/Skirmish/";
             string[] FoundMaps = Directory.GetFiles(Path, "*.mnwmap");
             for (int i = 0; i < FoundMaps.Length; i++)
             {
@@ -802,7 +802,7 @@ namespace Meridian___New_World.Engine.GUI
                                     aMain.Menu.Visible = false;
                                     aMain.sceneInterface.Remove(aMain.Menu.scene);
                                     aMain.Menu.scene = null;
-                                    MainMenu.LoadMap(aMain, @"\Skirmish\" + SelMapName, SelMapName);
+                                    MainMenu.LoadMap(aMain, @"/Skirmish/" + SelMapName, SelMapName);
                                     for (int i = 0; i < PlayerCount; i++)
                                     {
                                         // Player slots in aMain.Players are 1-based. Color slot 0

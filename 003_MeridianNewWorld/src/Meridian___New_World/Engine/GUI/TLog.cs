@@ -264,7 +264,7 @@ namespace Meridian___New_World.Engine.GUI
                 Visibility = mVisibility[i];
                 Rectangle LogBckRect = new Rectangle(15, 73 + (i * 24), 300, 20);
                 Rectangle SourceRect = new Rectangle(0, 0, LogBck.Width, LogBck.Height);
-                aMain.spriteBatch.Draw(LogBck, LogBckRect, SourceRect, new Color(0, 0, 0, Visibility), 0, Vector2.Zero, SpriteEffects.FlipHorizontally, 0);
+                aMain.spriteBatch.Draw(LogBck, LogBckRect, SourceRect, new Color(0, 0, 0, (int)Visibility), 0, Vector2.Zero, SpriteEffects.FlipHorizontally, 0);
 
                 if (mTypes[i] == MessageType.mPlayerDefeated)
                 {
@@ -295,7 +295,7 @@ namespace Meridian___New_World.Engine.GUI
                 
                 // A one-pixel offset black copy is drawn first as a drop shadow under the white
                 // text.
-                aMain.spriteBatch.DrawString(Font, theLog[i], new Vector2(33, 75 + (i * 24) - 2 + 1), new Color(0, 0, 0, Visibility));
+                aMain.spriteBatch.DrawString(Font, theLog[i], new Vector2(33, 75 + (i * 24) - 2 + 1), new Color(0, 0, 0, (int)Visibility));
                 aMain.spriteBatch.DrawString(Font, theLog[i], new Vector2(32, 75 + (i * 24) - 2), new Color(Visibility, Visibility, Visibility, Visibility));
             }
             aMain.spriteBatch.End();

@@ -3,10 +3,7 @@ using System.Linq;
 using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
-using Meridian___New_World.Engine.Buildings;
 using Meridian___New_World.Engine.Elements;
-using Meridian___New_World.Engine.Interface;
-using Meridian___New_World.Engine.Entity;
 
 namespace Meridian___New_World.Engine.Map
 {

@@ -60,11 +60,11 @@ namespace Meridian___New_World.Engine.Map
         /// </summary>
         public bool LoadSkirmishDataFromMap(string FileName, bool IsReallySkr)
         {
-            string TmpPath = OurMain.Documents + "\\MeridianSaves\\" + FileName + ".tmp";
-            string Path = System.Windows.Forms.Application.StartupPath + @"\Maps\Skirmish\" + FileName + ".mnwmap";
+            string TmpPath = OurMain.Documents + "/MeridianSaves/" + FileName + ".tmp";
+            string Path = AppContext.BaseDirectory + @"Maps/Skirmish/" + FileName + ".mnwmap";
             if (!IsReallySkr)
             {
-                Path = System.Windows.Forms.Application.StartupPath + @"\Maps\" + FileName + ".mnwmap";
+                Path = AppContext.BaseDirectory + @"Maps/" + FileName + ".mnwmap";
             }
 
             // The decrypted copy is written to the user's save folder and deleted on both success
@@ -168,7 +168,7 @@ namespace Meridian___New_World.Engine.Map
                     PreLoadHasScript = false;
                     // A map counts as scripted if it carries script lines or a matching external
                     // script file exists.
-                    if (ScriptLength > 0 || File.Exists(System.Windows.Forms.Application.StartupPath + "\\Scripts\\" + FileName + ".MNWScript"))
+                    if (ScriptLength > 0 || File.Exists(AppContext.BaseDirectory + "Scripts/" + FileName + ".MNWScript"))
                     {
                         PreLoadHasScript = true;
                     }
@@ -205,7 +205,7 @@ namespace Meridian___New_World.Engine.Map
         /// </summary>
         public void LoadMap(string FileName, string StrippedFileName)
         {
-                string TmpPath = OurMain.Documents + "\\MeridianSaves\\" + StrippedFileName + ".tmp";
+                string TmpPath = OurMain.Documents + "/MeridianSaves/" + StrippedFileName + ".tmp";
             try
             {
                 // Clear units, decor and resource fields first so nothing from the previous map
@@ -225,7 +225,7 @@ namespace Meridian___New_World.Engine.Map
                 OurMain.TerrainHnd.WaterEnabled = false;
                 OurMain.TerrainHnd.water.waterObj.Visibility = ObjectVisibility.None;
 
-                string Path = System.Windows.Forms.Application.StartupPath + @"\Maps\" + FileName + ".mnwmap";
+                string Path = AppContext.BaseDirectory + @"Maps/" + FileName + ".mnwmap";
                 Encrypter.DecryptFile(Path, TmpPath);
 
                 using (StreamReader ReadMap = new StreamReader(TmpPath))
@@ -364,11 +364,11 @@ namespace Meridian___New_World.Engine.Map
                     {
                         //Because no script in the map then there must be a script outside the map.
 
-                        if (File.Exists(System.Windows.Forms.Application.StartupPath + "\\Scripts\\" + FileName + ".MNWScript"))
+                        if (File.Exists(AppContext.BaseDirectory + "Scripts/" + FileName + ".MNWScript"))
                         {
                             HasNoScript = false;
                             LoadedScriptFromMAp = true;
-                            OurMain.Scripts.LoadScript(System.Windows.Forms.Application.StartupPath + "\\Scripts\\" + FileName + ".MNWScript");
+                            OurMain.Scripts.LoadScript(AppContext.BaseDirectory + "Scripts/" + FileName + ".MNWScript");
                             OurMain.Scripts.DoneFirstEvent = false;
                         }
                         else
@@ -467,7 +467,7 @@ namespace Meridian___New_World.Engine.Map
                 {
                     File.Delete(TmpPath);
                 }
-                System.Windows.Forms.Application.Exit();
+                OurMain.Exit();
             }
         }
 
@@ -505,15 +505,15 @@ namespace Meridian___New_World.Engine.Map
         /// </summary>
         public void LoadScriptFromStringList()
         {
-            using (System.IO.StreamWriter write = new System.IO.StreamWriter(OurMain.Documents + "\\MeridianSaves\\Tmp.MNWScript"))
+            using (System.IO.StreamWriter write = new System.IO.StreamWriter(OurMain.Documents + "/MeridianSaves/Tmp.MNWScript"))
             {
                 foreach (string s in this.ScriptText)
                 {
                     write.WriteLine(s);
                 }
             }
-            OurMain.Scripts.LoadScript(OurMain.Documents + "\\MeridianSaves\\Tmp.MNWScript");
-            File.Delete(OurMain.Documents + "\\MeridianSaves\\Tmp.MNWScript");
+            OurMain.Scripts.LoadScript(OurMain.Documents + "/MeridianSaves/Tmp.MNWScript");
+            File.Delete(OurMain.Documents + "/MeridianSaves/Tmp.MNWScript");
         }
     }
 }

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Text;
 using SynapseGaming.LightingSystem.Core;
-using LuaInterface;
+using NLua;
 using Microsoft.Xna.Framework;
 using Meridian___New_World.Engine.Elements;
 using Meridian___New_World.Engine;

@@ -89,7 +89,7 @@ namespace Meridian___New_World.Engine.Map
             {
                 if (Override.Unit_Name == Unit_Name)
                 {
-                    if (PropertyName == OverrideProp.SupplyShardium) { return Override.SupplyShardium; }
+                    if (PropertyName == OverrideProp.SupplyShard) { return Override.SupplyShardium; }
                     if (PropertyName == OverrideProp.SupplyPowa) { return Override.SupplyPower; }
                     if (PropertyName == OverrideProp.SupplyFood) { return Override.SupplyFood; }
                     if (PropertyName == OverrideProp.ProduceTime) { return Override.ProdTime; }

@@ -10,7 +10,6 @@ using Meridian___New_World.Engine.Screens;
 using Meridian___New_World.Engine.Particles;
 
 using Microsoft.Xna.Framework;
-using System.Windows.Forms;
 
 namespace Meridian___New_World.Engine.Map
 {
@@ -171,7 +170,7 @@ namespace Meridian___New_World.Engine.Map
             Sd.CurrentNrg = aMain.CommanderButton.CurrentNrg;
 
             Sd.WaterEnabled = aMain.TerrainHnd.WaterEnabled;
-            Sd.WaterLevel = aMain.TerrainHnd.WaterLevel;
+            Sd.WaterLevel = (int)aMain.TerrainHnd.WaterLevel;
 
             Sd.Groups = aMain.GUI.GroupSel.GetGroups();
 
@@ -354,7 +353,7 @@ namespace Meridian___New_World.Engine.Map
 
             // The encrypted save lives in the Save subfolder. Any earlier save with this name is
             // removed first.
-            string App_Folder = aMain.Documents + "\\MeridianSaves\\Save\\" + FileName;
+            string App_Folder = aMain.Documents + "/MeridianSaves/Save/" + FileName;
             if (File.Exists(App_Folder))
             {
                 File.Delete(App_Folder);
@@ -363,7 +362,7 @@ namespace Meridian___New_World.Engine.Map
             // The XML is first written unencrypted to the MeridianSaves folder under the same
             // name, then encrypted into the Save folder. The plain file is deleted afterwards, so
             // only the encrypted copy remains.
-            string App_Folder_Recent = aMain.Documents + "\\MeridianSaves\\" + FileName;
+            string App_Folder_Recent = aMain.Documents + "/MeridianSaves/" + FileName;
             FileStream NewStream = File.Open(App_Folder_Recent, FileMode.Create);
 
             XmlSerializer serializer = new XmlSerializer(typeof(SaveData));
@@ -384,12 +383,12 @@ namespace Meridian___New_World.Engine.Map
         /// </summary>
         public static void LoadFile(Main aMain, string FileName)
         {
-            string App_Folder = aMain.Documents + "\\MeridianSaves\\Save\\" + FileName;
+            string App_Folder = aMain.Documents + "/MeridianSaves/Save/" + FileName;
             if (File.Exists(App_Folder))
             {
                 // Decrypts to the same temporary path SaveFile uses, and that file is deleted once
                 // read.
-                string App_Folder_Recent = aMain.Documents + "\\MeridianSaves\\" + FileName;
+                string App_Folder_Recent = aMain.Documents + "/MeridianSaves/" + FileName;
                 Encrypter.DecryptFile(App_Folder, App_Folder_Recent);
 
                 NewStream = File.Open(App_Folder_Recent, FileMode.Open);
@@ -450,13 +449,13 @@ namespace Meridian___New_World.Engine.Map
 
                     if (LoadedData.ScriptText.Length == 0)
                     {
-                        if (File.Exists(Application.StartupPath + "\\Scripts\\" + LoadedData.CurrentMapName + ".MNWScript"))
-                            aMain.Scripts.LoadScript(Application.StartupPath + "\\Scripts\\" + LoadedData.CurrentMapName + ".MNWScript");
+                        if (File.Exists(AppContext.BaseDirectory + "Scripts/" + LoadedData.CurrentMapName + ".MNWScript"))
+                            aMain.Scripts.LoadScript(AppContext.BaseDirectory + "Scripts/" + LoadedData.CurrentMapName + ".MNWScript");
                     }
 
                     if (LoadedData.ScriptText.Length == 0)
                     {
-                        if (!File.Exists(Application.StartupPath + "\\Scripts\\" + LoadedData.CurrentMapName + ".MNWScript"))
+                        if (!File.Exists(AppContext.BaseDirectory + "Scripts/" + LoadedData.CurrentMapName + ".MNWScript"))
                             aMain.MapLoad.HasNoScript = true;
                     }
                 }

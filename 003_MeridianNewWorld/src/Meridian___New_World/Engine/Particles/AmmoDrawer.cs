@@ -90,7 +90,7 @@ namespace Meridian___New_World.Engine.Particles
             vertices.SetData(vData);
 
             indices = new IndexBuffer(graphicsService.GraphicsDevice,
-                                        typeof(short), 18,
+                                        IndexElementSize.SixteenBits, 18,
                                         BufferUsage.WriteOnly);
 
             Int16[] iData;

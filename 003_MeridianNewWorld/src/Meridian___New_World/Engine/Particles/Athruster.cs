@@ -5,17 +5,8 @@ using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
 using SynapseGaming.LightingSystem.Lights;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Effects.Passes;
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Effects.Dynamic.Materials;
-using SynapseGaming.LightingSystem.Effects.Deferred;
-using SynapseGaming.LightingSystem.Core2;
-using SynapseGaming.LightingSystem.Effects.Dynamic;
 using Microsoft.Xna.Framework.Media;
-using xTile.Dimensions;
-using xTile.Tiles;
-using Meridian___New_World.Units;
-using Meridian___New_World.Structuce;
 
 namespace Meridian___New_World.Engine.Particles
 {

@@ -21,7 +21,10 @@ namespace Meridian___New_World.Engine.Particles
         public int FXSourceSize = 128;
         public Matrix World;
 
+        // Not saved (a load re-creates each beacon with AddBeacon).
+        [System.Xml.Serialization.XmlIgnore]
         public DepthStencilState Depth;
+        [System.Xml.Serialization.XmlIgnore]
         public BlendState blend = BlendState.AlphaBlend;
 
         public int TileX;

@@ -5,10 +5,8 @@ using SynapseGaming.LightingSystem.Rendering;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Meridian___New_World.Engine.World;
 using Engine.Audio;
 
 namespace Meridian___New_World.Engine.Particles

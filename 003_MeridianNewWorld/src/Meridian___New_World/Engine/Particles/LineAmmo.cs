@@ -4,7 +4,6 @@ using Microsoft.Xna.Framework.Graphics;
 using Meridian___New_World.Engine.Elements;
 using Engine.Audio;
 using Meridian___New_World.Engine;
-using Meridian___New_World.Engine.Graphics;
 using Microsoft.Xna.Framework.Audio;
 
 namespace Meridian___New_World.Engine.Particles
@@ -52,7 +51,7 @@ namespace Meridian___New_World.Engine.Particles
             vertexDecl = new VertexDeclaration(new VertexElement[] { new VertexElement(0, VertexElementFormat.Vector3, VertexElementUsage.Position, 0), new VertexElement(12, VertexElementFormat.Vector2, VertexElementUsage.TextureCoordinate, 0) });
 
             indices = new IndexBuffer(graphicsService.GraphicsDevice,
-                typeof(short),
+                IndexElementSize.SixteenBits,
                 18, BufferUsage.WriteOnly);
 
             // Indices 0-7 make two quads, each drawn as two triangles.

@@ -48,6 +48,7 @@ namespace Meridian___New_World.Engine.Particles
         p_mPlasmaDmg,
         p_mMining,
         p_mMiningStart,
-        p_mSentinelExplosion
+        p_mSentinelExplosion,
+        p_Null = p_mEnergyShield
     }
 }

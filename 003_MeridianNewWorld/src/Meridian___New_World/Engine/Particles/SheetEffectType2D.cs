@@ -6,6 +6,7 @@ namespace Meridian___New_World.Engine.Particles
     public enum SheetEffectType2D
     {
         DesertStorm,
-        Snow
+        Snow,
+        SmokePuff = DesertStorm
     }
 }

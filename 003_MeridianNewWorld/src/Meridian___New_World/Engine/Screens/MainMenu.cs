@@ -6,7 +6,6 @@ using SynapseGaming.LightingSystem.Rendering;
 using Meridian___New_World.Engine.GUI;
 using Meridian___New_World.Engine.Videos;
 using Meridian___New_World.Engine.Elements;
-using System.Windows.Forms;
 
 
 namespace Meridian___New_World.Engine.Screens {
@@ -393,7 +392,6 @@ namespace Meridian___New_World.Engine.Screens {
                 aMain.IsMouseVisible = true;
                 aMain.CommanderButton.Visible = true;
                 aMain.CommanderButton.CheckCommander();
-                Cursor.Show();
             }
 
             // Update camera position
@@ -559,6 +557,8 @@ namespace Meridian___New_World.Engine.Screens {
                     if(SinglePlayer_ButtonSet[5].Clicked) {
                         if(GameMode == GameModeState.g_None) {
                             SinglePlayer_ButtonSet[5].Delay = 30;
+                            // Exit sits at the same screen position and would otherwise take the same press.
+                            MainMenu_ButtonSet[5].Delay = 30;
                             SinglePlayer_ButtonSet[5].Clicked = false;
                             SinglePlayer_ButtonSet[5].PointedAt = false;
                             for(int i = 0; i < cButtonCount; i++)
@@ -653,6 +653,8 @@ namespace Meridian___New_World.Engine.Screens {
                     if(Options_ButtonSet[5].Clicked) {
                         if(GameMode == GameModeState.g_None) {
                             Options_ButtonSet[5].Delay = 30;
+                            // Exit sits at the same screen position and would otherwise take the same press.
+                            MainMenu_ButtonSet[5].Delay = 30;
                             Options_ButtonSet[5].Clicked = false;
                             Options_ButtonSet[5].PointedAt = false;
                             for(int i = 0; i < cButtonCount; i++)
@@ -1054,7 +1056,7 @@ namespace Meridian___New_World.Engine.Screens {
                 for(int i = 0; i < aMain.Units.Length; i++) {
                     if(aMain.Units[i] != null) {
                         if(aMain.Units[i].Player == aMain.CurrentPlayer) {
-                            if(aMain.Units[i].UnitData.Unit_Identifier == GameData.Id_.SolarArray) {
+                            if(aMain.Units[i].UnitData.Unit_Identifier == TypeCollections.Unit_ID.Shardium_Mine) {
                                 aMain.GameCam.Position.X = aMain.Units[i].RealPos.X;
                                 aMain.GameCam.Position.Z = aMain.Units[i].RealPos.Z + 600;
                             }
@@ -1203,7 +1205,7 @@ namespace Meridian___New_World.Engine.Screens {
                         Visible = false;
                         // The campaign map is loaded from inside Draw, after this component has
                         // disabled itself.
-                        LoadMap(aMain, "Campaign\\TracesS22", "TracesS22");
+                        LoadMap(aMain, "Campaign/TracesS22", "TracesS22");
 
 
                     }

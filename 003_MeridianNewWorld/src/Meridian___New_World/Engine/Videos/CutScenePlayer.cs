@@ -4,9 +4,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.Storage;
 using Meridian.Video;
-using Meridian___New_World.Engine.Content;
 using Meridian___New_World.Engine.Screens;
 
 namespace Meridian___New_World.Engine.Videos
@@ -66,7 +64,7 @@ namespace Meridian___New_World.Engine.Videos
 
             // Video paths are built from the executable folder, so they do not depend on the
             // working directory.
-            q = System.Windows.Forms.Application.StartupPath;
+            q = AppContext.BaseDirectory;
 
             base.LoadContent();
         }
@@ -92,7 +90,6 @@ namespace Meridian___New_World.Engine.Videos
 
             OurMain.CreditsOn = false;
 
-            System.Windows.Forms.Cursor.Hide();
             OurMain.IsMouseVisible = false;
             if (OurMain.InGame == true)
             {
@@ -158,7 +155,6 @@ namespace Meridian___New_World.Engine.Videos
                             {
                                 OurMain.CommanderButton.Show();
                                 OurMain.Audio.PlayMusic("Music_Menu");
-                                System.Windows.Forms.Cursor.Show();
                                 OurMain.IsMouseVisible = true;
                             }
                         }
@@ -194,7 +190,6 @@ namespace Meridian___New_World.Engine.Videos
                             {
                                 OurMain.CommanderButton.Show();
                                 OurMain.Audio.PlayMusic("Music_Menu");
-                                System.Windows.Forms.Cursor.Show();
                                 OurMain.IsMouseVisible = true;
                             }
                         }
@@ -213,7 +208,7 @@ namespace Meridian___New_World.Engine.Videos
                             OurMain.CutScenePlayer.Stop();
                             OurMain.CutScenePlayer.CloseInterfaces();
 
-                            System.Windows.Forms.Cursor.Show();
+                            OurMain.IsMouseVisible = true;
 
                             OurMain.SetCurInt = 0;
 
@@ -277,7 +272,7 @@ namespace Meridian___New_World.Engine.Videos
                             OurMain.CutScenePlayer.Stop();
                             OurMain.CutScenePlayer.CloseInterfaces();
 
-                            System.Windows.Forms.Cursor.Show();
+                            OurMain.IsMouseVisible = true;
 
                             OurMain.SetCurInt = 0;
                             Mouse.SetPosition(GraphicsDevice.Viewport.Width / 2, GraphicsDevice.Viewport.Height / 2);
@@ -336,7 +331,7 @@ namespace Meridian___New_World.Engine.Videos
                 {
                     // The video is opened from Draw on the first frame after StartAnim, using the
                     // cutscene ID as the file name.
-                    OurMain.CutScenePlayer.ChangeVideo(q + "\\Content\\CutScenes\\Video\\" + ID + ".avi");
+                    OurMain.CutScenePlayer.ChangeVideo(q + "Content/CutScenes/Video/" + ID + ".avi");
                     OurMain.CutScenePlayer.Play();
                     Played = true;
                 }

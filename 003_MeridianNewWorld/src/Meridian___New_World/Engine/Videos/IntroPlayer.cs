@@ -9,7 +9,6 @@ using Microsoft.Xna.Framework.Input; // Keyboard and mouse support
 
 
 
-using System.Windows.Forms;
 
 using Microsoft.Xna.Framework.Media;
 
@@ -19,14 +18,9 @@ using Keys = Microsoft.Xna.Framework.Input.Keys;
 
 // Sunburn Imports.
 using SynapseGaming.LightingSystem.Core;
-using SynapseGaming.LightingSystem.Editor;
-using SynapseGaming.LightingSystem.Effects.Renderers;
 using SynapseGaming.LightingSystem.Lights;
-using SynapseGaming.LightingSystem.Physics;
 using SynapseGaming.LightingSystem.Rendering;
-using SynapseGaming.LightingSystem.Helpers;
 using SynapseGaming.LightingSystem.Effects;
-using SynapseGaming.LightingSystem.Core.Preferences;
 
 
 namespace Meridian___New_World.Engine.Videos
@@ -118,7 +112,7 @@ namespace Meridian___New_World.Engine.Videos
             // video, skipping any stale frame.
             MinDelay = 10;
 
-            Cursor.Hide();
+            OurMain.IsMouseVisible = false;
 
             OurMain.Scripts.GUI_HideAll(true);
         }
@@ -156,12 +150,12 @@ namespace Meridian___New_World.Engine.Videos
                         OurMain.CutScenePlayer.Stop();
                         OurMain.CutScenePlayer.CloseInterfaces();
 
-                        Cursor.Show();
+                        OurMain.IsMouseVisible = true;
 
                         OurMain.SetCurInt = 0;
                         Ended = true;
                         Started = false;
-                        Meridian___New_World.Engine.Screens.MainMenu.LoadMap(OurMain, "Campaign\\Campaign1", "Campaign1");
+                        Meridian___New_World.Engine.Screens.MainMenu.LoadMap(OurMain, "Campaign/Campaign1", "Campaign1");
                         Microsoft.Xna.Framework.Input.Mouse.SetPosition(this.GraphicsDevice.Viewport.Width / 2, this.GraphicsDevice.Viewport.Height / 2);
                         OurMain.IsMouseVisible = true;
                         OurMain.DisplayBlackDelay = 20;
@@ -176,10 +170,10 @@ namespace Meridian___New_World.Engine.Videos
                         {
                             if (WasStoried == true)
                             {
-                                string dir = Application.StartupPath;
+                                string dir = System.AppContext.BaseDirectory;
                                 // Path is absolute from the executable's folder rather than from
                                 // the content manager.
-                                OurMain.CutScenePlayer.ChangeVideo(dir + "\\Content\\CutScenes\\Video\\Intro.avi");
+                                OurMain.CutScenePlayer.ChangeVideo(dir + "Content/CutScenes/Video/Intro.avi");
                                 OurMain.CutScenePlayer.Play();
                                 Played = true;
                             }
@@ -205,12 +199,12 @@ namespace Meridian___New_World.Engine.Videos
                                 OurMain.CutScenePlayer.Stop();
                                 OurMain.CutScenePlayer.CloseInterfaces();
                                 
-                                Cursor.Show();
+                                OurMain.IsMouseVisible = true;
 
                                 OurMain.SetCurInt = 0;
                                 Ended = true;
                                 Started = false;
-                                Meridian___New_World.Engine.Screens.MainMenu.LoadMap(OurMain, "Campaign\\Campaign1", "Campaign1");
+                                Meridian___New_World.Engine.Screens.MainMenu.LoadMap(OurMain, "Campaign/Campaign1", "Campaign1");
                                 Microsoft.Xna.Framework.Input.Mouse.SetPosition(this.GraphicsDevice.Viewport.Width / 2, this.GraphicsDevice.Viewport.Height / 2);
                                 OurMain.IsMouseVisible = true;
                                 OurMain.DisplayBlackDelay = 20;

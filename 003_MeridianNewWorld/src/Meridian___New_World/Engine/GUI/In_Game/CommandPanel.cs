@@ -270,6 +270,97 @@ namespace Meridian___New_World.Engine.GUI.In_Game
         }
 
 
+        /// <summary>
+        /// Fills the name, text and data tables the tooltip reads, [0, unit], [1, ability] and
+        /// [2, research position], from the loaded language. The data text starts with the hotkey
+        /// line; the lines under it are indented past the cost and supply icons Render draws
+        /// beside them. Unit entries are filled by SetUnitToolTips.
+        /// </summary>
+        public void LoadToolTips()
+        {
+            int Size = System.Math.Max(TypeCollections.UnitTypes.Length, System.Math.Max(TypeCollections.AbilityLength, TypeCollections.ResearchTypes.Length));
+            Names = new string[3, Size];
+            Tooltips = new string[3, Size];
+            DataTxts = new string[3, Size];
+
+            for (int i = 0; i < TypeCollections.AbilityLength; i++)
+            {
+                string Ability = ((TypeCollections.Ability_ID)i).ToString();
+                Names[1, i] = aMain.Strings.GetString(Ability);
+                Tooltips[1, i] = "\n" + Utility.Justify(aMain.Strings.GetString(Ability + "_Descript"), 350, Fnt);
+                DataTxts[1, i] = HotkeyLine(TypeCollections.AbilityHotkeys[i]);
+            }
+
+            for (int i = 0; i < TypeCollections.ResearchTypes.Length; i++)
+            {
+                Research Tech = TypeCollections.ResearchTypes[i];
+                Names[2, i] = aMain.Strings.GetString(Tech.Tech_Name);
+                Tooltips[2, i] = "\n" + Utility.Justify(aMain.Strings.GetString(Tech.DescriptionName), 350, Fnt);
+                DataTxts[2, i] = HotkeyLine(Tech.Hotkey);
+                // The first unlock takes two lines and the second one, as Render expects.
+                if (Tech.Unlocks1Name != "None")
+                    DataTxts[2, i] += "\n" + aMain.Strings.GetString("Unlocks") + "\n  " + aMain.Strings.GetString(Tech.Unlocks1Name);
+                if (Tech.Unlocks2Name != "None")
+                    DataTxts[2, i] += "\n  " + aMain.Strings.GetString(Tech.Unlocks2Name);
+                if (Tech.Cost > 0)
+                    DataTxts[2, i] += "\n     " + Tech.Cost.ToString();
+            }
+        }
+
+        /// <summary>
+        /// Fills the unit entries with costs and supplies, taken from the script overrides where a
+        /// unit has one. Each value sits on the line of the icon Render draws for it.
+        /// </summary>
+        public void SetUnitToolTips()
+        {
+            for (int i = 0; i < TypeCollections.UnitTypes.Length; i++)
+            {
+                UnitType Type = TypeCollections.UnitTypes[i];
+                int Cost = Type.Cost, PowerReq = Type.PowerReq, FoodReq = Type.FoodReq;
+                int SupplyShard = Type.SupplyShardium, SupplyPower = Type.SupplyPower, SupplyFood = Type.SupplyFood;
+                if (aMain.Override.IsOverriding(Type.Unit_Name))
+                {
+                    Cost = aMain.Override.GetOverrideProperty(Type.Unit_Name, OverrideProp.ShardCost);
+                    PowerReq = aMain.Override.GetOverrideProperty(Type.Unit_Name, OverrideProp.PowaCost);
+                    FoodReq = aMain.Override.GetOverrideProperty(Type.Unit_Name, OverrideProp.FoodCost);
+                    SupplyShard = aMain.Override.GetOverrideProperty(Type.Unit_Name, OverrideProp.SupplyShard);
+                    SupplyPower = aMain.Override.GetOverrideProperty(Type.Unit_Name, OverrideProp.SupplyPowa);
+                    SupplyFood = aMain.Override.GetOverrideProperty(Type.Unit_Name, OverrideProp.SupplyFood);
+                }
+
+                // The Manticore's name and description are plain text, not language keys.
+                bool Plain = Type.Unit_Identifier == TypeCollections.Unit_ID.Manticore;
+                Names[0, i] = Plain ? Type.Unit_Name : aMain.Strings.GetString(Type.Unit_Name);
+                Tooltips[0, i] = "\n" + Utility.Justify(Plain ? Type.Description : aMain.Strings.GetString(Type.Description), 350, Fnt);
+
+                // Icon rows: cost, power or food, food or supplied power, supplied shardium or
+                // food, supplied power or food, supplied food.
+                string[] Rows = new string[6];
+                if (Type.Cost > 0) Rows[0] = Cost.ToString();
+                if (Type.PowerReq > 0) Rows[1] = PowerReq.ToString();
+                else if (Type.FoodReq > 0) Rows[1] = FoodReq.ToString();
+                if (Type.PowerReq > 0 && Type.FoodReq > 0) Rows[2] = FoodReq.ToString();
+                else if (SupplyPower > 0 && SupplyShard <= 0) Rows[2] = "+" + SupplyPower.ToString();
+                if (SupplyShard > 0) Rows[3] = "+" + SupplyShard.ToString();
+                else if (SupplyFood > 0 && SupplyPower <= 0) Rows[3] = "+" + SupplyFood.ToString();
+                if (SupplyShard > 0 && SupplyPower > 0) Rows[4] = "+" + SupplyPower.ToString();
+                else if (SupplyShard > 0 && SupplyFood > 0) Rows[4] = "+" + SupplyFood.ToString();
+                if (SupplyShard > 0 && SupplyPower > 0 && SupplyFood > 0) Rows[5] = "+" + SupplyFood.ToString();
+
+                int Last = -1;
+                for (int r = 0; r < Rows.Length; r++)
+                    if (Rows[r] != null) Last = r;
+                DataTxts[0, i] = HotkeyLine(Type.Hotkey);
+                for (int r = 0; r <= Last; r++)
+                    DataTxts[0, i] += "\n" + (Rows[r] == null ? "" : "     " + Rows[r]);
+            }
+        }
+
+        private string HotkeyLine(Keys Key)
+        {
+            return "[" + aMain.Strings.GetString("Hotkey") + ": " + Key.ToString() + "]";
+        }
+
         public void Deselect()
         {
             // Only a transition from open to closed plays the close sound, so repeated calls stay

@@ -4,7 +4,6 @@ using System.Linq;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -338,7 +337,7 @@ namespace Meridian___New_World.Engine.GUI.In_Game
                         // Premultiplied alpha: the colour channels are scaled along with alpha for
                         // the default SpriteBatch blend.
                         Color WhiteA = new Color(Alpha, Alpha, Alpha, Alpha);
-                        Color BlackA = new Color(0, 0, 0, Alpha);
+                        Color BlackA = new Color(0, 0, 0, (int)Alpha);
 
                         aMain.spriteBatch.Begin();
                         aMain.spriteBatch.Draw(Wnd, new Rectangle(32 * 8, vH / 2 - 32 * 4 - 10, 32 * 16, 266), WhiteA);

@@ -7,7 +7,6 @@ using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using System.Windows.Forms;
 #endregion
 
 namespace Meridian___New_World.Engine.GUI.In_Game
@@ -238,7 +237,7 @@ namespace Meridian___New_World.Engine.GUI.In_Game
         public void RenderDefeatScreen()
         {
             // return the cursor to normal
-            Control.FromHandle(aMain.Window.Handle).Cursor = aMain.c_[0];
+            Mouse.SetCursor(aMain.c_[0]);
 
             // Set the render target
             GraphicsDevice.SetRenderTarget(DefeatRT);

@@ -5,7 +5,6 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
-using Meridian___New_World.Data_Types;
 
 #endregion
 
@@ -28,6 +27,8 @@ namespace Meridian___New_World.Engine.GUI.In_Game
         /// </summary>
         public Vector3 p;
         public bool HasTex;
+        // Not saved: SetLabels loads it again from TxtID.
+        [System.Xml.Serialization.XmlIgnore]
         public Texture2D Tex;
         public float Alpha;
     }

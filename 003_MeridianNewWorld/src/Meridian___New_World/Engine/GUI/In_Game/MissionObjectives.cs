@@ -5,11 +5,9 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
-using Microsoft.Xna.Framework.Net;
 using Meridian___New_World.Engine.GUI;
 #endregion
 
@@ -217,18 +215,18 @@ namespace Meridian___New_World.Engine.GUI.In_Game
                                aMain.spriteBatch.Draw(MissionPaint, new Rectangle(WWidth - 340, (Int32)Position.Y - 2, 335, 17), PColor);
                                // Drawn one pixel down-right in black first as a drop shadow under
                                // the main text.
-                               aMain.spriteBatch.DrawString(Font_t, Objectives[i].Text, new Vector2(Position.X + 1, (Position.Y - 2) + 1), new Color(0, 0, 0, Objectives[i].Alpha));
+                               aMain.spriteBatch.DrawString(Font_t, Objectives[i].Text, new Vector2(Position.X + 1, (Position.Y - 2) + 1), new Color(0, 0, 0, (int)Objectives[i].Alpha));
                                aMain.spriteBatch.DrawString(Font_t, Objectives[i].Text, new Vector2(Position.X, Position.Y - 2), PColor);
                                aMain.spriteBatch.Draw(EmptySquare, new Rectangle(WWidth - 21, (Int32)Position.Y - 2, 17, 17), PColor);
                            }
 
                            if (Objectives[i].Completed == true)
                            {
-                               Color BackColor = new Color(165, 177, 160, Objectives[i].Alpha);
+                               Color BackColor = new Color(165, 177, 160, (int)Objectives[i].Alpha);
                                Color PColor = new Color(Objectives[i].Alpha, Objectives[i].Alpha, Objectives[i].Alpha, Objectives[i].Alpha);
 
                                aMain.spriteBatch.Draw(MissionPaint, new Rectangle(WWidth - 340, (Int32)Position.Y - 2, 335, 17), BackColor);
-                               aMain.spriteBatch.DrawString(Font_t, Objectives[i].Text, new Vector2(Position.X + 1, (Position.Y - 2) + 1), new Color(0, 0, 0, Objectives[i].Alpha));
+                               aMain.spriteBatch.DrawString(Font_t, Objectives[i].Text, new Vector2(Position.X + 1, (Position.Y - 2) + 1), new Color(0, 0, 0, (int)Objectives[i].Alpha));
                                // Completed text is drawn fully opaque grey, ignoring the fade.
                                aMain.spriteBatch.DrawString(Font_t, Objectives[i].Text, new Vector2(Position.X, Position.Y - 2), new Color(168, 168, 168, 255));
                                aMain.spriteBatch.Draw(TickedSquare, new Rectangle(WWidth - 21, (Int32)Position.Y - 2, 17, 17), PColor);

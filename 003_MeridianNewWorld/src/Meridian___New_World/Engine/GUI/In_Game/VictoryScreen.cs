@@ -6,7 +6,6 @@ using System.Text;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -261,7 +260,7 @@ namespace Meridian___New_World.Engine.GUI.In_Game
         public void RenderVictoryScreen()
         {
             // Every render resets the window cursor to the first entry of aMain.c_.
-            System.Windows.Forms.Control.FromHandle(aMain.Window.Handle).Cursor = aMain.c_[0];
+            Mouse.SetCursor(aMain.c_[0]);
             GraphicsDevice.SetRenderTarget(VictoryRT);
             // Clearing to transparent keeps the areas outside the panel see-through when the
             // target is composited over the game in Draw.
@@ -552,7 +551,7 @@ namespace Meridian___New_World.Engine.GUI.In_Game
                             _offset = 64;
                         }
 
-                        if (LIT != n)
+                        if (StatsDisplayed != n)
                         {
                             if (Alphas[n] - 5 >= 0)
                             {

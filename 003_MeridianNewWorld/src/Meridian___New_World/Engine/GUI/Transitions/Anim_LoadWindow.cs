@@ -2,7 +2,6 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
-using Meridian___New_World.Engine.Managers;
 using Engine.Audio;
 
 namespace Meridian___New_World.Engine.GUI.Transitions

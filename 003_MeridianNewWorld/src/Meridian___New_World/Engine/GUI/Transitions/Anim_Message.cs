@@ -2,9 +2,7 @@ using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Input;
-using Meridian___New_World.Engine.Managers;
 using Engine.Audio;
-using Meridian___New_World.Engine.GUI.Menu;
 
 namespace Meridian___New_World.Engine.GUI.Transitions
 {

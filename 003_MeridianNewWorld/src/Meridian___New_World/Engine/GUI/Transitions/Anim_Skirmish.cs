@@ -1,7 +1,6 @@
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
-using Microsoft.Xna.Framework.GamerServices;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
 using Microsoft.Xna.Framework.Media;
@@ -45,7 +44,7 @@ namespace Meridian___New_World.Engine.GUI.Transitions
             aMain.Menu.SkirmishScrn.AnimationFinished = false;
             XFloat = 0;
             YFloat = 0;
-            aMain.Audio.PlaySound(SoundEffectName.MenuOpen);
+            aMain.Audio.PlaySound(SoundEffectName.MenuOpen, 0f);
         }
 
         /// <summary>
@@ -58,7 +57,7 @@ namespace Meridian___New_World.Engine.GUI.Transitions
             aMain.Menu.SkirmishScrn.AnimationFinished = false;
             XFloat = 512;
             YFloat = 512;
-            aMain.Audio.PlaySound(SoundEffectName.MenuClose);
+            aMain.Audio.PlaySound(SoundEffectName.MenuClose, 0f);
         }
 
         /// <summary>

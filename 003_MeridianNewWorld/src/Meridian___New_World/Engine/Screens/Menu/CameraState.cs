@@ -10,6 +10,7 @@ namespace Meridian___New_World.Engine.Screens.Menu
         Default,
         Play,
         Rewind,
-        Pause
+        Pause,
+        Free
     }
 }

@@ -304,9 +304,9 @@ namespace Meridian___New_World.Engine.Screens.Menu
             catch (Exception ex)
             {
                 string message = string.Format("An unexpcted exception occured while saving the path.\nDetails: {0}", ex.Message);
-                // Errors are reported to the user rather than thrown, so callers cannot tell that
+                // Errors are written to the console rather than thrown, so callers cannot tell that
                 // saving failed.
-                System.Windows.Forms.MessageBox.Show(message, "Error Saving Path!", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Error);
+                Console.WriteLine("Error Saving Path! " + message);
             }
         }
 
@@ -362,7 +362,7 @@ namespace Meridian___New_World.Engine.Screens.Menu
             catch (Exception ex)
             {
                 string message = string.Format("An unexpcted exception occured while loading the path.\nDetails: {0}", ex.Message);
-                System.Windows.Forms.MessageBox.Show(message, "Error Loading Path!", System.Windows.Forms.MessageBoxButtons.OKCancel, System.Windows.Forms.MessageBoxIcon.Error);
+                Console.WriteLine("Error Loading Path! " + message);
             }
         }
         #endregion

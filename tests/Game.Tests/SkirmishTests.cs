@@ -1,0 +1,122 @@
+using System;
+using System.Runtime.InteropServices;
+using Meridian___New_World;
+using Meridian___New_World.Engine.Elements;
+using Meridian___New_World.Engine.GUI;
+using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Graphics;
+using Xunit;
+
+namespace Game.Tests
+{
+    [Collection("Game")]
+    public class SkirmishTests
+    {
+        // The screens read the mouse from the display, so clicks are made there, as a user's
+        // (XTest on the test's X server).
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern int XFlush(IntPtr display);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, int press, ulong delay);
+
+        // 100 frames after the main menu shows, makes its clicks (window coordinates; a step that
+        // gives no point yet is asked again), one every 60 frames, each held for 5 frames, and ends
+        // the game once the job is done in game (or after 4000 frames).
+        class Clicker : GameComponent
+        {
+            readonly Main game;
+            readonly (Func<Main, Point?> At, uint Button)[] steps;
+            readonly Func<Main, bool> done;
+            readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
+            int frames, step, shown;
+            bool pressed;
+            public bool Done;
+
+            public Clicker(Main game, Func<Main, bool> done, params (Func<Main, Point?>, uint)[] steps) : base(game)
+            {
+                this.game = game;
+                this.done = done;
+                this.steps = steps;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                if (++frames > 4000 || (Done = game.InGame && done(game)))
+                    game.Exit();
+                // The pointer enters the window first: a press counts only once it has the mouse.
+                if (shown == 0 && game.Menu != null && game.Menu.MainMenu_ButtonSet[0].Visible)
+                {
+                    shown = frames;
+                    XTestFakeMotionEvent(display, 0, game.Window.Position.X + 640, game.Window.Position.Y + 360, 0);
+                }
+                if (shown == 0 || frames - shown < 100 || step == steps.Length)
+                    return;
+                int t = (frames - shown) % 60;
+                Point? at = t == 0 ? steps[step].At(game) : null;
+                if (at != null)
+                {
+                    Point p = game.Window.Position + at.Value;
+                    XTestFakeMotionEvent(display, 0, p.X, p.Y, 0);
+                    XTestFakeButtonEvent(display, steps[step].Button, 1, 0);
+                    pressed = true;
+                }
+                if (t == 5 && pressed)
+                {
+                    XTestFakeButtonEvent(display, steps[step].Button, 0, 0);
+                    pressed = false;
+                    step++;
+                }
+                XFlush(display);
+            }
+        }
+
+        // A click on nothing (the first press in a new window is not seen), Single Player, Skirmish, the first listed map, "Choose a map", "Start" (the skirmish
+        // screen's places at the default 1280x720), then the given steps.
+        static bool PlaySkirmish(Func<Main, bool> done, params (Func<Main, Point?>, uint)[] then)
+        {
+            (Func<Main, Point?>, uint)[] menu = { (g => new Point(640, 100), 1), (g => Centre(g.Menu.MainMenu_ButtonSet[0]), 1), (g => Centre(g.Menu.SinglePlayer_ButtonSet[1]), 1),
+                (g => new Point(300, 206), 1), (g => new Point(920, 509), 1), (g => new Point(920, 509), 1) };
+            // Not disposed, as in StartTests.
+            Main game = new Main();
+            Clicker clicker = new Clicker(game, done, [.. menu, .. then]);
+            game.Components.Add(clicker);
+            game.Run();
+            return clicker.Done;
+        }
+
+        static Point OnScreen(Main g, Vector3 world)
+        {
+            Vector3 s = g.GraphicsDevice.Viewport.Project(world, g.GameCam.ProjectionMatrix, g.GameCam.ViewMatrix, Matrix.Identity);
+           
+            return new Point((int)s.X, (int)s.Y);
+        }
+
+        static Point Centre(GUI_Element e) => (e.Pos + e.Size / 2).ToPoint();
+
+        [Fact]
+        public void SkirmishStartsFromTheSkirmishScreen()
+        {
+            Main game = null;
+            Assert.True(PlaySkirmish(g => (game = g).InGame && g.IsSkirmish));
+            Assert.Equal(ControlType.ct_Player, game.Players[game.CurrentPlayer].Control);
+            Assert.Contains(game.Units, u => u != null && u.Player != game.CurrentPlayer && u.UnitData.Unit_Identifier == 0
+                && game.Players[u.Player].Control == ControlType.ct_Computer);
+        }
+
+        // Destroying every enemy shows the victory screen, losing every unit the defeat screen.
+        [Theory]
+        [InlineData(true)]
+        [InlineData(false)]
+        public void EndScreenShowsWhenOneSideIsLeft(bool won)
+        {
+            Assert.True(PlaySkirmish(g => won ? g.GUI.IGMenu.VictoryScrn.Display && g.PlayerHasWon
+                : g.GUI.IGMenu.DefeatScrn.Display && g.PlayerDefeated, (g =>
+            {
+                foreach (Unit u in g.Units)
+                    if (u != null && (u.Player == g.CurrentPlayer) != won && u.UnitData.Behavior != UnitBehavior.Neutral)
+                        u.HP_Current = 0;
+                return null;
+            }, 1)));
+        }
+    }
+}
