@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Microsoft.Xna.Framework;
 using Microsoft.Xna.Framework.Graphics;
@@ -311,7 +312,9 @@ namespace Meridian___New_World
                     TerrainHnd.Enabled = false;
                     DecorSet = new DecorSet(this, this);
                     Components.Add(DecorSet);
-                    // The blank ground of no map yet, which the camera measures itself by.
+                    // The blank ground of no map yet, which the camera measures itself by: flat
+                    // at 2048, the level of a new map in the map editor and of the maps' ground.
+                    Array.Fill(TerrainHnd.MapTerrain.TerrainHeightMap.Heights, 2048f);
                     TerrainHnd.MapTerrain.GenerateVertices();
                     GameCam = new GameCamera(this, this, 700);
                     GameCam.InitializeCamera();
@@ -450,6 +453,8 @@ namespace Meridian___New_World
                 }
                 Audio.UpdateLoopedAmbiences();
 
+                RemoveDeadUnits();
+
                 // A deathmatch has no script to end it: the player wins once no other side has a
                 // living unit, and loses once the player has none.
                 if (IsDeathMatch && !PlayerDefeated && !PlayerHasWon)
@@ -476,7 +481,13 @@ namespace Meridian___New_World
 
             sceneInterface.Update(gameTime);
 
-            base.Update(gameTime);
+            // The components update as XNA updates them: in UpdateOrder, each one only while it
+            // is still enabled when its turn comes, so one that a component before it removed and
+            // disabled (ClearUnits, a unit that dies) does not run with its slot already empty.
+            // MonoGame's own Game.Update would still call it this frame.
+            foreach (IUpdateable U in Components.OfType<IUpdateable>().OrderBy(U => U.UpdateOrder).ToList())
+                if (U.Enabled)
+                    U.Update(gameTime);
         }
 
         /// <summary>
@@ -591,11 +602,40 @@ namespace Meridian___New_World
                 if (Units[i] != null)
                 {
                     // Disposing unloads the unit, which takes its objects out of the scene and
-                    // frees its tiles.
+                    // frees its tiles. Disabled first: a unit removed during this frame's update
+                    // would otherwise still run it, with its slot already empty.
+                    Units[i].Enabled = false;
                     Components.Remove(Units[i]);
                     Units[i].Dispose();
                     Units[i] = null;
                 }
+            }
+        }
+
+        /// <summary>
+        /// Units whose hit points ran out die: the player's losses and kills by the player are
+        /// counted for the end screens, the unit explodes where it is seen, a building leaves
+        /// debris, and the unit leaves the game (disposing frees its tiles).
+        /// </summary>
+        void RemoveDeadUnits()
+        {
+            for (int i = 0; i < Units.Length; i++)
+            {
+                Unit U = Units[i];
+                if (U == null || U.HP_Current > 0)
+                    continue;
+                if (U.UnitData.Behavior != UnitBehavior.Neutral && U.Player == CurrentPlayer)
+                    GUI.IGMenu.UnitsLost++;
+                else if (U.UnitData.Behavior != UnitBehavior.Neutral && U.LastDamageWasFromPlayer)
+                    GUI.IGMenu.EnemiesKilled++;
+                if (U.PlayExplode && !U.IsInFog)
+                    PEffects.UpdateEffect(U.UnitData.ExplosionParticleFX, U.RealPos);
+                if (U.UnitData.UnitSize > 1)
+                    Debris.AddDebris(U.RealPos, U.UnitData.UnitSize);
+                U.Enabled = false;
+                Components.Remove(U);
+                U.Dispose();
+                Units[i] = null;
             }
         }
 
@@ -621,6 +661,18 @@ namespace Meridian___New_World
             {
                 if (WalkableTiles[TileX[i], TileY[i]] == 0)
                     WalkableTiles[TileX[i], TileY[i]] = 1;
+            }
+            // A footprint cleared meanwhile (AIObject clears a mine's while it measures paths from
+            // it) is marked again, as Unit marks it when placed: a size 5 square without corners.
+            foreach (Unit U in Units)
+            {
+                if (U == null || U.HP_Current <= 0 || U.UnitData.Behavior == UnitBehavior.Airborne)
+                    continue;
+                int Size = U.UnitData.UnitSize, Half = (Size - 1) / 2;
+                for (int x = Math.Max(1, U.PosX - Half); x < Math.Min(128, U.PosX - Half + Size); x++)
+                    for (int z = Math.Max(1, U.PosZ - Half); z < Math.Min(128, U.PosZ - Half + Size); z++)
+                        if (WalkableTiles[x, z] == 0 && !(Size == 5 && Math.Abs(x - U.PosX) == 2 && Math.Abs(z - U.PosZ) == 2))
+                            WalkableTiles[x, z] = U.ThisID;
             }
         }
 
