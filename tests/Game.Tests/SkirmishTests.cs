@@ -29,7 +29,7 @@ namespace Game.Tests
             readonly Func<Main, bool> done;
             readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
             int frames, step, shown;
-            bool pressed;
+            bool pressed, started;
             public bool Done;
 
             public Clicker(Main game, Func<Main, bool> done, params (Func<Main, Point?>, uint)[] steps) : base(game)
@@ -41,7 +41,7 @@ namespace Game.Tests
 
             public override void Update(GameTime gameTime)
             {
-                if (++frames > 4000 || (Done = game.InGame && done(game)))
+                if (++frames > 4000 || (Done = (started |= game.InGame) && done(game)))
                     game.Exit();
                 // The pointer enters the window first: a press counts only once it has the mouse.
                 if (shown == 0 && game.Menu != null && game.Menu.MainMenu_ButtonSet[0].Visible)
@@ -78,6 +78,8 @@ namespace Game.Tests
                 (g => new Point(300, 206), 1), (g => new Point(920, 509), 1), (g => new Point(920, 509), 1) };
             // Not disposed, as in StartTests.
             Main game = new Main();
+            // One update a frame even on a loaded machine, so that no click falls between two polls.
+            game.IsFixedTimeStep = false;
             Clicker clicker = new Clicker(game, done, [.. menu, .. then]);
             game.Components.Add(clicker);
             game.Run();
@@ -103,20 +105,71 @@ namespace Game.Tests
                 && game.Players[u.Player].Control == ControlType.ct_Computer);
         }
 
-        // Destroying every enemy shows the victory screen, losing every unit the defeat screen.
+        static Unit Own(Main g, TypeCollections.Unit_ID id) => Array.Find(g.Units, u => u != null && u.Player == g.CurrentPlayer && u.UnitData.Unit_Identifier == id);
+
+        // A click selects the player's trooper; a right click orders it to the far side of the
+        // mine (tiles 18..22 around it are blocked), which it walks around.
+        [Fact]
+        public void AnOrderToMoveReachesItsTile()
+        {
+            Point goal = Point.Zero;
+            Assert.True(PlaySkirmish(g => Own(g, TypeCollections.Unit_ID.Trooper) is Unit t && t.PosX == goal.X && t.PosZ == goal.Y && !t.Moving,
+                (g => g.InGame ? OnScreen(g, Own(g, TypeCollections.Unit_ID.Trooper).RealPos) : null, 1), (g =>
+                {
+                    Unit m = Own(g, TypeCollections.Unit_ID.Shardium_Mine), u = Own(g, TypeCollections.Unit_ID.Trooper);
+                    goal = new Point(2 * m.PosX - u.PosX, 2 * m.PosZ - u.PosZ);
+                    return OnScreen(g, new Vector3(goal.X * 64, 2048, goal.Y * 64));
+                }, 3)));
+        }
+
+        // An enemy store (armour 1) put beside the trooper, right-clicked, is shot at 4 - 1 = 3 a
+        // hit (the trooper's hand gun) until it is destroyed.
+        [Fact]
+        public void AnOrderToAttackDestroysTheEnemy()
+        {
+            Unit s = null;
+            var seen = new System.Collections.Generic.List<int>();
+            bool ok = PlaySkirmish(g =>
+            {
+                if (s != null && s.HP_Current != seen[^1])
+                    seen.Add(s.HP_Current);
+                return s != null && Array.IndexOf(g.Units, s) < 0;
+            }, (g =>
+            {
+                if (!g.InGame)
+                    return null;
+                Unit t = Own(g, TypeCollections.Unit_ID.Trooper), e = Array.Find(g.Units, u => u != null && u.Player != g.CurrentPlayer && u.UnitData.Behavior != UnitBehavior.Neutral);
+                g.Scripts.Player_CreateUnitAtTile("Storage", e.Player, t.PosX + 3, t.PosZ);
+                s = Array.Find(g.Units, u => u != null && u.PosX == t.PosX + 3 && u.PosZ == t.PosZ);
+                s.HP_Current = 6;
+                seen.Add(6);
+                return OnScreen(g, t.RealPos);
+            }, 1), (g => OnScreen(g, s.RealPos), 3));
+            Assert.True(ok);
+            Assert.Equal(new[] { 6, 3, 0 }, seen);
+        }
+
+        // Destroying every enemy shows the victory screen, losing every unit the defeat screen
+        // (the player's mine and trooper counted as lost); its "Quit to menu" goes back to the menu.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
-        public void EndScreenShowsWhenOneSideIsLeft(bool won)
+        public void EndScreenShowsWhenOneSideIsLeftAndQuitsToTheMenu(bool won)
         {
-            Assert.True(PlaySkirmish(g => won ? g.GUI.IGMenu.VictoryScrn.Display && g.PlayerHasWon
-                : g.GUI.IGMenu.DefeatScrn.Display && g.PlayerDefeated, (g =>
+            int lost = -1;
+            Assert.True(PlaySkirmish(g => lost >= 0 && !g.InGame && g.Menu.SinglePlayer_ButtonSet[1].Visible, (g =>
             {
+                if (!g.InGame)
+                    return null;
                 foreach (Unit u in g.Units)
                     if (u != null && (u.Player == g.CurrentPlayer) != won && u.UnitData.Behavior != UnitBehavior.Neutral)
                         u.HP_Current = 0;
-                return null;
+                if (!(won ? g.GUI.IGMenu.VictoryScrn.Display && g.PlayerHasWon : g.GUI.IGMenu.DefeatScrn.Display && g.PlayerDefeated))
+                    return null;
+                lost = g.GUI.IGMenu.UnitsLost;
+                return new Point(1050, 661);
             }, 1)));
+            Assert.Equal(won ? 0 : 2, lost);
         }
     }
 }
