@@ -107,19 +107,31 @@ namespace Game.Tests
 
         static Unit Own(Main g, TypeCollections.Unit_ID id) => Array.Find(g.Units, u => u != null && u.Player == g.CurrentPlayer && u.UnitData.Unit_Identifier == id);
 
+        static Color Fog(Main g, Point tile)
+        {
+            Color[] fog = new Color[128 * 128];
+            g.FogOfWar.GetData(fog);
+            return fog[tile.Y * 128 + tile.X];
+        }
+
         // A click selects the player's trooper; a right click orders it to the far side of the
-        // mine (tiles 18..22 around it are blocked), which it walks around.
+        // mine (tiles 18..22 around it are blocked), which it walks around. The fog clears around
+        // it as it goes: a tile 8.5 tiles past the goal, out of the mine's sight, is seen at the end.
         [Fact]
         public void AnOrderToMoveReachesItsTile()
         {
-            Point goal = Point.Zero;
-            Assert.True(PlaySkirmish(g => Own(g, TypeCollections.Unit_ID.Trooper) is Unit t && t.PosX == goal.X && t.PosZ == goal.Y && !t.Moving,
+            Point goal = Point.Zero, far = Point.Zero;
+            Color before = Color.White;
+            Assert.True(PlaySkirmish(g => Own(g, TypeCollections.Unit_ID.Trooper) is Unit t && t.PosX == goal.X && t.PosZ == goal.Y && !t.Moving && Fog(g, far) == Color.White,
                 (g => g.InGame ? OnScreen(g, Own(g, TypeCollections.Unit_ID.Trooper).RealPos) : null, 1), (g =>
                 {
                     Unit m = Own(g, TypeCollections.Unit_ID.Shardium_Mine), u = Own(g, TypeCollections.Unit_ID.Trooper);
                     goal = new Point(2 * m.PosX - u.PosX, 2 * m.PosZ - u.PosZ);
+                    far = new Point(goal.X + (goal.X - m.PosX) * 3 / 2, goal.Y + (goal.Y - m.PosZ) * 3 / 2);
+                    before = Fog(g, far);
                     return OnScreen(g, new Vector3(goal.X * 64, 2048, goal.Y * 64));
                 }, 3)));
+            Assert.Equal(Color.Gray, before);
         }
 
         // An enemy store (armour 1) put beside the trooper, right-clicked, is shot at 4 - 1 = 3 a

@@ -455,6 +455,14 @@ namespace Meridian___New_World
 
                 RemoveDeadUnits();
 
+                // The fog follows the player's units: redrawn once one of them moved, was made or
+                // placed (Unit and PlaceConstruction set Moved).
+                if (Moved)
+                {
+                    Moved = false;
+                    DrawFogMap(false);
+                }
+
                 // A deathmatch has no script to end it: the player wins once no other side has a
                 // living unit, and loses once the player has none.
                 if (IsDeathMatch && !PlayerDefeated && !PlayerHasWon)
@@ -636,6 +644,7 @@ namespace Meridian___New_World
                 Components.Remove(U);
                 U.Dispose();
                 Units[i] = null;
+                Moved = true;
             }
         }
 

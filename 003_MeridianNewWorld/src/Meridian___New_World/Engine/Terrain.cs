@@ -49,7 +49,7 @@ namespace Meridian___New_World.Engine
     /// The map's ground: a mesh through the height samples, coloured by tileset and by the
     /// terrain layer of each tile (Main.Colors) and shaded by slope. There are no terrain
     /// textures or terrain shaders in the game's content, so it is drawn plainly with a
-    /// BasicEffect; the fog texture passed to Draw is not applied.
+    /// BasicEffect, darkened by the fog texture passed to Draw (one texel per tile).
     /// </summary>
     public class Terrain
     {
@@ -88,7 +88,7 @@ namespace Meridian___New_World.Engine
             const int S = HeightMap.Size;
             HeightMap h = TerrainHeightMap;
             Vector3 light = Vector3.Normalize(new Vector3(-1f, 2f, -1f));
-            VertexPositionColor[] vertices = new VertexPositionColor[S * S];
+            VertexPositionColorTexture[] vertices = new VertexPositionColorTexture[S * S];
             float sum = 0;
 
             for (int z = 0; z < S; z++)
@@ -103,9 +103,9 @@ namespace Meridian___New_World.Engine
                         h.HeightAtPixel(x, z - 1) - h.HeightAtPixel(x, z + 1)));
                     float shade = 0.45f + 0.55f * Math.Max(0f, Vector3.Dot(normal, light));
                     Color layer = Palettes[PaletteID][aMain.Colors[x, z] % 4];
-                    vertices[z * S + x] = new VertexPositionColor(
+                    vertices[z * S + x] = new VertexPositionColorTexture(
                         new Vector3(x * HeightMap.CellSize, y, z * HeightMap.CellSize),
-                        new Color(layer.ToVector3() * shade));
+                        new Color(layer.ToVector3() * shade), new Vector2((x + 0.5f) / S, (z + 0.5f) / S));
                 }
             }
 
@@ -128,11 +128,12 @@ namespace Meridian___New_World.Engine
             GraphicsDevice device = game.GraphicsDevice;
             if (vertexBuffer == null)
             {
-                vertexBuffer = new VertexBuffer(device, VertexPositionColor.VertexDeclaration, vertices.Length, BufferUsage.WriteOnly);
+                vertexBuffer = new VertexBuffer(device, VertexPositionColorTexture.VertexDeclaration, vertices.Length, BufferUsage.WriteOnly);
                 indexBuffer = new IndexBuffer(device, IndexElementSize.ThirtyTwoBits, indices.Length, BufferUsage.WriteOnly);
                 indexBuffer.SetData(indices);
                 effect = new BasicEffect(device);
                 effect.VertexColorEnabled = true;
+                effect.TextureEnabled = true;
             }
             vertexBuffer.SetData(vertices);
 
@@ -159,6 +160,8 @@ namespace Meridian___New_World.Engine
             effect.World = world;
             effect.View = view;
             effect.Projection = projection;
+            effect.Texture = fog;
+            device.SamplerStates[0] = SamplerState.LinearClamp;
             device.SetVertexBuffer(vertexBuffer);
             device.Indices = indexBuffer;
             foreach (EffectPass pass in effect.CurrentTechnique.Passes)
