@@ -427,12 +427,14 @@ namespace Meridian___New_World
                     SetCur = 1;
                 }
 
-                // A load or a water change asks for the terrain's maps to be made again.
+                // A new map, a load or a water change asks for the terrain's maps to be made
+                // again, the minimap's ground picture with them.
                 if (ReActivate)
                 {
                     ReActivate = false;
                     UpdateBlendMap();
                     DrawWaterAlphaMap(LvlWaterLevel);
+                    GUI.MRender.RenderStaticMiniMap(gameTime);
                     DrawFogMap(false);
                 }
 
@@ -556,6 +558,13 @@ namespace Meridian___New_World
 
         protected override void Draw(GameTime gameTime)
         {
+            // The minimap's units, camera frame and pings, and its opening animation, go into
+            // their render targets before the frame itself is drawn.
+            if (InGame)
+            {
+                GUI.MRender.RenderDynamicMiniMap(gameTime);
+                GUI.MRender.RenderAnim();
+            }
             GraphicsDevice.Clear(Color.Black);
 
             // The in-game world: sky and scene objects through the game camera, before the
