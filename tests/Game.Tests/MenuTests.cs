@@ -119,6 +119,31 @@ namespace Game.Tests
             Assert.DoesNotContain("SaveData", File.ReadAllText(game.Documents + "/MeridianSaves/Save/One.mnwsave"));
         }
 
+        // Load from the in-game menu: the menu's load runs before the old units' update that frame.
+        [Fact]
+        public void SaveLoadsFromTheInGameMenu()
+        {
+            WriteMap("InGameLoad");
+            Main game = Play((g, f) =>
+            {
+                if (f == 1) MainMenu.LoadMap(g, "InGameLoad", "InGameLoad");
+                if (f == 5)
+                {
+                    g.Players[1].Shardium = 777;
+                    g.GUI.IGMenu.SaveWnd.DisplayText = "Two";
+                    g.GUI.IGMenu.SaveWnd.SaveSel();
+                    g.Players[1].Shardium = 0;
+                    g.GUI.IGMenu.ActivateInGameMenu();
+                    g.GUI.IGMenu.LoadWnd.Display();
+                    g.GUI.IGMenu.LoadWnd.DisplayText = "Two";
+                    g.GUI.IGMenu.LoadWnd.Btn_Ok.Clicked = true;
+                }
+                return f > 5 && g.Players[1].Shardium == 777 && g.InGame;
+            });
+            Assert.Equal(2, UnitCount(game));
+            Assert.Equal(777, game.Players[1].Shardium);
+        }
+
         [Fact]
         public void QuitToTheMenuFromTheInGameMenuClearsTheUnits()
         {

@@ -592,6 +592,7 @@ namespace Meridian___New_World
                 {
                     // Disposing unloads the unit, which takes its objects out of the scene and
                     // frees its tiles.
+                    Units[i].Enabled = false;
                     Components.Remove(Units[i]);
                     Units[i].Dispose();
                     Units[i] = null;

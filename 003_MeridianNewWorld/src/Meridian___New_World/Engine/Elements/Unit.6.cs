@@ -26,6 +26,9 @@ namespace Meridian___New_World.Engine.Elements
     {
         public override void Update(GameTime gameTime)
         {
+            // XNA skips a component disabled earlier in the frame (Main.ClearUnits disables a unit
+            // before disposing it); MonoGame still calls it from the frame's list.
+            if (!Enabled) return;
             // uID is resolved lazily from this unit's slot in OurMain.Units; -1 means the slot has
             // not been looked up yet. If the unit is not in the array, IndexOf returns -1 again
             // and the lookup repeats next frame.
