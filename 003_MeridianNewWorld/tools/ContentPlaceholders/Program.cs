@@ -58,50 +58,74 @@ namespace ContentPlaceholders
             ("Frozen Pass", "", 2, new[] { 24, 100, 104, 28 }),
         };
 
+        // The campaign missions (under Maps/Campaign/, header "CMP"): units {id, tileX, tileZ,
+        // player} and locations {x, z, width, height}. They hold no script lines, so MapLoader
+        // runs Scripts/Campaign/<name>.MNWScript, copied beside the exe.
+        static readonly (string File, int Tileset, int[] Units, int[] Locations)[] Missions =
+        {
+            // The player's mine, two troopers and a Chimera, Shardium; an enemy outpost of two
+            // troopers. Location 0 is the landing zone, 1 the outpost.
+            ("Campaign/Campaign1", 0, new[] { 0, 20, 20, 1, 15, 24, 24, 1, 15, 26, 24, 1, 9, 24, 27, 1, 12, 27, 20, 1,
+                9999, 27, 20, 1, 15, 44, 40, 2, 15, 46, 40, 2 }, new[] { 30, 22, 6, 6, 40, 36, 10, 10 }),
+            ("Campaign/Campaign2", 1, new[] { 0, 20, 100, 1, 15, 24, 104, 1, 15, 26, 104, 1, 15, 100, 100, 2 },
+                new[] { 96, 96, 8, 8 }),
+        };
+
         // MapLoader.LoadMap's layout, one value a line: [header], tileset, 128x128 heights (index
         // z*128+x), 128x128 layer bytes (x outer), units {id, tileX, tileZ, player} (9999 is a
-        // Shardium field), location count 0, script length 0, then decor {type, x, y, z, dir, size}
+        // Shardium field), locations {x, z, width, height, name}, script length 0, then decor {type, x, y, z, dir, size}
         // to the end. With no locations the skirmish preview reads the same file alike: it takes
         // the location count as its decor count and stops at the script length.
         static void WriteMaps(string folder)
         {
             foreach (var map in Maps)
             {
-                StringBuilder t = new StringBuilder();
-                if (map.Header.Length > 0)
-                    t.AppendLine(map.Header);
-                t.AppendLine(map.Tileset.ToString());
-                for (int z = 0; z < 128; z++)
-                    for (int x = 0; x < 128; x++)
-                        t.AppendLine(Height(x, z).ToString(System.Globalization.CultureInfo.InvariantCulture));
-                for (int x = 0; x < 128; x++)
-                    for (int z = 0; z < 128; z++)
-                        t.AppendLine(((x / 16 + z / 16) % 4).ToString());
                 int starts = map.Starts.Length / 2;
-                t.AppendLine((starts * 4).ToString());
+                int[] units = new int[starts * 16];
                 for (int p = 0; p < starts; p++)
                 {
                     int sx = map.Starts[p * 2], sz = map.Starts[p * 2 + 1];
                     int dx = sx < 64 ? 1 : -1, dz = sz < 64 ? 1 : -1;
-                    foreach (int[] u in new[] { new[] { 0, sx, sz }, new[] { 15, sx + 4 * dx, sz + 4 * dz },
-                        new[] { 12, sx + 7 * dx, sz }, new[] { 9999, sx + 7 * dx, sz } })
-                        t.AppendLine(u[0] + "\n" + u[1] + "\n" + u[2] + "\n" + (p + 1));
+                    new[] { 0, sx, sz, p + 1, 15, sx + 4 * dx, sz + 4 * dz, p + 1, 12, sx + 7 * dx, sz, p + 1,
+                        9999, sx + 7 * dx, sz, p + 1 }.CopyTo(units, p * 16);
                 }
-                t.AppendLine("0");
-                t.AppendLine("0");
-                // Decor: a ring of scenery around the middle of the map.
-                for (int i = 0; i < 12; i++)
-                {
-                    double a = i * Math.PI / 6;
-                    int x = 64 + (int)Math.Round(Math.Cos(a) * 30), z = 64 + (int)Math.Round(Math.Sin(a) * 30);
-                    t.AppendLine(i % 4 + "\n" + x * 64 + "\n" + Height(x, z) + "\n" + z * 64 + "\n" + i * 30 + "\n" + (1 + i % 3));
-                }
-                string path = Path.Combine(folder, map.File + ".mnwmap");
-                Directory.CreateDirectory(Path.GetDirectoryName(path));
-                File.WriteAllText(path + ".txt", t.ToString());
-                Encrypter.EncryptFile(path + ".txt", path);
-                File.Delete(path + ".txt");
+                WriteMap(folder, map.File, map.Header, map.Tileset, units, new int[0]);
             }
+            foreach (var map in Missions)
+                WriteMap(folder, map.File, "CMP", map.Tileset, map.Units, map.Locations);
+        }
+
+        static void WriteMap(string folder, string file, string header, int tileset, int[] units, int[] locations)
+        {
+            StringBuilder t = new StringBuilder();
+            if (header.Length > 0)
+                t.AppendLine(header);
+            t.AppendLine(tileset.ToString());
+            for (int z = 0; z < 128; z++)
+                for (int x = 0; x < 128; x++)
+                    t.AppendLine(Height(x, z).ToString(System.Globalization.CultureInfo.InvariantCulture));
+            for (int x = 0; x < 128; x++)
+                for (int z = 0; z < 128; z++)
+                    t.AppendLine(((x / 16 + z / 16) % 4).ToString());
+            t.AppendLine((units.Length / 4).ToString());
+            foreach (int u in units)
+                t.AppendLine(u.ToString());
+            t.AppendLine((locations.Length / 4).ToString());
+            for (int i = 0; i < locations.Length; i++)
+                t.AppendLine(locations[i] + (i % 4 == 3 ? "\nLocation" + i / 4 : ""));
+            t.AppendLine("0");
+            // Decor: a ring of scenery around the middle of the map.
+            for (int i = 0; i < 12; i++)
+            {
+                double a = i * Math.PI / 6;
+                int x = 64 + (int)Math.Round(Math.Cos(a) * 30), z = 64 + (int)Math.Round(Math.Sin(a) * 30);
+                t.AppendLine(i % 4 + "\n" + x * 64 + "\n" + Height(x, z) + "\n" + z * 64 + "\n" + i * 30 + "\n" + (1 + i % 3));
+            }
+            string path = Path.Combine(folder, file + ".mnwmap");
+            Directory.CreateDirectory(Path.GetDirectoryName(path));
+            File.WriteAllText(path + ".txt", t.ToString());
+            Encrypter.EncryptFile(path + ".txt", path);
+            File.Delete(path + ".txt");
         }
 
         // Units walk only on the flat level (2048, where the map editor places the ground); a rock

@@ -5,29 +5,44 @@ namespace Meridian.Video
     /// <summary>
     /// STAND-IN for the game's missing video player, which wrapped a Windows media host (its
     /// CloseInterfaces names come from there) that is not available here. It decodes nothing:
-    /// every video, missing or not, reports as played to its end as soon as Play is called, so
-    /// the cut scenes and the intro finish at once and the code after them runs. No frame is
-    /// ever produced (outputFrame stays null, the size stays 0 by 0).
+    /// every video, missing or not, plays as one blank frame that its callers take 30 times
+    /// (once or twice a drawn frame) and then reports as played to its end, so the cut scenes
+    /// (which wait for 10 drawn frames of video), the intro and the credits finish and the code
+    /// after them runs.
     /// </summary>
     public class VideoPlayer
     {
         public VideoState currentState = VideoState.Stopped;
         public double CurrentPosition;
-        public Texture2D outputFrame;
-        public int VideoWidth, VideoHeight;
+        Texture2D frame;
+        int shown;
+        public int VideoWidth = 1, VideoHeight = 1;
 
         public VideoPlayer(GraphicsDevice graphicsDevice)
         {
+            frame = new Texture2D(graphicsDevice, 1, 1);
+        }
+
+        public Texture2D outputFrame
+        {
+            get
+            {
+                CurrentPosition = ++shown / 60.0;
+                if (shown >= 30)
+                    currentState = VideoState.Stopped;
+                return frame;
+            }
         }
 
         public void ChangeVideo(string path)
         {
             CurrentPosition = 0;
+            shown = 0;
         }
 
         public void Play()
         {
-            currentState = VideoState.Stopped;
+            currentState = VideoState.Playing;
         }
 
         public void Stop()
