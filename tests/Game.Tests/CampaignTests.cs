@@ -1,0 +1,130 @@
+using System;
+using System.IO;
+using System.Runtime.InteropServices;
+using Meridian___New_World;
+using Meridian___New_World.Engine;
+using Meridian___New_World.Engine.Elements;
+using Meridian___New_World.Engine.Map;
+using Microsoft.Xna.Framework;
+using Xunit;
+
+namespace Game.Tests
+{
+    public class CampaignTests
+    {
+        [DllImport("libX11.so.6")] static extern IntPtr XOpenDisplay(IntPtr name);
+        [DllImport("libX11.so.6")] static extern int XFlush(IntPtr display);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, int press, ulong delay);
+
+        // A user at the mouse (XTest on the test's X server): each step waits until its condition
+        // holds, then acts; the steps are 60 frames apart. A press is let go 5 frames later unless
+        // the step holds it (a drag). The game ends after the last step (or after 6000 frames).
+        class User : GameComponent
+        {
+            readonly Main game;
+            readonly Func<Main, User, bool>[] steps;
+            readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
+            int frames, step, wait, release;
+
+            public User(Main game, params Func<Main, User, bool>[] steps) : base(game) { this.game = game; this.steps = steps; }
+
+            public bool Done => step == steps.Length;
+
+            public bool Press(int x, int y, bool hold = false)
+            {
+                Move(x, y);
+                XTestFakeButtonEvent(display, 1, 1, 0);
+                release = hold ? 0 : 5;
+                return true;
+            }
+
+            public bool Move(int x, int y, bool letGo = false)
+            {
+                XTestFakeMotionEvent(display, 0, game.Window.Position.X + x, game.Window.Position.Y + y, 0);
+                if (letGo)
+                    release = 1;
+                return true;
+            }
+
+            public override void Update(GameTime gameTime)
+            {
+                if (release > 0 && --release == 0)
+                    XTestFakeButtonEvent(display, 1, 0, 0);
+                XFlush(display);
+                if (++frames > 6000 || Done)
+                    game.Exit();
+                else if (--wait <= 0 && steps[step](game, this))
+                {
+                    step++;
+                    wait = 60;
+                }
+            }
+        }
+
+        public CampaignTests()
+        {
+            string home = Path.Combine(Path.GetTempPath(), "MeridianTests" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(home);
+            Environment.SetEnvironmentVariable("HOME", home);
+        }
+
+        static User Play(params Func<Main, User, bool>[] steps)
+        {
+            // Not disposed (see StartTests).
+            Main game = new Main();
+            User user = new User(game, steps);
+            game.Components.Add(user);
+            game.Run();
+            return user;
+        }
+
+        // A new user: names the commander (OK), drags the first skill onto F1 (the first-run
+        // tutorial), then Single Player, Campaign; after the intro the first mission talks, its
+        // last reply runs the script's function (a cut scene), the enemy falls, and the victory
+        // screen's Next Level loads the second mission.
+        [Fact]
+        public void CampaignMissionIsWonAndTheNextOneLoads()
+        {
+            Main game = null;
+            int objectives = 0;
+            User user = Play(
+                (g, u) => g.Menu != null && g.Menu.MainMenu_ButtonSet[0].Visible && u.Move(640, 360),
+                (g, u) => u.Press(640, 100),
+                (g, u) => u.Press(638, 410),
+                (g, u) => u.Press(251, 135, true),
+                (g, u) => u.Move(100, 300),
+                (g, u) => u.Move(32, 543, true),
+                (g, u) => u.Press(1097, 349),
+                (g, u) => u.Press(1097, 349),
+                (g, u) => (game = g).InGame && g.GUI.Conv.IsConversationOn(),
+                (g, u) => u.Press(400, 504),
+                (g, u) => u.Press(400, 504),
+                (g, u) =>
+                {
+                    if (g.GUI.Conv.IsConversationOn() || !g.CutScene.Ended)
+                        return false;
+                    objectives = g.GUI.Mission.ObjectivesCount();
+                    foreach (Unit un in g.Units)
+                        if (un != null && un.Player == 2)
+                            un.HP_Current = 0;
+                    return true;
+                },
+                (g, u) => g.GUI.IGMenu.VictoryScrn.Display && g.GUI.Mission.Objectives[1].Completed && u.Press(390, 661),
+                (g, u) => g.CurrentMapStripped == "Campaign2" && g.Scripts.DoneFirstEvent);
+            Assert.True(user.Done);
+            Assert.Equal(2, objectives);
+            Assert.True(game.IsCampaign);
+            Assert.Equal(1, game.CurrentPlayer);
+            Assert.Equal("Destroy the last enemy trooper.", game.GUI.Mission.Objectives[0].Text);
+
+            // The profile made on this first run keeps the tutorial's binding: skill 0 on F1.
+            string saves = game.Documents + "/MeridianSaves/";
+            Encrypter.DecryptFile(saves + "Commander.mnwtxt", saves + "Plain.mnwtxt");
+            StringStorage profile = new StringStorage();
+            profile.Initialize();
+            profile.LoadLanguageNoStartupPath(saves + "Plain");
+            Assert.Equal("0", profile.GetString("F1"));
+        }
+    }
+}
