@@ -6,6 +6,7 @@ using Meridian___New_World.Engine;
 using Meridian___New_World.Engine.Elements;
 using Meridian___New_World.Engine.Map;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Input;
 using Xunit;
 
 namespace Game.Tests
@@ -18,8 +19,9 @@ namespace Game.Tests
         [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, int press, ulong delay);
 
         // A user at the mouse (XTest on the test's X server): each step waits until its condition
-        // holds, then acts; the steps are 60 frames apart. A press is let go 5 frames later unless
-        // the step holds it (a drag). The game ends after the last step (or after 6000 frames).
+        // holds, then acts; the steps are 60 frames apart. A press is let go once the game has seen it
+        // for 5 frames (a slow machine runs several frames between two reads of the display),
+        // unless the step holds it (a drag). The game ends after the last step (or after 6000 frames).
         class User : GameComponent
         {
             readonly Main game;
@@ -49,7 +51,7 @@ namespace Game.Tests
 
             public override void Update(GameTime gameTime)
             {
-                if (release > 0 && --release == 0)
+                if (release > 0 && Mouse.GetState().LeftButton == ButtonState.Pressed && --release == 0)
                     XTestFakeButtonEvent(display, 1, 0, 0);
                 XFlush(display);
                 if (++frames > 6000 || Done)
@@ -92,10 +94,10 @@ namespace Game.Tests
                 (g, u) => g.Menu != null && g.Menu.MainMenu_ButtonSet[0].Visible && u.Move(640, 360),
                 (g, u) => u.Press(640, 100),
                 (g, u) => u.Press(638, 410),
-                (g, u) => u.Press(251, 135, true),
+                (g, u) => g.CommanderButton.AnimationFinished && u.Press(251, 135, true),
                 (g, u) => u.Move(100, 300),
                 (g, u) => u.Move(32, 543, true),
-                (g, u) => u.Press(1097, 349),
+                (g, u) => !g.CommanderButton.Selected && u.Press(1097, 349),
                 (g, u) => u.Press(1097, 349),
                 (g, u) => (game = g).InGame && g.GUI.Conv.IsConversationOn(),
                 (g, u) => u.Press(400, 504),
