@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using System.Runtime.InteropServices;
 using Meridian___New_World;
 using Meridian___New_World.Engine;
@@ -17,17 +18,21 @@ namespace Game.Tests
         [DllImport("libX11.so.6")] static extern int XFlush(IntPtr display);
         [DllImport("libXtst.so.6")] static extern int XTestFakeMotionEvent(IntPtr display, int screen, int x, int y, ulong delay);
         [DllImport("libXtst.so.6")] static extern int XTestFakeButtonEvent(IntPtr display, uint button, int press, ulong delay);
+        [DllImport("libXtst.so.6")] static extern int XTestFakeKeyEvent(IntPtr display, uint keycode, int press, ulong delay);
+        [DllImport("libX11.so.6")] static extern byte XKeysymToKeycode(IntPtr display, ulong keysym);
 
         // A user at the mouse (XTest on the test's X server): each step waits until its condition
-        // holds, then acts; the steps are 60 frames apart. A press is let go once the game has seen it
+        // holds, then acts; the steps are 30 drawn frames apart (some of the game's delays count
+        // drawn frames, and a slow machine updates several times a draw). A press is let go once the game has seen it
         // for 5 frames (a slow machine runs several frames between two reads of the display),
-        // unless the step holds it (a drag). The game ends after the last step (or after 6000 frames).
-        class User : GameComponent
+        // unless the step holds it (a drag). The game ends after the last step (or after 30000 frames).
+        class User : DrawableGameComponent
         {
             readonly Main game;
             readonly Func<Main, User, bool>[] steps;
             readonly IntPtr display = XOpenDisplay(IntPtr.Zero);
             int frames, step, wait, release;
+            uint key;
 
             public User(Main game, params Func<Main, User, bool>[] steps) : base(game) { this.game = game; this.steps = steps; }
 
@@ -41,6 +46,13 @@ namespace Game.Tests
                 return true;
             }
 
+            public bool Key(ulong keysym)
+            {
+                key = XKeysymToKeycode(display, keysym);
+                XTestFakeKeyEvent(display, key, 1, 0);
+                return true;
+            }
+
             public bool Move(int x, int y, bool letGo = false)
             {
                 XTestFakeMotionEvent(display, 0, game.Window.Position.X + x, game.Window.Position.Y + y, 0);
@@ -49,17 +61,24 @@ namespace Game.Tests
                 return true;
             }
 
+            public override void Draw(GameTime gameTime) => wait--;
+
             public override void Update(GameTime gameTime)
             {
                 if (release > 0 && Mouse.GetState().LeftButton == ButtonState.Pressed && --release == 0)
                     XTestFakeButtonEvent(display, 1, 0, 0);
+                if (key != 0 && Keyboard.GetState().GetPressedKeyCount() > 0)
+                {
+                    XTestFakeKeyEvent(display, key, 0, 0);
+                    key = 0;
+                }
                 XFlush(display);
-                if (++frames > 6000 || Done)
+                if (++frames > 30000 || Done)
                     game.Exit();
-                else if (--wait <= 0 && steps[step](game, this))
+                else if (wait <= 0 && steps[step](game, this))
                 {
                     step++;
-                    wait = 60;
+                    wait = 30;
                 }
             }
         }
@@ -82,15 +101,11 @@ namespace Game.Tests
         }
 
         // A new user: names the commander (OK), drags the first skill onto F1 (the first-run
-        // tutorial), then Single Player, Campaign; after the intro the first mission talks, its
-        // last reply runs the script's function (a cut scene), the enemy falls, and the victory
-        // screen's Next Level loads the second mission.
-        [Fact]
-        public void CampaignMissionIsWonAndTheNextOneLoads()
+        // tutorial), then Single Player, Campaign; after the intro the first mission talks, and
+        // its last reply runs the script's function (a cut scene), then the given steps.
+        static User PlayFirstMission(params Func<Main, User, bool>[] then)
         {
-            Main game = null;
-            int objectives = 0;
-            User user = Play(
+            Func<Main, User, bool>[] start = {
                 (g, u) => g.Menu != null && g.Menu.MainMenu_ButtonSet[0].Visible && u.Move(640, 360),
                 (g, u) => u.Press(640, 100),
                 (g, u) => u.Press(638, 410),
@@ -99,14 +114,23 @@ namespace Game.Tests
                 (g, u) => u.Move(32, 543, true),
                 (g, u) => !g.CommanderButton.Selected && u.Press(1097, 349),
                 (g, u) => u.Press(1097, 349),
-                (g, u) => (game = g).InGame && g.GUI.Conv.IsConversationOn(),
+                (g, u) => g.InGame && g.GUI.Conv.IsConversationOn(),
                 (g, u) => u.Press(400, 504),
                 (g, u) => u.Press(400, 504),
+                (g, u) => !g.GUI.Conv.IsConversationOn() && g.CutScene.Ended };
+            return Play([.. start, .. then]);
+        }
+
+        // The enemy falls, and the victory screen's Next Level loads the second mission.
+        [Fact]
+        public void CampaignMissionIsWonAndTheNextOneLoads()
+        {
+            Main game = null;
+            int objectives = 0;
+            User user = PlayFirstMission(
                 (g, u) =>
                 {
-                    if (g.GUI.Conv.IsConversationOn() || !g.CutScene.Ended)
-                        return false;
-                    objectives = g.GUI.Mission.ObjectivesCount();
+                    objectives = (game = g).GUI.Mission.ObjectivesCount();
                     foreach (Unit un in g.Units)
                         if (un != null && un.Player == 2)
                             un.HP_Current = 0;
@@ -119,14 +143,52 @@ namespace Game.Tests
             Assert.True(game.IsCampaign);
             Assert.Equal(1, game.CurrentPlayer);
             Assert.Equal("Destroy the last enemy trooper.", game.GUI.Mission.Objectives[0].Text);
+        }
 
-            // The profile made on this first run keeps the tutorial's binding: skill 0 on F1.
+        // In the mission the commander levels up (as a produced unit's experience does), learns
+        // Spying in the skill tree, drags it onto F2 and uses it from its slot; then the light
+        // factory is selected, its Chimera key opens the equip window, and a laser cannon chosen
+        // there queues the Chimera with it. The profile read back holds the skill and its key.
+        [Fact]
+        public void SkillIsLearntAndUsedAndTheEquipWindowArmsAUnit()
+        {
+            Main game = null;
+            Unit factory = null;
+            int energy = 0;
+            User user = PlayFirstMission(
+                (g, u) => { (game = g).CommanderButton.AddXP(110); return u.Press(35, 35); },
+                (g, u) => g.CommanderButton.AnimationFinished && g.CommanderButton.Selected && u.Press(315, 225),
+                (g, u) => u.Press(480, 380),
+                (g, u) => g.CommanderButton.SkillLevels[6] == 1,
+                (g, u) => u.Press(315, 225, true),
+                (g, u) => u.Move(200, 400),
+                (g, u) => u.Move(96, 543, true),
+                (g, u) => u.Press(35, 35),
+                (g, u) => !g.CommanderButton.Selected && u.Press(37, 252),
+                (g, u) =>
+                {
+                    // Selected as a click on it selects it.
+                    int i = Array.FindIndex(g.Units, un => un != null && un.UnitData.Unit_Name == "Light_Factory");
+                    energy = g.CommanderButton.CurrentNrg;
+                    if (!g.GUI.SeeAllProduced)
+                        return false;
+                    (factory = g.Units[i]).Selected = g.GUI.AUnitIsSelected = true;
+                    g.GUI.SelectUnit(i);
+                    return u.Key(0x63);
+                },
+                (g, u) => g.GUI.EquipWnd.Displaying && u.Press(1070, 246),
+                (g, u) => factory.ProduceQueue.Count > 0);
+            Assert.True(user.Done);
+            Assert.InRange(energy, 85, 99);
+            Assert.Equal(9, game.GUI.EquipWnd.CurrentlyDisplayed);
+            Assert.Equal(1, factory.ProduceQueue[0].ProducingWeapons[0]);
+
             string saves = game.Documents + "/MeridianSaves/";
             Encrypter.DecryptFile(saves + "Commander.mnwtxt", saves + "Plain.mnwtxt");
             StringStorage profile = new StringStorage();
             profile.Initialize();
             profile.LoadLanguageNoStartupPath(saves + "Plain");
-            Assert.Equal("0", profile.GetString("F1"));
+            Assert.Equal(new[] { "0", "6", "1", "2" }, new[] { "F1", "F2", "__JS", "D" }.Select(profile.GetString));
         }
     }
 }

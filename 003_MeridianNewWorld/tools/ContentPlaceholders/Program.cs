@@ -63,10 +63,10 @@ namespace ContentPlaceholders
         // runs Scripts/Campaign/<name>.MNWScript, copied beside the exe.
         static readonly (string File, int Tileset, int[] Units, int[] Locations)[] Missions =
         {
-            // The player's mine, two troopers and a Chimera, Shardium; an enemy outpost of two
-            // troopers. Location 0 is the landing zone, 1 the outpost.
-            ("Campaign/Campaign1", 0, new[] { 0, 20, 20, 1, 15, 24, 24, 1, 15, 26, 24, 1, 9, 24, 27, 1, 12, 27, 20, 1,
-                9999, 27, 20, 1, 15, 44, 40, 2, 15, 46, 40, 2 }, new[] { 30, 22, 6, 6, 40, 36, 10, 10 }),
+            // The player's mine, light factory, two troopers and a Chimera, Shardium; an enemy
+            // outpost of two troopers. Location 0 is the landing zone, 1 the outpost.
+            ("Campaign/Campaign1", 0, new[] { 0, 20, 20, 1, 4, 16, 30, 1, 15, 24, 24, 1, 15, 26, 24, 1, 9, 24, 27, 1,
+                12, 27, 20, 1, 9999, 27, 20, 1, 15, 44, 40, 2, 15, 46, 40, 2 }, new[] { 30, 22, 6, 6, 40, 36, 10, 10 }),
             ("Campaign/Campaign2", 1, new[] { 0, 20, 100, 1, 15, 24, 104, 1, 15, 26, 104, 1, 15, 100, 100, 2 },
                 new[] { 96, 96, 8, 8 }),
         };
