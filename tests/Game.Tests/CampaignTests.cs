@@ -138,6 +138,14 @@ namespace Game.Tests
                 },
                 (g, u) => g.GUI.IGMenu.VictoryScrn.Display && g.GUI.Mission.Objectives[1].Completed && u.Press(390, 661),
                 (g, u) => g.CurrentMapStripped == "Campaign2" && g.Scripts.DoneFirstEvent);
+            // The rules the scripts rest on: the map's own strings with the ID as the fallback, a
+            // call by name that finds no function is dropped, and the sandbox has no os or io.
+            Assert.Equal(new[] { "Destroy the last enemy trooper.", "Obj_9" }, new[] { "Obj_0", "Obj_9" }.Select(game.Scripts.GetStringFromMapLng));
+            game.Scripts.CallLuaMethod("No_Such_Function");
+            string script = game.Documents + "/Sandbox.MNWScript";
+            File.WriteAllText(script, "Event_SetEventDone(1400, os == nil and io == nil and luanet == nil)");
+            game.Scripts.LoadScript(script);
+            Assert.True(game.Scripts.Event_Done(1400));
             Assert.True(user.Done);
             Assert.Equal(2, objectives);
             Assert.True(game.IsCampaign);
