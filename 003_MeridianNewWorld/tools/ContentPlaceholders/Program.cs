@@ -73,8 +73,8 @@ namespace ContentPlaceholders
 
         // MapLoader.LoadMap's layout, one value a line: [header], tileset, 128x128 heights (index
         // z*128+x), 128x128 layer bytes (x outer), units {id, tileX, tileZ, player} (9999 is a
-        // Shardium field), locations {x, z, width, height, name}, script length 0, then decor {type, x, y, z, dir, size}
-        // to the end. With no locations the skirmish preview reads the same file alike: it takes
+        // Shardium field), locations {x, z, width, height, name}, script length 0, then decor
+        // {type, x, y, z, dir, size} to the end. With no locations the skirmish preview reads the same file alike: it takes
         // the location count as its decor count and stops at the script length.
         static void WriteMaps(string folder)
         {
