@@ -169,6 +169,7 @@ namespace Game.Tests
         public void EndScreenShowsWhenOneSideIsLeftAndQuitsToTheMenu(bool won)
         {
             int lost = -1;
+            float time = 0;
             Assert.True(PlaySkirmish(g => lost >= 0 && !g.InGame && g.Menu.SinglePlayer_ButtonSet[1].Visible, (g =>
             {
                 if (!g.InGame)
@@ -179,9 +180,11 @@ namespace Game.Tests
                 if (!(won ? g.GUI.IGMenu.VictoryScrn.Display && g.PlayerHasWon : g.GUI.IGMenu.DefeatScrn.Display && g.PlayerDefeated))
                     return null;
                 lost = g.GUI.IGMenu.UnitsLost;
+                time = g.GUI.IGMenu.MissionTime;
                 return new Point(1050, 661);
             }, 1)));
             Assert.Equal(won ? 0 : 2, lost);
+            Assert.True(time > 0);
         }
     }
 }

@@ -457,6 +457,11 @@ namespace Meridian___New_World
 
                 RemoveDeadUnits();
 
+                // The mission clock of the end screens and the achievements runs while the game
+                // is not paused.
+                if (!PausedGame)
+                    GUI.IGMenu.MissionTime += (float)gameTime.ElapsedGameTime.TotalSeconds;
+
                 // The fog follows the player's units: redrawn once one of them moved, was made or
                 // placed (Unit and PlaceConstruction set Moved).
                 if (Moved)

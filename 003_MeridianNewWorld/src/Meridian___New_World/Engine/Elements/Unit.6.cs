@@ -26,9 +26,6 @@ namespace Meridian___New_World.Engine.Elements
     {
         public override void Update(GameTime gameTime)
         {
-            // A unit unloaded earlier in this frame is skipped, as XNA did (MonoGame still
-            // updates a component in the frame it is disabled).
-            if (!Enabled) return;
             // uID is resolved lazily from this unit's slot in OurMain.Units; -1 means the slot has
             // not been looked up yet. If the unit is not in the array, IndexOf returns -1 again
             // and the lookup repeats next frame.
