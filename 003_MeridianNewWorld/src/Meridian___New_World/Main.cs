@@ -427,6 +427,8 @@ namespace Meridian___New_World
                     SetCur = 1;
                 }
 
+                UpdateSupplies();
+
                 // A load or a water change asks for the terrain's maps to be made again.
                 if (ReActivate)
                 {
@@ -590,6 +592,38 @@ namespace Meridian___New_World
                 SkyBox.Render(gameTime, Matrix.Identity);
             sceneInterface.RenderManager.Render();
             sceneInterface.EndFrameRendering();
+        }
+
+        /// <summary>
+        /// Tallies each player's supplies from the units on the map: finished units give their
+        /// Shardium storage, power and food; every unit uses its power and food. A player whose
+        /// power use outruns its power is unpowered, and powered again once it no longer does.
+        /// </summary>
+        public void UpdateSupplies()
+        {
+            for (int p = 1; p < Players.Length; p++)
+                Players[p].MaxShardiumStorage = Players[p].MaxPower = Players[p].UsedPower = Players[p].MaxFood = Players[p].UsedFood = 0;
+            foreach (Unit U in Units)
+            {
+                if (U == null || U.HP_Current <= 0 || U.Player < 1)
+                    continue;
+                Player P = Players[U.Player];
+                if (U.CompletionPercent == 100)
+                {
+                    P.MaxShardiumStorage += U.StorageAmount;
+                    P.MaxPower += U.SupplyPowa;
+                    P.MaxFood += U.SupplyFood;
+                }
+                P.UsedPower += U.UnitData.PowerReq;
+                P.UsedFood += U.UnitData.FoodReq;
+            }
+            for (int p = 1; p < Players.Length; p++)
+            {
+                if (Players[p].MaxPower < Players[p].UsedPower && !modelEffects.PlayerUnpowered[p])
+                    modelEffects.UnpowerPlayer(p);
+                if (Players[p].MaxPower >= Players[p].UsedPower && modelEffects.PlayerUnpowered[p])
+                    modelEffects.RepowerPlayer(p);
+            }
         }
 
         /// <summary>

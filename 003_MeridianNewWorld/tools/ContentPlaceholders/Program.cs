@@ -49,8 +49,9 @@ namespace ContentPlaceholders
         }
 
         // The shipped maps: file (under Maps/), header ("SKR" skirmish, "" custom game), tileset,
-        // start tiles (player n at index n-1; each gets a Shardium_Mine, the start marker, and a
-        // Trooper), then one Shardium field per start. No locations and no script (deathmatch).
+        // start tiles (player n at index n-1; each gets a Shardium_Mine, the start marker, a
+        // Power_Plant, an Infantry_Barracks, a Trooper and two Chimeras, which a deathmatch equips
+        // as miners), then one Shardium and a Shardium field per start. No locations and no script (deathmatch).
         static readonly (string File, string Header, int Tileset, int[] Starts)[] Maps =
         {
             ("Skirmish/Twin Rivers", "SKR", 0, new[] { 20, 20, 107, 107 }),
@@ -78,12 +79,13 @@ namespace ContentPlaceholders
                     for (int z = 0; z < 128; z++)
                         t.AppendLine(((x / 16 + z / 16) % 4).ToString());
                 int starts = map.Starts.Length / 2;
-                t.AppendLine((starts * 4).ToString());
+                t.AppendLine((starts * 8).ToString());
                 for (int p = 0; p < starts; p++)
                 {
                     int sx = map.Starts[p * 2], sz = map.Starts[p * 2 + 1];
                     int dx = sx < 64 ? 1 : -1, dz = sz < 64 ? 1 : -1;
-                    foreach (int[] u in new[] { new[] { 0, sx, sz }, new[] { 15, sx + 4 * dx, sz + 4 * dz },
+                    foreach (int[] u in new[] { new[] { 0, sx, sz }, new[] { 15, sx + 4 * dx, sz + 4 * dz }, new[] { 1, sx, sz + 7 * dz },
+                        new[] { 3, sx + 9 * dx, sz + 9 * dz }, new[] { 9, sx + 4 * dx, sz }, new[] { 9, sx + 4 * dx, sz - 2 * dz },
                         new[] { 12, sx + 7 * dx, sz }, new[] { 9999, sx + 7 * dx, sz } })
                         t.AppendLine(u[0] + "\n" + u[1] + "\n" + u[2] + "\n" + (p + 1));
                 }

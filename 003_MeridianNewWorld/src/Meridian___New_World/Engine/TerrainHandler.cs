@@ -204,7 +204,9 @@ namespace Meridian___New_World.Engine
                     {
                         AttackMove(TileX, TileZ);
                     }
-                    else if (!DisableSelection)
+                    // While a building is being placed the click is the placement's, and the
+                    // selected miner stays selected to build it.
+                    else if (!DisableSelection && aMain.Scripts.CurrentlyPlacing == -1)
                     {
                         ClickSelect(Hovered);
                     }
@@ -420,6 +422,12 @@ namespace Meridian___New_World.Engine
 
                 U.InitiateMovement(TileX, TileZ, U.UnitData.Behavior == UnitBehavior.Airborne ? aMain.FlyTiles : aMain.WalkableTiles, 128, true);
                 U.Moving = true;
+                // A miner sent onto a resource mines it, as one sent there by a rally point does.
+                if (U.Miner && Hovered >= 0 && aMain.Units[Hovered].UnitData.Behavior == UnitBehavior.Neutral)
+                {
+                    U.TargetID = Hovered;
+                    U.MineID = Hovered;
+                }
                 MovementIndicator.DisplayTo(SPlane.Position, U.Player);
                 if (!PlayedSnd && U.UnitData.SoundAmount > 0)
                 {
