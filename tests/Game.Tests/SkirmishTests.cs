@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Game")]
-    public class SkirmishTests
+    public partial class SkirmishTests
     {
         // The screens read the mouse from the display, so clicks are made there, as a user's
         // (XTest on the test's X server).
