@@ -55,11 +55,13 @@ namespace Game.Tests
                 return Tile(g, barracks.PosX, barracks.PosZ);
             }, 1),
                 (g => Card(g, barracks, CommandCardElementType.Unit, (int)Unit_ID.Trooper), 1),
+                (g => new Point(640, 400), 1),
                 (g => Tile(g, miner.PosX, miner.PosZ), 1),
                 (g => Card(g, miner, CommandCardElementType.Unit, (int)Unit_ID.Power_Plant), 1),
                 (g => Tile(g, 20, 72), 1),
                 (g => Tile(g, lab.PosX, lab.PosZ), 1),
                 (g => Card(g, lab, CommandCardElementType.Research, (int)Research_ID.Scout_Sight), 1),
+                (g => new Point(640, 400), 1),
                 (g => Tile(g, gatherer.PosX, gatherer.PosZ), 1),
                 (g => Tile(g, 27, 64), 3));
             Assert.Equal((true, true, true, true, true), (trained, built, researched, gathered, acted));

@@ -150,7 +150,7 @@ namespace Game.Tests
         }
 
         // Destroying every enemy shows the victory screen, losing every unit the defeat screen
-        // (the player's mine and trooper counted as lost); its "Quit to menu" goes back to the menu.
+        // (the player's six start units counted as lost); its "Quit to menu" goes back to the menu.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -169,7 +169,7 @@ namespace Game.Tests
                 lost = g.GUI.IGMenu.UnitsLost;
                 return new Point(1050, 661);
             }, 1)));
-            Assert.Equal(won ? 0 : 2, lost);
+            Assert.Equal(won ? 0 : 6, lost);
         }
     }
 }

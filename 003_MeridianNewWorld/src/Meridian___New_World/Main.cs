@@ -396,8 +396,9 @@ namespace Meridian___New_World
             MX = Ms.X;
             MY = Ms.Y;
             // A press can be taken once: whoever takes it clears CanStillClick, and it comes back
-            // when the button is let go.
-            if (Ms.LeftButton == ButtonState.Released)
+            // when the button is let go. While a building is placed its ghost takes the click
+            // every frame (PlaceConstruction), so then it comes back every frame.
+            if (Ms.LeftButton == ButtonState.Released || (Scripts != null && Scripts.CurrentlyPlacing > -1))
                 CanStillClick = true;
             AmountOfAttackSnd = 0;
 
