@@ -10,7 +10,7 @@ using Xunit;
 namespace Game.Tests
 {
     [Collection("Game")]
-    public class SkirmishTests
+    public partial class SkirmishTests
     {
         // The screens read the mouse from the display, so clicks are made there, as a user's
         // (XTest on the test's X server).
@@ -162,7 +162,7 @@ namespace Game.Tests
         }
 
         // Destroying every enemy shows the victory screen, losing every unit the defeat screen
-        // (the player's mine and trooper counted as lost); its "Quit to menu" goes back to the menu.
+        // (the player's six start units counted as lost); its "Quit to menu" goes back to the menu.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -183,7 +183,7 @@ namespace Game.Tests
                 time = g.GUI.IGMenu.MissionTime;
                 return new Point(1050, 661);
             }, 1)));
-            Assert.Equal(won ? 0 : 2, lost);
+            Assert.Equal(won ? 0 : 6, lost);
             Assert.True(time > 0);
         }
     }

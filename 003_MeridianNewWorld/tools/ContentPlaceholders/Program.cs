@@ -49,8 +49,9 @@ namespace ContentPlaceholders
         }
 
         // The shipped maps: file (under Maps/), header ("SKR" skirmish, "" custom game), tileset,
-        // start tiles (player n at index n-1; each gets a Shardium_Mine, the start marker, and a
-        // Trooper), then one Shardium field per start. No locations and no script (deathmatch).
+        // start tiles (player n at index n-1; each gets a Shardium_Mine, the start marker, a
+        // Power_Plant, an Infantry_Barracks, a Trooper and two Chimeras, which a deathmatch equips
+        // as miners), then one Shardium and a Shardium field per start. No locations and no script (deathmatch).
         static readonly (string File, string Header, int Tileset, int[] Starts)[] Maps =
         {
             ("Skirmish/Twin Rivers", "SKR", 0, new[] { 20, 20, 107, 107 }),
@@ -81,13 +82,14 @@ namespace ContentPlaceholders
             foreach (var map in Maps)
             {
                 int starts = map.Starts.Length / 2;
-                int[] units = new int[starts * 16];
+                int[] units = new int[starts * 32];
                 for (int p = 0; p < starts; p++)
                 {
                     int sx = map.Starts[p * 2], sz = map.Starts[p * 2 + 1];
                     int dx = sx < 64 ? 1 : -1, dz = sz < 64 ? 1 : -1;
-                    new[] { 0, sx, sz, p + 1, 15, sx + 4 * dx, sz + 4 * dz, p + 1, 12, sx + 7 * dx, sz, p + 1,
-                        9999, sx + 7 * dx, sz, p + 1 }.CopyTo(units, p * 16);
+                    new[] { 0, sx, sz, p + 1, 15, sx + 4 * dx, sz + 4 * dz, p + 1, 1, sx, sz + 7 * dz, p + 1,
+                        3, sx + 9 * dx, sz + 9 * dz, p + 1, 9, sx + 4 * dx, sz, p + 1, 9, sx + 4 * dx, sz - 2 * dz, p + 1,
+                        12, sx + 7 * dx, sz, p + 1, 9999, sx + 7 * dx, sz, p + 1 }.CopyTo(units, p * 32);
                 }
                 WriteMap(folder, map.File, map.Header, map.Tileset, units, new int[0]);
             }
