@@ -152,6 +152,7 @@ namespace Game.Tests
             Assert.Equal(1, game.CurrentPlayer);
             Assert.Equal("Destroy the last enemy trooper.", game.GUI.Mission.Objectives[0].Text);
             Assert.All(game.Units.Where(un => un != null && un.UnitData.Unit_Name == "Trooper"), un => Assert.Equal(150, un.HP_Max));
+            Assert.True(game.dropship.DropShipOn && game.dropship.GetTransportActive(0));
         }
 
         // In the mission the commander levels up (as a produced unit's experience does), learns
