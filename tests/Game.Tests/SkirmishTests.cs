@@ -1,4 +1,5 @@
 using System;
+using System.Reflection;
 using System.Runtime.InteropServices;
 using Meridian___New_World;
 using Meridian___New_World.Engine.Elements;
@@ -161,8 +162,18 @@ namespace Game.Tests
             Assert.Equal(new[] { 6, 3, 0 }, seen);
         }
 
+        // The end screen's picture, its render target, where its panel art lies: blank until drawn.
+        static bool Drawn(object screen, string target)
+        {
+            var rt = (RenderTarget2D)screen.GetType().GetField(target, BindingFlags.NonPublic | BindingFlags.Instance).GetValue(screen);
+            Color[] c = new Color[1];
+            rt.GetData(0, new Rectangle(512, 512, 1, 1), c, 0, 1);
+            return c[0].A > 0;
+        }
+
         // Destroying every enemy shows the victory screen, losing every unit the defeat screen
-        // (the player's six start units counted as lost); its "Quit to menu" goes back to the menu.
+        // (the player's six start units counted as lost), each drawn into its picture; its
+        // "Quit to menu" goes back to the menu.
         [Theory]
         [InlineData(true)]
         [InlineData(false)]
@@ -170,7 +181,13 @@ namespace Game.Tests
         {
             int lost = -1;
             float time = 0;
-            Assert.True(PlaySkirmish(g => lost >= 0 && !g.InGame && g.Menu.SinglePlayer_ButtonSet[1].Visible, (g =>
+            bool drawn = false;
+            Assert.True(PlaySkirmish(g =>
+            {
+                if (g.InGame && (won ? g.GUI.IGMenu.VictoryScrn.Display : g.GUI.IGMenu.DefeatScrn.Display))
+                    drawn |= won ? Drawn(g.GUI.IGMenu.VictoryScrn, "VictoryRT") : Drawn(g.GUI.IGMenu.DefeatScrn, "DefeatRT");
+                return lost >= 0 && !g.InGame && g.Menu.SinglePlayer_ButtonSet[1].Visible;
+            }, (g =>
             {
                 if (!g.InGame)
                     return null;
@@ -185,6 +202,7 @@ namespace Game.Tests
             }, 1)));
             Assert.Equal(won ? 0 : 6, lost);
             Assert.True(time > 0);
+            Assert.True(drawn);
         }
     }
 }

@@ -310,6 +310,8 @@ namespace Meridian___New_World
                     TerrainHnd = new TerrainHandler(this, this);
                     Components.Add(TerrainHnd);
                     TerrainHnd.Enabled = false;
+                    // Main draws the ground with the in-game world, under the units' overlays.
+                    TerrainHnd.Visible = false;
                     DecorSet = new DecorSet(this, this);
                     Components.Add(DecorSet);
                     // The blank ground of no map yet, which the camera measures itself by: flat
@@ -566,17 +568,42 @@ namespace Meridian___New_World
 
         protected override void Draw(GameTime gameTime)
         {
-            // The minimap's units, camera frame and pings, and its opening animation, go into
-            // their render targets before the frame itself is drawn.
+            // The windows that draw through render targets fill them before the frame itself is
+            // drawn, outside any open SpriteBatch, in the frames in which their draw shows them:
+            // the minimap's units, camera frame and pings and its opening animation, the end
+            // screens, the save and load windows while they open or close, and the equip window's
+            // unit preview.
             if (InGame)
             {
                 GUI.MRender.RenderDynamicMiniMap(gameTime);
                 GUI.MRender.RenderAnim();
+                if (GUI.IGMenu.VictoryScrn.Display) GUI.IGMenu.VictoryScrn.RenderVictoryScreen();
+                if (GUI.IGMenu.DefeatScrn.Display) GUI.IGMenu.DefeatScrn.RenderDefeatScreen();
+                if (GUI.IGMenu.SaveWnd.Visible && !GUI.IGMenu.SaveWnd.AnimationFinished) GUI.IGMenu.SaveWnd.RenderSaveWnd();
+                if (GUI.IGMenu.LoadWnd.Visible && !GUI.IGMenu.LoadWnd.AnimationFinished) GUI.IGMenu.LoadWnd.RenderLoadWnd();
+                if (GUI.EquipWnd.Displaying) GUI.EquipWnd.RenderUnit(gameTime);
             }
+            // The main menu's option screens while open, the skirmish and custom game screens and
+            // the load window while they open (a closing animation shows the last picture).
+            if (Menu != null && Menu.Visible && !InGame && !(CutScene.Played && !CutScene.Ended))
+            {
+                if (Menu.GameMode == GameModeState.g_GraphOptions) Menu.Options_Graphics_Scrn.RenderGraphOptionsToTarget(gameTime);
+                if (Menu.GameMode == GameModeState.g_AudioOptions) Menu.Options_Audio_Scrn.RenderAudioOptionsToTarget(gameTime);
+                if (Menu.GameMode == GameModeState.g_ControlOptions) Menu.Options_Controls_Scrn.RenderControlOptionsToTarget(gameTime);
+                if (Menu.SkirmishScrn.Enabled && !Menu.SkirmishScrn.AnimationFinished) Menu.SkirmishScrn.RenderSkirmishToTarget(gameTime);
+                if (Menu.CustomGameScrn.Enabled && !Menu.CustomGameScrn.AnimationFinished) Menu.CustomGameScrn.RenderCustomGameToTarget(gameTime);
+                if (Menu.LoadWnd.Visible && !Menu.LoadWnd.AnimationFinished) Menu.LoadWnd.RenderLoadWnd();
+            }
+            // The commander window, in game and in the menus, while it is open (its closing
+            // animation shows the last picture).
+            if (CommanderButton != null && CommanderButton.Visible && CommanderButton.Selected)
+                CommanderButton.RenderCmdWndToTarget();
             GraphicsDevice.Clear(Color.Black);
 
-            // The in-game world: sky and scene objects through the game camera, before the
-            // components draw terrain, effects and the interface over it.
+            // The in-game world: sky and scene objects through the game camera, then the ground,
+            // then the units' overlays (rally points, markers, selection, shields, vision, and
+            // the enemy ranges while a script shows them) over it, before the components draw
+            // effects and the interface.
             if (InGame && !(CutScene.Played && !CutScene.Ended))
             {
                 sceneState.BeginFrameRendering(GameCam.ViewMatrix, GameCam.ProjectionMatrix, gameTime, environment.CurrentEnv, frameBuffers, true);
@@ -588,6 +615,15 @@ namespace Meridian___New_World
                 sceneInterface.RenderManager.Render();
                 sceneInterface.EndFrameRendering();
                 sceneState.EndFrameRendering();
+                TerrainHnd.Draw(gameTime);
+                foreach (Unit U in Units)
+                {
+                    if (U == null)
+                        continue;
+                    U.Render();
+                    if (DrawNMERanges)
+                        U.DrawRanges();
+                }
             }
 
             base.Draw(gameTime);
