@@ -121,11 +121,13 @@ namespace Game.Tests
             return Play([.. start, .. then]);
         }
 
-        // The enemy falls, and the victory screen's Next Level loads the second mission.
+        // The enemy falls, and the victory screen's Next Level loads the second mission; there
+        // Repair (F1) cast on a wounded veteran trooper heals it up to its own 150 hit points.
         [Fact]
         public void CampaignMissionIsWonAndTheNextOneLoads()
         {
             Main game = null;
+            Unit trooper = null;
             int objectives = 0;
             User user = PlayFirstMission(
                 (g, u) =>
@@ -137,7 +139,19 @@ namespace Game.Tests
                     return true;
                 },
                 (g, u) => g.GUI.IGMenu.VictoryScrn.Display && g.GUI.Mission.Objectives[1].Completed && u.Press(390, 661),
-                (g, u) => g.CurrentMapStripped == "Campaign2" && g.Scripts.DoneFirstEvent);
+                (g, u) => g.CurrentMapStripped == "Campaign2" && g.Scripts.DoneFirstEvent,
+                (g, u) =>
+                {
+                    trooper = g.Units.First(un => un != null && un.Player == 1 && un.UnitData.Unit_Name == "Trooper");
+                    trooper.HP_Current = 120;
+                    return u.Key(0xFFBE);
+                },
+                (g, u) =>
+                {
+                    Vector3 s = g.GraphicsDevice.Viewport.Project(trooper.RealPos, g.GameCam.ProjectionMatrix, g.GameCam.ViewMatrix, Matrix.Identity);
+                    return g.TerrainHnd.SelectedHeal && u.Press((int)s.X, (int)s.Y);
+                },
+                (g, u) => !g.TerrainHnd.SelectedHeal);
             // The rules the scripts rest on: the map's own strings with the ID as the fallback, a
             // call by name that finds no function is dropped, and the sandbox has no os or io.
             Assert.Equal(new[] { "Destroy the last enemy trooper.", "Obj_9" }, new[] { "Obj_0", "Obj_9" }.Select(game.Scripts.GetStringFromMapLng));
@@ -153,6 +167,7 @@ namespace Game.Tests
             Assert.Equal("Destroy the last enemy trooper.", game.GUI.Mission.Objectives[0].Text);
             Assert.All(game.Units.Where(un => un != null && un.UnitData.Unit_Name == "Trooper"), un => Assert.Equal(150, un.HP_Max));
             Assert.True(game.dropship.DropShipOn && game.dropship.GetTransportActive(0));
+            Assert.Equal(150, trooper.HP_Current);
         }
 
         // In the mission the commander levels up (as a produced unit's experience does), learns

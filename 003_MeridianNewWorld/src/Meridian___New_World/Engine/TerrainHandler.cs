@@ -539,7 +539,7 @@ namespace Meridian___New_World.Engine
 
         void Repair(Unit U)
         {
-            U.HP_Current = Math.Min(U.HP_Current + SkillAmount, U.UnitData.HP_Maximum);
+            U.HP_Current = Math.Min(U.HP_Current + SkillAmount, U.HP_Max);
         }
 
         System.Collections.Generic.IEnumerable<Unit> UnitsAround(int TileX, int TileZ, int Range)
