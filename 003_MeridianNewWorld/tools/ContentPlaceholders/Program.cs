@@ -64,12 +64,16 @@ namespace ContentPlaceholders
         // runs Scripts/Campaign/<name>.MNWScript, copied beside the exe.
         static readonly (string File, int Tileset, int[] Units, int[] Locations)[] Missions =
         {
-            // The player's mine, light factory, two troopers and a Chimera, Shardium; an enemy
-            // outpost of two troopers. Location 0 is the landing zone, 1 the outpost.
-            ("Campaign/Campaign1", 0, new[] { 0, 20, 20, 1, 4, 16, 30, 1, 15, 24, 24, 1, 15, 26, 24, 1, 9, 24, 27, 1,
+            // The player's mine, power plant, light factory, two troopers and a Chimera, Shardium;
+            // an enemy outpost of two troopers. Location 0 is the landing zone, 1 the outpost.
+            ("Campaign/Campaign1", 0, new[] { 0, 20, 20, 1, 1, 20, 26, 1, 4, 16, 30, 1, 15, 24, 24, 1, 15, 26, 24, 1, 9, 24, 27, 1,
                 12, 27, 20, 1, 9999, 27, 20, 1, 15, 44, 40, 2, 15, 46, 40, 2 }, new[] { 30, 22, 6, 6, 40, 36, 10, 10 }),
             ("Campaign/Campaign2", 1, new[] { 0, 20, 100, 1, 15, 24, 104, 1, 15, 26, 104, 1, 15, 100, 100, 2 },
                 new[] { 96, 96, 8, 8 }),
+            // The main menu's promo mission: the player's mine, power plant, light factory, two
+            // troopers and a Chimera, Shardium; an enemy outpost of three troopers (location 0).
+            ("Campaign/TracesS22", 2, new[] { 0, 20, 20, 1, 1, 20, 26, 1, 4, 16, 30, 1, 15, 24, 24, 1, 15, 26, 24, 1,
+                9, 24, 27, 1, 12, 27, 20, 1, 9999, 27, 20, 1, 15, 96, 96, 2, 15, 98, 96, 2, 15, 97, 98, 2 }, new[] { 90, 90, 12, 12 }),
         };
 
         // MapLoader.LoadMap's layout, one value a line: [header], tileset, 128x128 heights (index
