@@ -148,8 +148,8 @@ namespace Game.Tests
                 },
                 (g, u) =>
                 {
-                    Vector3 s = g.GraphicsDevice.Viewport.Project(trooper.RealPos, g.GameCam.ProjectionMatrix, g.GameCam.ViewMatrix, Matrix.Identity);
-                    return g.TerrainHnd.SelectedHeal && u.Press((int)s.X, (int)s.Y);
+                    Point at = SkirmishTests.OnScreen(g, trooper.RealPos);
+                    return g.TerrainHnd.SelectedHeal && u.Press(at.X, at.Y);
                 },
                 (g, u) => !g.TerrainHnd.SelectedHeal);
             // The rules the scripts rest on: the map's own strings with the ID as the fallback, a

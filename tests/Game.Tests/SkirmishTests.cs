@@ -87,7 +87,7 @@ namespace Game.Tests
             return clicker.Done;
         }
 
-        static Point OnScreen(Main g, Vector3 world)
+        internal static Point OnScreen(Main g, Vector3 world)
         {
             Vector3 s = g.GraphicsDevice.Viewport.Project(world, g.GameCam.ProjectionMatrix, g.GameCam.ViewMatrix, Matrix.Identity);
            
