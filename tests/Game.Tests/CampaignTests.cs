@@ -170,6 +170,22 @@ namespace Game.Tests
             Assert.Equal(150, trooper.HP_Current);
         }
 
+        // The menu's promo picture starts its mission; quit to the menu, the single-player buttons
+        // it hid show again.
+        [Fact]
+        public void PromoPictureStartsItsMissionAndQuitShowsTheMenuAgain()
+        {
+            Main game = null;
+            string map = null;
+            User user = Play(
+                (g, u) => (game = g).Menu != null && g.Menu.MainMenu_ButtonSet[0].Visible && u.Press(250, 655),
+                (g, u) => g.InGame && (map = g.CurrentMapStripped) != null,
+                (g, u) => { g.GUI.IGMenu.QuitToMainMenu(); return true; });
+            Assert.True(user.Done);
+            Assert.Equal("TracesS22", map);
+            Assert.All(game.Menu.SinglePlayer_ButtonSet.Where(b => b.DisplayText != "none"), b => Assert.True(b.Visible && b.Alpha == 255));
+        }
+
         // In the mission the commander levels up (as a produced unit's experience does), learns
         // Spying in the skill tree, drags it onto F2 and uses it from its slot; then the light
         // factory is selected, its Chimera key opens the equip window, and a laser cannon chosen

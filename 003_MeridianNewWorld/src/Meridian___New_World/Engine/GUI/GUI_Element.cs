@@ -55,6 +55,7 @@ namespace Meridian___New_World.Engine.GUI
         {
             Enabled = true;
             Visible = true;
+            Alpha = 255;
         }
 
         public override void Update(GameTime gameTime)
