@@ -203,15 +203,15 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
         if (!flag)
             return;
         // Fixed offsets: skip the 6-character line prefix, then the name plus 14 characters to
-        // reach the requirement count. Only the first character of that count is read, so a count
-        // of 10 or more is read as 1.
+        // reach the requirement count. All leading digits of that count are read.
         string str = this.editor.OutputBox.Lines[id].Remove(0, 6);
         string countText = str.Remove(0, this.unitNameLabel.Text.Length + 14);
-        int num = Convert.ToInt32(countText.Remove(1, countText.Length - 1));
-        // Skips past the header and the first entry prefix (name + 18 + name + 11) so the string
-        // starts at the first requirement's text. This relies on the exact layout that
-        // ApplyButton_Click writes.
-        str = str.Remove(0, this.unitNameLabel.Text.Length + 18 + this.unitNameLabel.Text.Length + 11);
+        int digits = countText.Length - countText.TrimStart("0123456789".ToCharArray()).Length;
+        int num = Convert.ToInt32(countText.Remove(digits));
+        // Skips past the header and the first entry prefix (name + 17 + count digits + name + 11)
+        // so the string starts at the first requirement's text. This relies on the exact layout
+        // that ApplyButton_Click writes.
+        str = str.Remove(0, this.unitNameLabel.Text.Length + 17 + digits + this.unitNameLabel.Text.Length + 11);
         string[] strArray = new string[num];
         this.requirementsList.Items.Clear();
         for (int index = 0; index < num; ++index)
@@ -221,10 +221,10 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
             strArray[index] = UnitEditorForm.SubstringBefore(str, '"');
             try
             {
-                // Each entry is its text plus 3 quote/separator characters plus the name and 11
-                // more. On the last entry the string can be shorter than that, and Remove would
-                // throw, so the exception is swallowed.
-                str = str.Remove(0, strArray[index].Length + 3 + this.unitNameLabel.Text.Length + 11);
+                // Each entry is its text plus 3 quote/separator characters plus the name, 10
+                // more and the digits of the next index. On the last entry the string can be
+                // shorter than that, and Remove would throw, so the exception is swallowed.
+                str = str.Remove(0, strArray[index].Length + 3 + this.unitNameLabel.Text.Length + 10 + (index + 1).ToString().Length);
             }
             catch
             {
@@ -293,7 +293,7 @@ public sealed class UnitEditorForm : System.Windows.Forms.Form
         string delimStr = StringDecoder.LookupString(1473106615);
         string txtLookFor = this.unitNameLabel.Text + StringDecoder.LookupString(1473106648);
         // The header line carries the requirement count, which UnitEditorForm_SelectedIndexChanged
-        // reads back from a single character.
+        // reads back from its leading digits.
         string str1 = StringDecoder.LookupString(1473106623) + txtLookFor + StringDecoder.LookupString(1473106604) + this.requirementsList.Items.Count.ToString() + StringDecoder.LookupString(1473106589);
         for (int index = 0; index < this.requirementsList.Items.Count; ++index)
             str1 = str1 + txtLookFor + StringDecoder.LookupString(1473106567) + index.ToString() + StringDecoder.LookupString(1473106575) + delimStr + this.requirementsList.Items[index] + delimStr + StringDecoder.LookupString(1473106546);
