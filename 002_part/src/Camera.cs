@@ -56,6 +56,7 @@ public sealed partial class Camera : IMotionSink {
 		right = Vector3.UnitX;
 		up = Vector3.UnitY;
 		viewZ = Vector3.UnitZ;
+		viewDirection = -Vector3.UnitZ;
 		orientation = Quaternion.Identity;
 		view = Matrix.Identity;
 		savedPosition = position;
@@ -158,7 +159,7 @@ public sealed partial class Camera : IMotionSink {
 		farPlane = far;
 		float inverseAspect = 1f / aspect;
 		float focalLength = 1f / (float)Math.Tan((double)(MathHelper.ToRadians(fov) / 2f));
-		float fovAngle = 2f * (float)Math.Atan((double)(inverseAspect / focalLength));
+		float fovAngle = 2f * (float)Math.Atan((double)(aspect / focalLength));
 		float xScale = 1f / (float)Math.Tan((double)(0.5f * fovAngle));
 		float yScale = xScale / inverseAspect;
 		this.projection.M11 = xScale;
