@@ -161,10 +161,15 @@ public sealed class HeightMap
 
         Vector3 tln, trn, bln, brn;
 
-        ComputeNormal(fx, fy, out tln);
-        ComputeNormal(fx + 1, fy, out trn);
-        ComputeNormal(fx, fy + 1, out bln);
-        ComputeNormal(fx + 1, fy + 1, out brn);
+        int x0 = ((fx % m_dim) + m_dim) % m_dim;
+        int y0 = ((fy % m_dim) + m_dim) % m_dim;
+        int x1 = (x0 + 1) % m_dim;
+        int y1 = (y0 + 1) % m_dim;
+
+        ComputeNormal(x0, y0, out tln);
+        ComputeNormal(x1, y0, out trn);
+        ComputeNormal(x0, y1, out bln);
+        ComputeNormal(x1, y1, out brn);
 
         normal = tln * ((1 - u) * (1 - v)) + trn * (u * (1 - v)) + bln * (v * (1 - u)) + brn * (u * v);
 
