@@ -135,8 +135,8 @@ public sealed class HorizontalPager : ImageButton
     public void AddSubtitledEntry(string Title, string Subtitle)
     {
         Titles.Add(Title);
-        // Only Titles and Subtitles grow here, so Paths falls one index behind Titles for later
-        // entries.
+        // Paths grows with Titles so both stay indexed alike; the subtitle serves as the tooltip.
+        Paths.Add(Subtitle);
         Subtitles.Add(Subtitle);
         RefreshEntries();
     }
@@ -146,6 +146,7 @@ public sealed class HorizontalPager : ImageButton
     public void RemoveEntryAt(int I)
     {
         Titles.RemoveAt(I);
+        Paths.RemoveAt(I);
         RefreshEntries();
     }
     #endregion
