@@ -109,9 +109,9 @@ internal sealed class KeyboardTextMapper
 	/// </summary>
 	public static bool TryGetShiftedKeyText(KeyboardState current, KeyboardState previous, out string text)
 	{
-		// As above, only pressedKeys[0] is matched. If that entry is a shift key itself, no case
-		// matches and false is returned, even though a letter may be down in the same snapshot.
-		Keys[] pressedKeys = current.GetPressedKeys();
+		// As above, only pressedKeys[0] is matched. Shift keys are left out of the array, so they
+		// never hide another key that is down in the same snapshot.
+		Keys[] pressedKeys = System.Array.FindAll(current.GetPressedKeys(), k => k != Keys.LeftShift && k != Keys.RightShift);
 		// Shift is read from the current snapshot only, so pressing shift and a letter in the same
 		// frame still selects the shifted id.
 		bool shift = current.IsKeyDown(Keys.LeftShift) || current.IsKeyDown(Keys.RightShift);
