@@ -135,6 +135,7 @@ public sealed class MinimapRenderer : DrawableGameComponent
         _ui.MapView.Terrain.DrawTerrain(Matrix.Identity, view, proj, _ui.OverviewTarget);
 
         GraphicsDevice.SetRenderTarget(null);
+        _firstDraw = true;
     }
 
     public override void Draw(GameTime gameTime)
