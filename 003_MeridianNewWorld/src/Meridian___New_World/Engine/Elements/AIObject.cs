@@ -161,12 +161,15 @@ namespace Meridian___New_World.Engine.Elements
                     }
                 }
 
-                // Energy is charged only if something was healed, and only when the caster is not
-                // Disjoint from the view. This is because the charge is tied to the sound check.
+                // Energy is charged only if something was healed. The sound plays only when the
+                // caster is not Disjoint from the view.
+                if (Healed)
+                {
+                    aMain.Players[aMain.Units[aUID].Player].AIEnergy -= SkillList.SkillTypes[1].EnergyCost;
+                }
                 if (Healed && aMain.Units[aUID].currentContainmentType != ContainmentType.Disjoint)
                 {
                     aMain.Audio.PlaySound(SoundEffectName.Repair, 0.0f);
-                    aMain.Players[aMain.Units[aUID].Player].AIEnergy -= SkillList.SkillTypes[1].EnergyCost;
                 }
             }
 
@@ -408,6 +411,7 @@ namespace Meridian___New_World.Engine.Elements
                 }
 
                 List<int> Sorter = new List<int>();
+                List<int> SorterIDs = new List<int>();
                 int FieldsCount = 0;
 
                 for (int f = 0; f < aMain.Units.Length; f++)
@@ -425,6 +429,7 @@ namespace Meridian___New_World.Engine.Elements
                             {
                                 FieldsCount++;
                                 Sorter.Add(Count);
+                                SorterIDs.Add(f);
                                 aMain.Units[f].MarkID = Sorter.Count - 1;
                             }
                         }
@@ -460,10 +465,10 @@ namespace Meridian___New_World.Engine.Elements
                                 if (Valid)
                                 {
                                     // MarkID is only valid for fields that got a positive path
-                                    // above. A field with no path keeps an older MarkID, but a
-                                    // stale value does not matter because only Count > 0 entries
-                                    // are listed.
-                                    int Count = Sorter[aMain.Units[f].MarkID];
+                                    // above. A field with no path may keep an older MarkID, so it
+                                    // is used only when SorterIDs confirms it belongs to this field.
+                                    int Mark = aMain.Units[f].MarkID;
+                                    int Count = (Mark >= 0 && Mark < SorterIDs.Count && SorterIDs[Mark] == f) ? Sorter[Mark] : 0;
 
                                     if (Count > 0 && Count < Current)
                                     {
