@@ -215,7 +215,7 @@ namespace Meridian___New_World.Engine.Elements
 
             if (TransportActive[UsedTransport])
             {
-                if (TransportPos[UsedTransport].X != PosX * 64 && TransportPos[UsedTransport].Z != PosZ * 64)
+                if (TransportPos[UsedTransport].X != PosX * 64 || TransportPos[UsedTransport].Z != PosZ * 64)
                 {
                     UsedTransport = TransEnd;
                 }
