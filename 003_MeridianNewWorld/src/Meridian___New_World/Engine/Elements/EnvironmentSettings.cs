@@ -67,9 +67,8 @@ namespace Meridian___New_World.Engine.Elements
             Menu = Game.Content.Load<SceneEnvironment>("Environments\\Menu");
             Dry = Game.Content.Load<SceneEnvironment>("Environments\\Dry");
             Wasteland = Game.Content.Load<SceneEnvironment>("Environments\\Wasteland");
-            // Assigns the Winter preset to both fields, so Wasteland holds the Winter preset after
-            // loading.
-            Winter = Wasteland = Game.Content.Load<SceneEnvironment>("Environments\\Winter");
+            // Loads the Winter preset into its own field.
+            Winter = Game.Content.Load<SceneEnvironment>("Environments\\Winter");
             Interior = Game.Content.Load<SceneEnvironment>("Environments\\Interior");
 
             base.LoadContent();
@@ -254,7 +253,7 @@ namespace Meridian___New_World.Engine.Elements
 
             if (anEnv == EnvType.Winter)
             {
-                CurrentEnv = Wasteland;
+                CurrentEnv = Winter;
 
 
                 if (aMain.NoShadow == false)
@@ -287,7 +286,7 @@ namespace Meridian___New_World.Engine.Elements
 
             if (anEnv == EnvType.Interior)
             {
-                CurrentEnv = Wasteland;
+                CurrentEnv = Interior;
 
 
                 if (aMain.NoShadow == false)
