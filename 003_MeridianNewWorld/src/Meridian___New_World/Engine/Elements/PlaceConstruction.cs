@@ -279,10 +279,19 @@ namespace Meridian___New_World.Engine.Elements
 
                                 if (CanPlace)
                                 {
-                                    // Always charges the base Cost, even when an override cost was
-                                    // used for the check above.
-                                    aMain.Players[aMain.CurrentPlayer].Shardium -= TypeCollections.UnitTypes[i].Cost;
-                                    aMain.GUI.IGMenu.ShardiumSpent += TypeCollections.UnitTypes[i].Cost;
+                                    // Charges the same cost that was used for the check above.
+                                    if (!aMain.Override.IsOverriding(TypeCollections.UnitTypes[i].Unit_Name))
+                                    {
+                                        aMain.Players[aMain.CurrentPlayer].Shardium -= TypeCollections.UnitTypes[i].Cost;
+                                        aMain.GUI.IGMenu.ShardiumSpent += TypeCollections.UnitTypes[i].Cost;
+                                    }
+                                    else
+                                    {
+                                        aMain.Players[aMain.CurrentPlayer].Shardium -= aMain.Override.GetOverrideProperty(
+                                            TypeCollections.UnitTypes[i].Unit_Name, Map.OverrideProp.ShardCost);
+                                        aMain.GUI.IGMenu.ShardiumSpent += aMain.Override.GetOverrideProperty(
+                                            TypeCollections.UnitTypes[i].Unit_Name, Map.OverrideProp.ShardCost);
+                                    }
                                     PlaceBuildings[i].Visibility = ObjectVisibility.None;
                                     aMain.Scripts.CurrentlyPlacing = -1;
                                     aMain.Audio.PlaySound(SoundEffectName.PlaceBuilding, 0f);
