@@ -396,12 +396,12 @@ namespace Meridian___New_World.Engine.Elements
                 RectOfTiles.Height = UnitData.UnitSize;
 
                 // The four corner values are read before the fill so a size 5 footprint can hand
-                // its corners back afterwards. These reads are not range checked, unlike the fill
-                // loop below.
-                int topLeft = OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y];
-                int topRight = OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y];
-                int bottomLeft = OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y + RectOfTiles.Height - 1];
-                int bottomRight = OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y + RectOfTiles.Height - 1];
+                // its corners back afterwards. These reads use the same range as the fill loop
+                // below.
+                int topLeft = IsFillTile(RectOfTiles.X, RectOfTiles.Y) ? OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y] : 0;
+                int topRight = IsFillTile(RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y) ? OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y] : 0;
+                int bottomLeft = IsFillTile(RectOfTiles.X, RectOfTiles.Y + RectOfTiles.Height - 1) ? OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y + RectOfTiles.Height - 1] : 0;
+                int bottomRight = IsFillTile(RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y + RectOfTiles.Height - 1) ? OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y + RectOfTiles.Height - 1] : 0;
                 for (int x = RectOfTiles.X; x < RectOfTiles.X + RectOfTiles.Width; x++)
                 {
                     for (int y = RectOfTiles.Y; y < RectOfTiles.Y + RectOfTiles.Height; y++)
@@ -417,10 +417,14 @@ namespace Meridian___New_World.Engine.Elements
                 // footprint instead of a full 25-tile square.
                 if (UnitData.UnitSize == 5)
                 {
-                    OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y] = topLeft;
-                    OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y] = topRight;
-                    OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y + RectOfTiles.Height - 1] = bottomLeft;
-                    OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y + RectOfTiles.Height - 1] = bottomRight;
+                    if (IsFillTile(RectOfTiles.X, RectOfTiles.Y))
+                        OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y] = topLeft;
+                    if (IsFillTile(RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y))
+                        OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y] = topRight;
+                    if (IsFillTile(RectOfTiles.X, RectOfTiles.Y + RectOfTiles.Height - 1))
+                        OurMain.WalkableTiles[RectOfTiles.X, RectOfTiles.Y + RectOfTiles.Height - 1] = bottomLeft;
+                    if (IsFillTile(RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y + RectOfTiles.Height - 1))
+                        OurMain.WalkableTiles[RectOfTiles.X + RectOfTiles.Width - 1, RectOfTiles.Y + RectOfTiles.Height - 1] = bottomRight;
                 }
 
                 // The landing pad also marks two fly tiles, directly above and above-left of its
@@ -445,6 +449,12 @@ namespace Meridian___New_World.Engine.Elements
             OurMain.Override.ApplyOverride(UnitData.Unit_Name, this);
 
             base.LoadContent();
+        }
+
+        // Same tile range as the footprint fill loop.
+        private static bool IsFillTile(int x, int y)
+        {
+            return x > 0 && x < 128 && y > 0 && y < 128;
         }
         #endregion
         #region Thrusters
