@@ -23,8 +23,8 @@ namespace Meridian___New_World.Engine.Elements
         public void UpdateParameters(GameTime gameTime, float nTime) //2010
         {
             RadianUnmodifiedRotationY = MathHelper.ToRadians(Rotation); //2011
-            // A negative RotateModifier leaves RadianRotationY unchanged from the previous frame.
-            if (UnitData.RotateModifier > 0) 
+            // A nonzero RotateModifier offsets RadianRotationY from the unmodified heading.
+            if (UnitData.RotateModifier != 0) 
             { 
                 RadianRotationY = MathHelper.ToRadians(Rotation + (float)UnitData.RotateModifier); 
             } //2013
