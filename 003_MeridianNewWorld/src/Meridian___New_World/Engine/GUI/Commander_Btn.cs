@@ -372,6 +372,7 @@ namespace Meridian___New_World.Engine.GUI
 
 
 
+            LoadedContent = true;
             base.LoadContent();
 
         }
@@ -816,9 +817,10 @@ namespace Meridian___New_World.Engine.GUI
 
                 Cmd_XP = 0;
 
-                // After this reset the threshold is (1 - 1) * 125, with no special case for level
-                // 1.
+                // After this reset the threshold is (1 - 1) * 125, with the same special case for
+                // level 1 that CheckCommander uses.
                 XPForNext = (Cmd_level - 1) * 125;
+                if (Cmd_level == 1) { XPForNext = 110; }
 
                 SaveProfile();
 
