@@ -1171,6 +1171,7 @@ namespace Meridian___New_World.Engine.GUI
                                                 if (OKWnd.Visible == false)
                                                 {
                                                     MapChosen = false;
+                                                    LeftBtn = ButtonState.Pressed;
                                                     for (int i = 0; i < DLists.Length; i++)
                                                     {
                                                         DLists[i].Hide();
