@@ -995,6 +995,9 @@ namespace Meridian___New_World.Engine.GUI
                     if (Btns[i] != Vector4.Zero)
                     {
                         bool MouseOver = HasTech(i);
+                        if (i == 13 && (Engine.Elements.TypeCollections.UnitTypes[CurrentlyDisplayed].Behavior == Engine.Elements.UnitBehavior.Airborne ||
+                            Engine.Elements.TypeCollections.UnitTypes[CurrentlyDisplayed].Unit_Identifier == Engine.Elements.TypeCollections.Unit_ID.Manticore))
+                            MouseOver = false;
                         X = (int)Btns[i].X;
                         Y = (int)Btns[i].Y;
                         W = (int)Btns[i].Z;
