@@ -81,11 +81,12 @@ namespace Meridian___New_World.Engine.GUI
 		}
 		/// <summary>
 		/// Copies the entries, so later changes to the caller's list do not reach the box.
-		/// PageStarter and ListSelID are not reset.
+		/// PageStarter is reset to the first entry; ListSelID is not reset.
 		/// </summary>
 		public void SetListContent(List<string> aListContent)
 		{
 			ClearListContent();
+			PageStarter = 0;
 			foreach (string Content in aListContent)
 			{
 				ListContent.Add(Content);
