@@ -77,8 +77,8 @@ namespace Meridian___New_World.Engine.GUI
             int height = GraphicsDevice.Viewport.Height;
 
             // Makes a button only while its row clears the bottom margin; rows are placed 50 apart
-            // but tested with a 40 step.
-            if (Pos.Y + 16 + 40 + 40 * ListItems.Count < Pos.Y + Size.Y - 120 - 160)
+            // and tested with the same step.
+            if (Pos.Y + 16 + 40 + 50 * ListItems.Count < Pos.Y + Size.Y - 120 - 160)
             {
                 GUI_Button aBtn; 
                 aBtn = new GUI_Button(Game, aMain, new Vector2(Pos.X + 16, Pos.Y + 16 + 40 + 50 * ListItems.Count));
@@ -102,18 +102,31 @@ namespace Meridian___New_World.Engine.GUI
         }
         private void SwitchToFolder(string Folder)
         {
+            // Directories are listed before files are filtered by extension; an unreadable
+            // folder is caught here, before the list is cleared, and the current one is kept.
+            string[] tmpF;
+            string[] tmpD;
+            try
+            {
+                tmpF = System.IO.Directory.GetDirectories(Folder);
+                tmpD = System.IO.Directory.GetFiles(Folder,
+                    string.Format("*.{0}", aFormat));
+            }
+            catch (UnauthorizedAccessException)
+            {
+                return;
+            }
+            catch (System.IO.IOException)
+            {
+                return;
+            }
+
             ClearList();
 
             CurrentPage = 0;
             MaxPage = 0;
 
             CurrentFolder = Folder;
-
-            // Directories are listed before files are filtered by extension, so an unreadable
-            // folder throws here, before the list is refilled.
-            string[] tmpF = System.IO.Directory.GetDirectories(Folder);
-            string[] tmpD = System.IO.Directory.GetFiles(Folder,
-                string.Format("*.{0}", aFormat));
 
             // GetParent returns null at a drive root, so reading FullName throws there and the
             // ".." entry is skipped.
@@ -194,11 +207,12 @@ namespace Meridian___New_World.Engine.GUI
         }
 
         /// <summary>
-        /// Adds only to TextList, so mixing it with AddTaggedItem puts the two lists out of step.
+        /// Adds the text to TextList and also uses it as the entry's tag, keeping the lists in step.
         /// </summary>
         public void AddItem (String aText)
         {
             TextList.Add(aText);
+            ItemTags.Add(aText);
             UpdateCurrentPage();
         }
         public void AddTaggedItem(String aText, String aTag)
@@ -208,11 +222,12 @@ namespace Meridian___New_World.Engine.GUI
             UpdateCurrentPage();
         }
         /// <summary>
-        /// Removes only from TextList, leaving ItemTags unchanged.
+        /// Removes the entry from both TextList and ItemTags.
         /// </summary>
         public void RemoveItem (int ID)
         {
             TextList.RemoveAt(ID);
+            ItemTags.RemoveAt(ID);
             UpdateCurrentPage();
         }
         public void ClearList()
