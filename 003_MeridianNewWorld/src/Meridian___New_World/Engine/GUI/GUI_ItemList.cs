@@ -39,9 +39,9 @@ namespace Meridian___New_World.Engine.GUI
         bool AddButton()
         {
             // A row fits while its top, plus 40 pixels, stays above the bottom margin, which
-            // reserves 160 pixels for the page-down button. The check steps 40 pixels per row, but
+            // reserves 160 pixels for the page-down button. The check steps 50 pixels per row, as
             // buttons are placed 50 pixels apart.
-            if (Pos.Y + 16 + 40 + (40 * ListItems.Count) < Pos.Y + Size.Y - 16 - 160)
+            if (Pos.Y + 16 + 40 + (50 * ListItems.Count) < Pos.Y + Size.Y - 16 - 160)
             {
                 var NewButton = new GUI_Button(Game, aMain, new Vector2(Pos.X + 16, Pos.Y + 16 + 40 + (50 * ListItems.Count)));
                 NewButton.Initialize();
@@ -91,9 +91,14 @@ namespace Meridian___New_World.Engine.GUI
             // MaxPage is only set once the button count is final. The guard also keeps
             // PageContains above zero for the division. For example, 20 items with 8 rows give
             // MaxPage 2, covering pages 0 to 2.
-            if (DoneBtns && TextList.Count > PageContains)
+            if (DoneBtns && PageContains > 0)
             {
-                MaxPage = TextList.Count / PageContains;
+                MaxPage = (TextList.Count - 1) / PageContains;
+                if (CurrentPage > MaxPage)
+                {
+                    CurrentPage = MaxPage;
+                    UpdateCurrentPage();
+                }
             }
         }
 
@@ -114,9 +119,13 @@ namespace Meridian___New_World.Engine.GUI
 
         public void RemoveItem(int ID)
         {
-            // ID is an index into TextList, and RemoveAt throws if it is out of range. ItemTags is
-            // left unchanged.
+            // ID is an index into TextList, and RemoveAt throws if it is out of range. The matching
+            // tag is removed when ItemTags has one.
             TextList.RemoveAt(ID);
+            if (ID < ItemTags.Count)
+            {
+                ItemTags.RemoveAt(ID);
+            }
             UpdateCurrentPage();
         }
 
