@@ -98,12 +98,16 @@ namespace Meridian___New_World.Engine.GUI
                 Start++;
             }
 
-            if (DoneBtns)
+            if (DoneBtns && PageContains > 0)
             {
                 // Only computed once the slot count is final, so PageContains is never a partial
-                // count here; with items not above one page MaxPage stays 0.
-                if (TextList.Count > PageContains)
-                    MaxPage = TextList.Count / PageContains;
+                // count here; with items not above one page MaxPage is 0.
+                MaxPage = (TextList.Count - 1) / PageContains;
+                if (CurrentPage > MaxPage)
+                {
+                    CurrentPage = MaxPage;
+                    UpdateCurrentPage();
+                }
             }
         }
 
@@ -125,9 +129,13 @@ namespace Meridian___New_World.Engine.GUI
 
         public void RemoveItem(int ID)
         {
-            // Only TextList shrinks; TooltipList and ItemTags keep their entries, so later indices
-            // no longer line up.
+            // TooltipList and ItemTags can be shorter than TextList, so each drops the entry only
+            // when it has one at this index.
             TextList.RemoveAt(ID);
+            if (ID < TooltipList.Count)
+                TooltipList.RemoveAt(ID);
+            if (ID < ItemTags.Count)
+                ItemTags.RemoveAt(ID);
 
             UpdateCurrentPage();
         }
