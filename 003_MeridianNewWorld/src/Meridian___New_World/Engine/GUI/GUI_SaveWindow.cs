@@ -322,7 +322,7 @@ namespace Meridian___New_World.Engine.GUI
 
                     //DELETE from file system!
                     string SavePath = aMain.Documents + @"/MeridianSaves/Save/";
-                    System.IO.File.Delete(SavePath + SelSaveName + ".mnwsave");
+                    System.IO.File.Delete(SavePath + DisplayText + ".mnwsave");
 
                     //Reset
                     GetSaveList();
