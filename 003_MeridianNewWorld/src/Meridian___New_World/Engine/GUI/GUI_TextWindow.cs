@@ -85,6 +85,7 @@ namespace Meridian___New_World.Engine.GUI
 
 
             Btn_Ok.Visible = Visible;
+            ReturnVal = "None";
 
 
 
