@@ -117,15 +117,18 @@ namespace Meridian___New_World.Engine.GUI.In_Game
         /// </summary>
         public void SetGroups(SelectedGroup[] s)
         {
-            // This clears the current group objects before they are replaced, and any array still
-            // holding them (for example from GetGroups) sees them cleared too.
-            ClearGroups();
+            // With null this clears the current group objects, and any array still holding them
+            // (for example from GetGroups) sees them cleared too.
             if (s != null)
             {
                 for (int i = 0; i < 10; i++)
                 {
                     Groups[i] = s[i];
                 }
+            }
+            else
+            {
+                ClearGroups();
             }
         }
 
