@@ -265,7 +265,7 @@ namespace Meridian___New_World.Engine.GUI
                             Scale += 16; 
                         }
                         // Example: bounds X 20..100 give SizeX 80 and Scale 32. A click halfway
-                        // across maps to 56 tiles, then 20 + 56 - 14 = 62.
+                        // across maps to 56 tiles, then 20 + 56 - 16 = 60.
                         cMX = (cMX / DrawRect.Width) * (SizeX + Scale);
                         cMY = (cMY / DrawRect.Height) * SizeZ;
                         
@@ -274,7 +274,8 @@ namespace Meridian___New_World.Engine.GUI
                         if (Scale == 0) { cMX = Main.GameCam.BoundMinX + cMX; cMY = Main.GameCam.BoundMinZ + cMY + 8; }
                         if (Scale > 0) 
                         {
-                            if (!YCires) { cMX = Main.GameCam.BoundMinX + cMX - 14; }
+                            if (!YCires) { cMX = Main.GameCam.BoundMinX + cMX - 16; }
+                            else { cMX = Main.GameCam.BoundMinX + cMX; }
                             cMY = Main.GameCam.BoundMinZ + cMY + 8; 
                         }
 
