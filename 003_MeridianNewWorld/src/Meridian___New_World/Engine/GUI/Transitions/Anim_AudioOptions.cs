@@ -96,6 +96,8 @@ namespace Meridian___New_World.Engine.GUI.Transitions
                     {
                         XFloat = 0.0f;
                         YFloat = 0.0f;
+                        aMain.Menu.Options_Audio_Scrn.AnimationFinished = true;
+                        current = AnimType.Idle;
                     }
                 }
             }
