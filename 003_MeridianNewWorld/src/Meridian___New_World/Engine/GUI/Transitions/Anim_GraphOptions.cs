@@ -93,17 +93,18 @@ namespace Meridian___New_World.Engine.GUI.Transitions
 
             if (current == AnimType.Closing)
             {
-                // Once XFloat is 0 closing stops changing; AnimationFinished stays false and the
+                // Once XFloat is 0 closing stops changing; AnimationFinished is set and the
                 // state stays Closing.
                 if (XFloat > 0)
                 { 
                     XFloat -= DeltaTime * Speed;
                     YFloat -= DeltaTime * Speed;
 
-                    if (XFloat < 0)
+                    if (XFloat <= 0)
                     {
                         XFloat = 0;
                         YFloat = 0;
+                        aMain.Menu.Options_Graphics_Scrn.AnimationFinished = true;
                     }
                 }
             }
