@@ -111,7 +111,7 @@ namespace Meridian___New_World.Engine.GUI.Transitions
             Texture2D wnd = aMain.GUI.IGMenu.SaveWnd.AnimRender;
             // Outside a game, the main-menu window image is animated until that window finishes;
             // otherwise the in-game image is used.
-            if (aMain.InGame != true && aMain.Menu != null)
+            if (aMain.InGame != true && aMain.Menu != null && aMain.Menu.SaveWnd != null)
             {
                 if (aMain.Menu.SaveWnd.AnimationFinished != true)
                 {
