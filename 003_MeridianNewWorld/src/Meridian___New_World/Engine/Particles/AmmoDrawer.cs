@@ -582,7 +582,7 @@ namespace Meridian___New_World.Engine.Particles
                         {
                             // Each visible projectile is drawn three times in a row with the same
                             // world matrix, texture and blend state.
-                            GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, 12, 0, 6);
+                            GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, 8, 0, 4);
                         }
                     }
                 }
