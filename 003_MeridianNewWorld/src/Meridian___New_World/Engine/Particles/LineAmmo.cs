@@ -344,7 +344,7 @@ namespace Meridian___New_World.Engine.Particles
                         // repeat adds brightness.
                         for (j = 0; j < 3; j++)
                         {
-                            GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, 12, 0, 6);
+                            GraphicsDevice.DrawIndexedPrimitives(PrimitiveType.TriangleList, 0, 0, 8, 0, 4);
                         }
                     }                    
                 }               
