@@ -265,7 +265,10 @@ namespace Meridian___New_World.Engine.Particles
             // Slot 12 is one of the unfilled slots in LoadContent.
             if (p_m == Particle_Module.p_mExplosionProjectile)
             {
-                this.ParticleSystems[12].AddParticle(Position, Vector3.Zero);
+                if (this.ParticleSystems[12] != null)
+                {
+                    this.ParticleSystems[12].AddParticle(Position, Vector3.Zero);
+                }
             }
             if (p_m == Particle_Module.p_mWaterSplash)
             {
