@@ -6,7 +6,6 @@ namespace Meridian___New_World.Engine.Particles
     public enum SheetEffectType2D
     {
         DesertStorm,
-        Snow,
-        SmokePuff = DesertStorm
+        Snow
     }
 }

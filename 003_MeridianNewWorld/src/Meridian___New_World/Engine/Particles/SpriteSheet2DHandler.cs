@@ -44,7 +44,7 @@ namespace Meridian___New_World.Engine.Particles
         }
 
         /// <summary>
-        /// Any type other than SmokePuff keeps the previous frame count, size and alpha, but its
+        /// Any type other than DesertStorm keeps the previous frame count, size and alpha, but its
         /// blend is reset to Opaque.
         /// </summary>
         public void AddEffect(SheetEffectType2D anEffectType, Vector2 AtPos)
@@ -54,7 +54,7 @@ namespace Meridian___New_World.Engine.Particles
             SheetFX2D.blend = BlendState.Opaque;
 
             
-            if (anEffectType == SheetEffectType2D.SmokePuff)
+            if (anEffectType == SheetEffectType2D.DesertStorm)
             {
                 SheetFX2D.MaxFrames = 64;
                 SheetFX2D.EffectType = 0;
