@@ -187,13 +187,13 @@ namespace Meridian___New_World.Engine.Particles
 
         public void RemoveThruster(int ID)
         {
-            // ID 0 is never removed, which keeps the placeholder Render relies on. RemoveAt shifts
-            // every later entry down by one, so their indices drop by one.
+            // ID 0 is never removed, which keeps the placeholder Render relies on. The slot is
+            // emptied rather than removed, so every other entry keeps its index.
             if (ID > 0 && ID < Thrusters.Count)
             {
                 if (Thrusters[ID] != null)
                 {
-                    Thrusters.RemoveAt(ID);
+                    Thrusters[ID] = null;
                 }
             }
         }
@@ -223,7 +223,7 @@ namespace Meridian___New_World.Engine.Particles
 
             foreach (Athruster athis in Thrusters)
             {
-                if (athis.IsVisible == true)
+                if (athis != null && athis.IsVisible == true)
                 {
                     BoundingFrustum bFrust = new BoundingFrustum(aMain.GameCam.ViewMatrix * aMain.GameCam.ProjectionMatrix);
                     // Each flame is tested as a 64-unit sphere around its position; a partial
