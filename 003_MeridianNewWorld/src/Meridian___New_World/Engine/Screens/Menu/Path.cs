@@ -41,6 +41,9 @@ namespace Meridian___New_World.Engine.Screens.Menu
         // steps between keys
         private int mPathSteps;
 
+        // milliseconds of Play time not yet turned into path steps
+        private int mPlayRemainder;
+
         // Lens Projection Variables
         private float mAspect;
         private float mFOV;
@@ -104,6 +107,8 @@ namespace Meridian___New_World.Engine.Screens.Menu
         {
             // clear existing camera path
             mCameraPath.Clear();
+            mPathIndex = 0;
+            mPlayRemainder = 0;
 
             #region Linear Build Method
             if (type == InterpolationType.Linear)
@@ -222,9 +227,11 @@ namespace Meridian___New_World.Engine.Screens.Menu
                 if (state == CameraState.Play)
                 {
                     mActiveCamera = mCameraPath[mPathIndex];
-                    // Integer division advances one path step per 20 ms. For example, 45 ms
-                    // advances 2 steps and anything under 20 ms advances none.
-                    mPathIndex += milliseconds / 20;
+                    // Advances one path step per 20 ms. For example, 45 ms advances 2 steps and
+                    // the leftover milliseconds carry over to the next update.
+                    mPlayRemainder += milliseconds;
+                    mPathIndex += mPlayRemainder / 20;
+                    mPlayRemainder %= 20;
                     // Playback stops on the last path camera instead of wrapping.
                     mPathIndex = (int)Math.Min(mPathIndex, mCameraPath.Count - 1);
                 }
