@@ -184,7 +184,7 @@ namespace Meridian___New_World.Engine
             {
                 // vector a and b point exactly in the opposite direction, 
                 // so it is a 180 degrees turn around the up-axis
-                return new Quaternion(up, MathHelper.ToRadians(180.0f));
+                return Quaternion.CreateFromAxisAngle(up, MathHelper.ToRadians(180.0f));
             }
 
             if (Math.Abs(dot - (1.0f)) < 0.000001f)
