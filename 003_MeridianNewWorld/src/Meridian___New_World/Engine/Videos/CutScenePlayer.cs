@@ -337,6 +337,12 @@ namespace Meridian___New_World.Engine.Videos
                 }
                 if (Played == true)
                 {
+                    // A video that sits in Stopped still uses up the delay, so the in-game end
+                    // check can be reached.
+                    if (OurMain.CutScenePlayer != null && OurMain.CutScenePlayer.currentState == VideoState.Stopped && MinDelay > 0)
+                    {
+                        MinDelay -= 1;
+                    }
                     if (OurMain.CutScenePlayer != null && OurMain.CutScenePlayer.currentState == VideoState.Playing && OurMain.CutScenePlayer.outputFrame != null)
                     {
                         if (Alpha > 0)
