@@ -172,7 +172,7 @@ namespace PathFinding
                     {
                         // The unit's own cell is never an obstruction, even though it is marked
                         // occupied.
-                        if (Pos.X != x || Pos.Y != y)
+                        if (aStart.X != x || aStart.Y != y)
                         {
                             Obstruction[x, y] = true;
                         }
@@ -186,7 +186,7 @@ namespace PathFinding
             PathItem aGoalPathItem = FindEndPath(Obstruction, aGoal, aStart);
             for (PathItem i = aGoalPathItem; i != null; i = i.next)
             {
-                if (i.position.X != Pos.X || i.position.Y != Pos.Y)
+                if (i.position.X != aStart.X || i.position.Y != aStart.Y)
                 {
                     Position ThePos;
                     ThePos.PosX = i.position.X;
@@ -223,9 +223,9 @@ namespace PathFinding
 
                     if (Objects_Path[x, y] > 0)
                     {
-                        if (Pos.X != x || Pos.Y != y)
+                        if (aStart.X != x || aStart.Y != y)
                         {
-                            if (TPos.X != x || TPos.Y != y)
+                            if (aGoal.X != x || aGoal.Y != y)
                             {
                                 Obstruction[x, y] = true;
                             }
@@ -237,7 +237,7 @@ namespace PathFinding
             PathItem aGoalPathItem = FindEndPath(Obstruction, aGoal, aStart);
             for (PathItem i = aGoalPathItem; i != null; i = i.next)
             {
-                if (i.position.X != Pos.X || i.position.Y != Pos.Y)
+                if (i.position.X != aStart.X || i.position.Y != aStart.Y)
                 {
                     Position ThePos;
                     ThePos.PosX = i.position.X;
@@ -275,11 +275,11 @@ namespace PathFinding
 
             while (openList.Count > 0)
             {
-                // Pops the heap root. The sift-down below leaves the old root's slot empty and
-                // treats the list as a heap without the last item moved up, so the order holds
-                // only approximately.
+                // Pops the heap root. The last item moves into the root slot and the sift-down
+                // below restores the heap order.
                 current = openList[0];
-                openList.RemoveAt(0);
+                openList[0] = openList[openList.Count - 1];
+                openList.RemoveAt(openList.Count - 1);
 
                 Int32 index = 0;
                 Int32 size = openList.Count;
