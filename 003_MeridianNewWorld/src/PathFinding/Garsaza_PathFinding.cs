@@ -40,7 +40,7 @@ namespace PathFinding
                         p.PosZ = z;
                         
                         // Distance below 1.5 covers all eight neighbours, because a diagonal is
-                        // about 1.41. Tiles in positions were candidates before and are skipped.
+                        // about 1.41. Tiles in positions were stepped on before and are skipped.
                         if (new Vector2(x, z) != curPos)
                             if (!positions.Contains(p))
                                 if (Objects_Path[x, z] == 0)
@@ -49,10 +49,6 @@ namespace PathFinding
                                         {
                                             distance = Utility.Distance(new Vector3(x, 0, z), new Vector3(TPos.X, 0, TPos.Y));
                                             curPos = new Vector2(x, z);
-                                            Position p1 = new Position();
-                                            p1.PosX = (int)curPos.X;
-                                            p1.PosZ = (int)curPos.Y;
-                                            positions.Add(p1);
                                         }
                     }
                 }
@@ -60,6 +56,7 @@ namespace PathFinding
                 Position pos = new Position();
                 pos.PosX = (int)curPos.X;
                 pos.PosZ = (int)curPos.Y;
+                positions.Add(pos);
 
                 // The start tile is never added. When no neighbour qualifies, curPos stays put and
                 // only the counter advances.
