@@ -12,13 +12,13 @@ namespace PathFinding
     public class Pathfinder_PathFinding
     {
         /// <summary>
-        /// Returns grid tiles from the search, or an empty list when the start and target share an
-        /// X or a Y or no route comes back.
+        /// Returns grid tiles from the search, or an empty list when the start and target are the
+        /// same tile or no route comes back.
         /// </summary>
         public static List<Position> FindPath(Vector2 Pos, Vector2 TPos, int [,] Objects_Path , int LevelSize)
         {
             List<Position> positions = new List<Position>();
-            if (Pos.X != TPos.X && Pos.Y != TPos.Y)
+            if (Pos.X != TPos.X || Pos.Y != TPos.Y)
             {
                 Point Start = new Point((int)Pos.X, (int)Pos.Y);
                 Point End = new Point((int)TPos.X, (int)TPos.Y);
