@@ -76,7 +76,7 @@ namespace Meridian___New_World.Engine.GUI.Transitions
                 {
                     XFloat -= seconds * speed;
                     YFloat -= seconds * speed;
-                    if (XFloat < 0) { XFloat = 0; YFloat = 0; }
+                    if (XFloat < 0) { XFloat = 0; YFloat = 0; aMain.Menu.Options_Controls_Scrn.AnimationFinished = true; }
                 }
             }
 
