@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using Microsoft.Xna.Framework;
 using PathFinding;
 using Xunit;
@@ -28,6 +29,19 @@ namespace Game.Tests
                 prev = p;
             }
             Assert.Contains(path, p => p.PosX == 5 && p.PosZ >= 10);
+        }
+
+        // A_Star_PathFinding is the search that units' move orders use. A unit between tiles
+        // stands on its own occupied tile: the path leads from there along the free row, without it.
+        [Fact]
+        public void UnitsPathLeadsFromItsOwnOccupiedTileAndLeavesItOut()
+        {
+            int[,] tiles = new int[128, 128];
+            tiles[10, 12] = 7;
+
+            List<Position> path = A_Star_PathFinding.FindPath(new Vector2(10.5f, 12.5f), new Vector2(30, 12), tiles, 128);
+
+            Assert.Equal(Enumerable.Range(11, 20).Select(x => (x, 12)), path.Select(p => (p.PosX, p.PosZ)));
         }
 
         [Fact]
