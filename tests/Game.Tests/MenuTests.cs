@@ -188,5 +188,40 @@ namespace Game.Tests
             Assert.False(game.InGame);
             Assert.IsAssignableFrom<System.Security.Cryptography.CryptographicException>(damaged);
         }
+
+        // A save chosen in the list, then renamed in the text field: Delete, answered Yes, deletes
+        // the save named in the field.
+        [Fact]
+        public void DeleteRemovesTheSaveNamedInTheTextField()
+        {
+            WriteMap("DeleteTest");
+            string dir = null;
+            Play((g, f) =>
+            {
+                GUI_SaveWindow window = g.GUI.IGMenu.SaveWnd;
+                var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+                if (f == 1) MainMenu.LoadMap(g, "DeleteTest", "DeleteTest");
+                if (f == 5)
+                {
+                    dir = g.Documents + "/MeridianSaves/Save/";
+                    File.WriteAllText(dir + "Old.mnwsave", "x");
+                    File.WriteAllText(dir + "New.mnwsave", "x");
+                    g.GUI.IGMenu.ActivateInGameMenu();
+                    window.Display();
+                }
+                if (f > 5 && window.AnimationFinished && !window.Btn_Delete.Clicked && window.DisplayText != "New")
+                {
+                    typeof(GUI_SaveWindow).GetField("SelSaveName", flags).SetValue(window, "Old");   // the row clicked
+                    window.DisplayText = "New";
+                    window.Btn_Delete.Clicked = true;
+                }
+                if ((bool)typeof(GUI_SaveWindow).GetField("DeleteQActive", flags).GetValue(window))
+                    ((GUI_DecisionWindow)typeof(GUI_SaveWindow).GetField("DecisionWnd", flags).GetValue(window)).ReturnVal = "Yes";
+                return dir != null && !(File.Exists(dir + "Old.mnwsave") && File.Exists(dir + "New.mnwsave"));
+            });
+            Assert.True(File.Exists(dir + "Old.mnwsave"));
+            Assert.False(File.Exists(dir + "New.mnwsave"));
+        }
     }
 }
+
