@@ -43,8 +43,8 @@ public sealed class CameraController : DrawableGameComponent {
 	public override void Update(GameTime gameTime) {
 		KeyboardState state = Keyboard.GetState();
 		float elapsed = (float)gameTime.ElapsedGameTime.TotalSeconds;
-		// While editor.Tools.du is set, keys are ignored but existing velocity still decays.
-		if (!editor.Tools.du) {
+		// While editor.Tools.NameBoxOpen is set, keys are ignored but existing velocity still decays.
+		if (!editor.Tools.NameBoxOpen) {
 			if (state.IsKeyDown(Keys.Right) || state.IsKeyDown(Keys.D)) {
 				// Speed is capped at 20 by skipping acceleration, not by clamping, so one frame
 				// may overshoot slightly. Acceleration is 2 per 1/60 s; at 60 fps, holding a key

@@ -1044,7 +1044,7 @@ public sealed class MapEditor : Game
     //copies one half (or one quarter) of the map onto the rest of it
     public void MirrorLayout(bool quarters)
     {
-        this.UndoStack.Add(this.Tools.GetFormattedstring());
+        this.UndoStack.Add(this.Tools.GetMapLines());
 
         // Half mode: each cell (x, z) in the left half goes to (127-x, 127-z), a 180 degree turn
         // about the map centre. For example, (10, 20) goes to (117, 107).
@@ -1346,7 +1346,7 @@ public sealed class MapEditor : Game
                             // undo snapshot.
                             if (RandomUtil.Distance(Position2, mypos) < (this.MapView.Terrain.GetTileSize() / 1.5f) && this.ActiveToolId == 1000)
                             {
-                                this.UndoStack.Add(this.Tools.GetFormattedstring());
+                                this.UndoStack.Add(this.Tools.GetMapLines());
                                 SceneHost.ObjectManager.Remove(this.Entities.Items[i].Entity);
                                 this.Entities.Items[i] = null;
                                 this.Dirty = true;
@@ -1363,7 +1363,7 @@ public sealed class MapEditor : Game
                     int zenix = this.Markers.PlacementTouch(this.MapView.Cursor.Position);
                     if (zenix > -1)
                     {
-                        this.UndoStack.Add(this.Tools.GetFormattedstring());
+                        this.UndoStack.Add(this.Tools.GetMapLines());
                         dodelete = false;
                         this.Markers.Positions.RemoveAt(zenix);
                     }
@@ -1388,7 +1388,7 @@ public sealed class MapEditor : Game
                         }
                         if (dodelete == true)
                         {
-                            this.UndoStack.Add(this.Tools.GetFormattedstring());
+                            this.UndoStack.Add(this.Tools.GetMapLines());
                             SceneModelComponent model = new SceneModelComponent(this, this, 12, this.Tools.variantIndex, mysquaretilex, mysquaretilez);
                             model.Initialize();
                             this.MapObjects.Add(model);
@@ -1412,7 +1412,7 @@ public sealed class MapEditor : Game
                                 }
                                 if (dodelete == true)
                                 {
-                                    this.UndoStack.Add(this.Tools.GetFormattedstring());
+                                    this.UndoStack.Add(this.Tools.GetMapLines());
                                     this.Markers.AddPlacement(this.MapView.Cursor.Position);
                                 }
                             }
@@ -1423,7 +1423,7 @@ public sealed class MapEditor : Game
                     // below keeps the snapshots from repeating.
                     if (this.ActiveToolId > -1 && this.ActiveToolId < 1000)
                     {
-                        List<string> tempholder = this.Tools.GetFormattedstring();
+                        List<string> tempholder = this.Tools.GetMapLines();
 
                         // This branch runs on every frame the button is held, so a snapshot is
                         // pushed only when the stack is empty or the state differs from the top
@@ -1528,7 +1528,7 @@ public sealed class MapEditor : Game
                 }
                 if (!this.selectMode && this.DeleteMode)
                 {
-                    this.UndoStack.Add(this.Tools.GetFormattedstring());
+                    this.UndoStack.Add(this.Tools.GetMapLines());
                     int removed = -1;
                     for (int i = 0; i < this.Waypoints.Count; i++)
                     {
@@ -1558,7 +1558,7 @@ public sealed class MapEditor : Game
                 }
                 if (!this.selectMode && !this.DeleteMode && this.heldWaypointIndex == -1)
                 {
-                    this.UndoStack.Add(this.Tools.GetFormattedstring());
+                    this.UndoStack.Add(this.Tools.GetMapLines());
                     int tilesz = this.MapView.Terrain.GetTileSize();
                     int cellx = (int)(this.MapView.Cursor.Position.X / tilesz);
                     int cellz = (int)(this.MapView.Cursor.Position.Z / tilesz);
@@ -1594,7 +1594,7 @@ public sealed class MapEditor : Game
                 }
                 if (!this.selectMode && !this.DeleteMode && this.heldWaypointIndex > -1)
                 {
-                    this.UndoStack.Add(this.Tools.GetFormattedstring());
+                    this.UndoStack.Add(this.Tools.GetMapLines());
                     int tilesz = this.MapView.Terrain.GetTileSize();
                     int cellx = (int)(this.MapView.Cursor.Position.X / tilesz);
                     int cellz = (int)(this.MapView.Cursor.Position.Z / tilesz);
@@ -1645,7 +1645,7 @@ public sealed class MapEditor : Game
                                     canplace = false;
                                     if (this.PrimaryObjectType == 50 || this.SecondaryObjectType == 50)
                                     {
-                                        this.UndoStack.Add(this.Tools.GetFormattedstring());
+                                        this.UndoStack.Add(this.Tools.GetMapLines());
                                         this.MapObjects[i].SceneModel = null;
                                         this.MapObjects[i].Dispose();
                                         this.MapObjects[i] = null;
@@ -1679,7 +1679,7 @@ public sealed class MapEditor : Game
                             }
                             if (canplace)
                             {
-                                this.UndoStack.Add(this.Tools.GetFormattedstring());
+                                this.UndoStack.Add(this.Tools.GetMapLines());
                                 SceneModelComponent model = new SceneModelComponent(this, this, this.PrimaryObjectType, this.Tools.variantIndex, cellx, cellz);
                                 model.Initialize();
                                 this.MapObjects.Add(model);
@@ -1702,7 +1702,7 @@ public sealed class MapEditor : Game
                             }
                             if (canplace)
                             {
-                                this.UndoStack.Add(this.Tools.GetFormattedstring());
+                                this.UndoStack.Add(this.Tools.GetMapLines());
                                 SceneModelComponent model = new SceneModelComponent(this, this, this.SecondaryObjectType, this.Tools.variantIndex, cellx, cellz);
                                 model.Initialize();
                                 this.MapObjects.Add(model);
@@ -1732,7 +1732,7 @@ public sealed class MapEditor : Game
         // stroke and one undo reverts the whole stroke.
         if (!this.WasPainting && this.Painting)
         {
-            this.UndoStack.Add(this.Tools.GetFormattedstring());
+            this.UndoStack.Add(this.Tools.GetMapLines());
         }
 
         //undo with ctrl+z
@@ -1745,7 +1745,7 @@ public sealed class MapEditor : Game
                     // The top snapshot is restored, then emptied and popped. After any undo the
                     // block grid is rebuilt, because restored objects change which cells are
                     // occupied.
-                    this.Tools.placeholding(this.UndoStack[this.UndoStack.Count - 1]);
+                    this.Tools.SetMapLines(this.UndoStack[this.UndoStack.Count - 1]);
                     this.UndoStack[this.UndoStack.Count - 1].Clear();
                     this.UndoStack.RemoveAt(this.UndoStack.Count - 1);
                     this.RebuildBlockedGrid();

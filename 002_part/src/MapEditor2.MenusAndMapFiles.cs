@@ -19,7 +19,7 @@ public sealed partial class MapEditor2 {
 	private const string PrefabExtension = ".mnwprefab";
 
 	// Keyboard panning pauses while the name box is open, as P and O do (MapEditor.Update).
-	public bool du {
+	public bool NameBoxOpen {
 		get { return pendingOpen; }
 	}
 
@@ -83,7 +83,7 @@ public sealed partial class MapEditor2 {
 		CloseMenus(column, buildings, decor, units, regions);
 	}
 
-	public List<string> GetFormattedstring() {
+	public List<string> GetMapLines() {
 		List<string> lines = TerrainLines();
 		lines.AddRange(editor.ExportLines());
 		lines.AddRange(editor.BuildWaypointLines());
@@ -95,7 +95,7 @@ public sealed partial class MapEditor2 {
 	/// Puts the map back as a snapshot (or a map file) describes it: terrain, cell types, objects,
 	/// start markers, regions and decor.
 	/// </summary>
-	public void placeholding(List<string> lines) {
+	public void SetMapLines(List<string> lines) {
 		int line = 0;
 		textureIndex = Convert.ToInt32(lines[line++]);
 		editor.MapView.SetTexturePack(texturePacks[textureIndex]);
@@ -135,7 +135,7 @@ public sealed partial class MapEditor2 {
 	}
 
 	public void LoadMap(string name) {
-		placeholding(ReadMapFile(MapFile(AppContext.BaseDirectory + StringResolver.ResolveString(647234388), name, MapExtension)));
+		SetMapLines(ReadMapFile(MapFile(AppContext.BaseDirectory + StringResolver.ResolveString(647234388), name, MapExtension)));
 		currentMapPath = name;
 		editor.Window.Title = StringResolver.ResolveString(647235086) + " - " + name;
 	}

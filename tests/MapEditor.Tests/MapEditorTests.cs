@@ -16,7 +16,7 @@ public sealed class EditorFixture : IDisposable
     public EditorFixture()
     {
         Editor.RunOneFrame();
-        BlankMap = Editor.Tools.GetFormattedstring();
+        BlankMap = Editor.Tools.GetMapLines();
     }
 
     public void Dispose()
@@ -35,7 +35,7 @@ public sealed class MapEditorTests : IClassFixture<EditorFixture>
     {
         e = fixture.Editor;
         blank = fixture.BlankMap;
-        e.Tools.placeholding(blank);
+        e.Tools.SetMapLines(blank);
         e.UndoStack.Clear();
     }
 
@@ -110,7 +110,7 @@ public sealed class MapEditorTests : IClassFixture<EditorFixture>
         Assert.Equal(2500f, e.MapView.Terrain.GetHeightMap().GetHeight(117, 107));
         Assert.Contains(e.MapObjects, m => m != null && m.GridX == 117 && m.GridZ == 107 && m.Level == 3);
         Assert.Equal(1, e.Markers.PlacementTouch(new Vector3(117 * 64, 0, 107 * 64)));
-        e.Tools.placeholding(e.UndoStack[e.UndoStack.Count - 1]);
+        e.Tools.SetMapLines(e.UndoStack[e.UndoStack.Count - 1]);
         Assert.Equal(1, e.CellTypes[117, 107]);
         Assert.Equal(2, e.CellTypes[10, 20]);
         Assert.Single(e.MapObjects);
@@ -137,11 +137,11 @@ public sealed class MapEditorTests : IClassFixture<EditorFixture>
     public void SavedMapOpensAgainAndInsertsAsPrefab()
     {
         FillMap();
-        List<string> saved = e.Tools.GetFormattedstring();
+        List<string> saved = e.Tools.GetMapLines();
         e.Tools.SaveMap("roundtrip");
-        e.Tools.placeholding(blank);
+        e.Tools.SetMapLines(blank);
         e.Tools.LoadMap("roundtrip");
-        Assert.Equal(saved, e.Tools.GetFormattedstring());
+        Assert.Equal(saved, e.Tools.GetMapLines());
         Assert.Equal("roundtrip", e.Tools.currentMapPath);
 
         string folder = AppContext.BaseDirectory;
