@@ -280,18 +280,11 @@ namespace Meridian___New_World.Engine.Elements
                                 if (CanPlace)
                                 {
                                     // Charges the same cost that was used for the check above.
-                                    if (!aMain.Override.IsOverriding(TypeCollections.UnitTypes[i].Unit_Name))
-                                    {
-                                        aMain.Players[aMain.CurrentPlayer].Shardium -= TypeCollections.UnitTypes[i].Cost;
-                                        aMain.GUI.IGMenu.ShardiumSpent += TypeCollections.UnitTypes[i].Cost;
-                                    }
-                                    else
-                                    {
-                                        aMain.Players[aMain.CurrentPlayer].Shardium -= aMain.Override.GetOverrideProperty(
-                                            TypeCollections.UnitTypes[i].Unit_Name, Map.OverrideProp.ShardCost);
-                                        aMain.GUI.IGMenu.ShardiumSpent += aMain.Override.GetOverrideProperty(
-                                            TypeCollections.UnitTypes[i].Unit_Name, Map.OverrideProp.ShardCost);
-                                    }
+                                    int Cost = aMain.Override.IsOverriding(TypeCollections.UnitTypes[i].Unit_Name) ?
+                                        aMain.Override.GetOverrideProperty(TypeCollections.UnitTypes[i].Unit_Name, Map.OverrideProp.ShardCost) :
+                                        TypeCollections.UnitTypes[i].Cost;
+                                    aMain.Players[aMain.CurrentPlayer].Shardium -= Cost;
+                                    aMain.GUI.IGMenu.ShardiumSpent += Cost;
                                     PlaceBuildings[i].Visibility = ObjectVisibility.None;
                                     aMain.Scripts.CurrentlyPlacing = -1;
                                     aMain.Audio.PlaySound(SoundEffectName.PlaceBuilding, 0f);
