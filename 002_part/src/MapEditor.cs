@@ -1083,7 +1083,7 @@ public sealed class MapEditor : Game
             {
                 for (int z = 0; z < 128; z++)
                 {
-                    if (x > 64 || z > 64)
+                    if (x >= 64 || z >= 64)
                     {
                         ClearMirrorCell(x, z);
                     }
@@ -1286,13 +1286,13 @@ public sealed class MapEditor : Game
         {
             this.brushWidth = this.rectangleBrushSize;
         }
-        if (this.PrimaryPlacementEnabled && this.PrimaryObjectType < 40)
+        if (this.PrimaryPlacementEnabled && this.PrimaryObjectType > -1 && this.PrimaryObjectType < 40)
         {
-            // Object types below 40 index PresetCatalog.CameraPresets, so this check must run
+            // Object types 0 to 39 index PresetCatalog.CameraPresets, so this check must run
             // before the index is used.
             this.brushWidth = PresetCatalog.CameraPresets[this.PrimaryObjectType].Size;
         }
-        if (this.SecondaryPlacementEnabled && this.SecondaryObjectType < 40)
+        if (this.SecondaryPlacementEnabled && this.SecondaryObjectType > -1 && this.SecondaryObjectType < 40)
         {
             this.brushWidth = PresetCatalog.CameraPresets[this.SecondaryObjectType].Size;
         }
@@ -1524,6 +1524,7 @@ public sealed class MapEditor : Game
                         return;
                     }
                     this.selectMode = false;
+                    this.previousMouse = Mouse.GetState();
                     return;
                 }
                 if (!this.selectMode && this.DeleteMode)
@@ -1695,8 +1696,9 @@ public sealed class MapEditor : Game
                         int cellz = (int)(this.MapView.Cursor.Position.Z / tilesz);
                         if (this.SecondaryObjectType > -1 && this.SecondaryObjectType < 40)
                         {
-                            // The secondary type checks only the cursor cell, not a footprint.
-                            if (this.BlockedGrid[cellx, cellz] == 1)
+                            // The secondary type checks only the cursor cell, not a footprint; a cell
+                            // beyond 0..127 is not blocked.
+                            if (cellx >= 0 && cellx < 128 && cellz >= 0 && cellz < 128 && this.BlockedGrid[cellx, cellz] == 1)
                             {
                                 canplace = false;
                             }
