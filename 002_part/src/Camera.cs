@@ -116,8 +116,8 @@ public sealed partial class Camera : IMotionSink {
 	}
 
 	/// <summary>
-	/// X and Z are tripled and Y is not. Z moves along world -Z rather than along the view
-	/// direction, so forward motion ignores yaw.
+	/// X and Z are tripled and Y is not. Z moves along the view direction, kept level in
+	/// FirstPerson, so forward motion follows the heading.
 	/// </summary>
 	public void MoveBy(float deltaX, float deltaY, float deltaZ) {
 		deltaX *= 3f;
@@ -125,7 +125,7 @@ public sealed partial class Camera : IMotionSink {
 		if (mode == Camera.CameraMode.Orbit) {
 			return;
 		}
-		Vector3 v = -Vector3.UnitZ;
+		Vector3 v = mode == Camera.CameraMode.FirstPerson ? Vector3.Normalize(Vector3.Cross(axisY, right)) : viewDirection;
 
 		position += right * deltaX;
 		position += axisY * deltaY;
