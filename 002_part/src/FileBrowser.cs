@@ -51,11 +51,11 @@ public sealed class FileBrowser : ImageButton
     /// </summary>
     private bool AddButton()
     {
-        // Position.Y appears on both sides of the test, so the count depends only on Size.Y; the
-        // limit is 40 per row while new buttons are placed 50 apart.
+        // Position.Y appears on both sides of the test, so the count depends only on Size.Y; each
+        // row takes 50 pixels, as new buttons are placed 50 apart.
         var Height = GraphicsDevice.Viewport.Height;
         // Is there enough space to care about adding a button?
-        if (Position.Y + 16f + 40f + (40*FileEntries.Count) < Position.Y + Size.Y - 120f - 160f)
+        if (Position.Y + 16f + 40f + (50*FileEntries.Count) < Position.Y + Size.Y - 120f - 160f)
         {
             // Add a button
             Button Button;
@@ -93,11 +93,19 @@ public sealed class FileBrowser : ImageButton
         // so a short folder leaves the arrows hidden.
         PageCount = 0;
         this.Path = Path;
-        // Add dirs and files
-        var Directories = System.IO.Directory.GetDirectories(Path);
-        // The file search pattern is a resolved prefix joined to SearchFor, so SearchFor only
-        // needs the extension or suffix part.
-        var Files = System.IO.Directory.GetFiles(Path, StringResolver.ResolveString(647253798) + SearchFor);
+        // Add dirs and files; a folder that may not be read lists none, leaving the up-one entry
+        var Directories = new string[0];
+        var Files = new string[0];
+        try
+        {
+            Directories = System.IO.Directory.GetDirectories(Path);
+            // The file search pattern is a resolved prefix joined to SearchFor, so SearchFor only
+            // needs the extension or suffix part.
+            Files = System.IO.Directory.GetFiles(Path, StringResolver.ResolveString(647253798) + SearchFor);
+        }
+        catch (UnauthorizedAccessException)
+        {
+        }
         // GetParent returns null at a drive root, so reading FullName throws there and the catch
         // skips adding the up-one entry.
         try
@@ -142,8 +150,9 @@ public sealed class FileBrowser : ImageButton
     /// </summary>
     public void AddTitle(string ButtonName)
     {
-        // Only Titles grows here, so any later entry's Targets index lags one behind its title.
+        // Targets takes an empty name, so both lists stay in step.
         Titles.Add(ButtonName);
+        Targets.Add(string.Empty);
         // Update the file buttons
         Update_FileButtons();
     }
@@ -167,6 +176,7 @@ public sealed class FileBrowser : ImageButton
     {
         // Remove the Index! It's perfect for removing a single index!
         Titles.RemoveAt(I);
+        Targets.RemoveAt(I);
         // Update the file buttons
         Update_FileButtons();
     }
