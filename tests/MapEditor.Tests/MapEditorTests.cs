@@ -115,6 +115,58 @@ public sealed class MapEditorTests : IClassFixture<EditorFixture>
         Assert.Equal(2, e.CellTypes[10, 20]);
         Assert.Single(e.MapObjects);
         Assert.Single(e.Markers.Positions);
+
+        // Quarters: the quadrant is cells 0..63, so what stood on column 64 goes.
+        Put(9, 3, 64, 10);
+        e.MirrorLayout(true);
+        Assert.DoesNotContain(e.MapObjects, m => m != null && m.GridX == 64);
+    }
+
+    // Placement enabled while no object type is chosen yet (-1) is no preset to size the brush by.
+    [Fact]
+    public void PlacementWithNoTypeChosenLeavesTheBrush()
+    {
+        e.PrimaryPlacementEnabled = e.SecondaryPlacementEnabled = true;
+        try
+        {
+            e.RunOneFrame();
+        }
+        finally
+        {
+            e.PrimaryPlacementEnabled = e.SecondaryPlacementEnabled = false;
+        }
+    }
+
+    [Fact]
+    public void CameraMovesForwardAlongItsHeading()
+    {
+        Camera camera = new Camera();
+        camera.ScaleBy(90f, 0f, 0f);
+        camera.MoveBy(0f, 0f, 1f);
+        Assert.Equal(0f, Vector3.Distance(camera.Backward * 3f, camera.Position), 3);
+        camera.SetMode(Camera.CameraMode.FirstPerson);
+        camera.ScaleBy(0f, 30f, 0f);
+        camera.MoveBy(0f, 0f, 1f);
+        Assert.Equal(0f, camera.Position.Y, 3);
+        Assert.Equal(6f, camera.Position.Length(), 3);
+    }
+
+    // The file browser's lists stay in step: a title and a removal keep each button's target its own.
+    [Fact]
+    public void FileBrowserKeepsTargetsWithTheirTitlesAndItsButtonsAboveTheArrow()
+    {
+        FileBrowser browser = new FileBrowser(e, e, Vector2.Zero, "*.mnwmap");
+        browser.Initialize();
+        browser.Size.Y = 1440f;
+        browser.Update(time);
+        Assert.True(browser.FileEntries.Last().Position.Y + browser.FileEntries.Last().Size.Y < browser.Size.Y - 56f);
+        browser.ClearEntries();
+        browser.AddTitle("Maps");
+        browser.AddEntry("a", "A");
+        browser.AddEntry("b", "B");
+        browser.RemoveEntryAt(1);
+        Assert.Equal(new[] { "Maps", "b" }, browser.FileEntries.Take(2).Select(b => b.Text));
+        Assert.Equal("B", browser.FileEntries[1].Hint);
     }
 
     // A map with every kind of placement: two players' objects, Shardium, the template ExportText
