@@ -1,6 +1,7 @@
 using System;
 using System.IO;
 using Meridian___New_World.Engine;
+using Meridian___New_World.Engine.Elements;
 using Meridian___New_World.Engine.Map;
 using Xunit;
 
@@ -46,6 +47,15 @@ namespace Game.Tests
             options.LoadLanguageNoStartupPath(Path.Combine(dir, "Config"));
             Assert.Equal("15", options.GetString("MouseSens"));
             Assert.Equal("Enabled", options.GetString("VSync"));
+        }
+
+        // A unit's id is its place in the unit table; Sitting_Guy_2..5 stand as Sitting_Guy.
+        [Fact]
+        public void EachUnitIdLooksUpItsOwnTableEntry()
+        {
+            foreach (TypeCollections.Unit_ID id in Enum.GetValues<TypeCollections.Unit_ID>())
+                if (!id.ToString().StartsWith("Sitting_Guy_"))
+                    Assert.Equal(id, TypeCollections.SetDataFromUnitID((int)id).Unit_Identifier);
         }
     }
 }

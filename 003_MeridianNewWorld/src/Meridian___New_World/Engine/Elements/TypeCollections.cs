@@ -59,13 +59,13 @@ namespace Meridian___New_World.Engine.Elements
             A_Air_Turret,
             Jenny_Reed,
             Daniel_Hanson,
-            Cole_Madsen,
-            Jeffrey_Donovan,
             Crew_0,
             Crew_1,
             Crew_2,
             Crew_3,
+            Jeffrey_Donovan,
             Crew_4,
+            Cole_Madsen,
             /// <summary>
             /// Sitting_Guy_2 to Sitting_Guy_5 in UnitTypes all set Unit_Identifier to Sitting_Guy.
             /// Their own enum members are used here only for counting positions. Reach those
